@@ -1,0 +1,72 @@
+using UnityEngine;
+using System;
+
+namespace mst
+{
+	[Serializable]
+	public class mst_Seed : MstBase
+	{
+		/// <summary>ID</summary>
+		public int id;
+		/// <summary>種類</summary>
+		public string name;
+		/// <summary>説明</summary>
+		public string description;
+		/// <summary>成功確率</summary>
+		public int success_percent;
+		/// <summary>アセットバンドルID</summary>
+		public int asset_bundle_id;
+		
+		public mst_Seed(DataRow dr)
+		{
+			if (dr.ContainsKey("id"))
+				this.id = int.Parse(dr["id"].ToString());
+			if (dr.ContainsKey("name"))
+				this.name = dr["name"].ToString();
+			if (dr.ContainsKey("description"))
+				this.description = dr["description"].ToString();
+			if (dr.ContainsKey("success_percent"))
+				this.success_percent = int.Parse(dr["success_percent"].ToString());
+			if (dr.ContainsKey("asset_bundle_id"))
+				this.asset_bundle_id = int.Parse(dr["asset_bundle_id"].ToString());
+		}
+
+		/// <summary>SQLの文字列リテラル用にエスケープする</summary>
+		private static string Escape(string value)
+		{
+			return value == null ? string.Empty : value.Replace("'", "''");
+		}
+		
+		public override bool InsertDatabase()
+		{
+			var sql = "insert into mst_seed (\n" +
+					"id, name, description, success_percent, asset_bundle_id)\n" +
+					"values(\n" +
+					this.id + ", " +
+					"'" + Escape(this.name) + "', " +
+					"'" + Escape(this.description) + "', " +
+					this.success_percent + ", " +
+					this.asset_bundle_id + ")";
+			
+			return SqliteManager.ExecuteNonQuery(sql);
+		}
+		
+		public override string InsertValuesInit()
+		{
+			return "insert into mst_seed " +
+					"(id, name, description, success_percent, asset_bundle_id) values";
+		}
+		
+		public override string InsertValues()
+		{
+			var values = "(" +
+					this.id + ", " +
+					"'" + Escape(this.name) + "', " +
+					"'" + Escape(this.description) + "', " +
+					this.success_percent + ", " +
+					this.asset_bundle_id + ")";
+			
+			return values;
+		}
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+using util;
+
+public class BlacksmithScene : MonoBehaviour{
+		private void Awake() {
+			MonoSingleton<GameManager>.instance.InitMenuScene();
+		}
+
+		private void Start() {
+		}
+}

@@ -1,0 +1,19 @@
+namespace send
+{
+    public class send_QuestDestroy : SendBase
+    {
+        public send_QuestDestroy()
+        {
+			mst_quest_id = 0;
+        }
+		
+		public int mst_quest_id { get; set; }
+		
+		public override void AddForm(UnityEngine.WWWForm form)
+		{
+			base.AddForm(form);
+
+			form.AddField("quest_destroy[mst_quest_id]", AES.EncryptAES(mst_quest_id.ToString()));
+		}
+    }
+}
