@@ -894,7 +894,7 @@ public class StatusScene : MonoBehaviour
 	{		
 		DialogManager.instance.waitDialog.Close();
 
-		if (!util.ResponseHelper.CheckResponse<response.response_ChangeEquipment>(json, out var res, DialogManager.instance.modalDialog, isUpdateTime: false))
+		if (!util.ResponseHelper.CheckResponse<response.response_ChangeEquipment>(json, out var res, DialogManager.instance.modalDialog))
 		{
 			return;
 		}
@@ -1008,7 +1008,7 @@ public class StatusScene : MonoBehaviour
 	{
 		DialogManager.instance.waitDialog.Close();
 
-		if (!util.ResponseHelper.CheckResponse<response.response_ChangeEquipment>(json, out var res, DialogManager.instance.modalDialog, isUpdateTime: false))
+		if (!util.ResponseHelper.CheckResponse<response.response_ChangeEquipment>(json, out var res, DialogManager.instance.modalDialog))
 		{
 			return;
 		}
@@ -1095,7 +1095,7 @@ public class StatusScene : MonoBehaviour
 	{
 		DialogManager.instance.waitDialog.Close();
 
-		if (!util.ResponseHelper.CheckResponse<response.response_ChangeEquipment>(json, out var res, DialogManager.instance.modalDialog, isUpdateTime: false))
+		if (!util.ResponseHelper.CheckResponse<response.response_ChangeEquipment>(json, out var res, DialogManager.instance.modalDialog))
 		{
 			return;
 		}

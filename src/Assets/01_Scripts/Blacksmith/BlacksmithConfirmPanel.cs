@@ -60,7 +60,7 @@ namespace Blacksmith
 			if (isStoneType) {
 				afterEquipment = GoodsDatabase.GetEquipmentTraining (equipment, 0, trainingValue);
 			} else {
-				afterEquipment = GoodsDatabase.GetEquipmentTraining (equipment, trainingValue);
+				afterEquipment = GoodsDatabase.GetEquipmentTraining (equipment, trainingValue, 0);
 			}
 
 			beforeEquipmentCell.DestroyButton ();

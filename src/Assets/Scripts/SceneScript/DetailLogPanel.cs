@@ -5,9 +5,6 @@ using System.Text.RegularExpressions;
 using util;
 using common;
 using def;
-using Holoville.HOTween;
-using Holoville.HOTween.Plugins;
-using Holoville.HOTween.Plugins.Core;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using local;
 using mst;
-using script.Tutorial;
 using trn;
 using UnityEngine;
 using util;

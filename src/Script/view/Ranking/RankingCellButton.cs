@@ -55,7 +55,7 @@ public class RankingCellButton : MonoBehaviour
 
     public void SetNotJoin()
     {
-        common.Player p = util.PlayerDatabase.GetPlayerData();
+        common.Player p = PlayerDatabase.GetPlayerData();
 
         rankText.text = "不参加";
         nameText.text = p != null ? p.name : string.Empty;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
-using Mono.Data.SqliteClient;
 using System.Data;
 
 using common;

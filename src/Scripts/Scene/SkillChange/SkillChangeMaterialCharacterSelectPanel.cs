@@ -231,7 +231,7 @@ namespace SkillChange
 
 			List<CharacterCellButton> sortedList = new List<CharacterCellButton>();
 
-			List<long> idList = CharacterDatabase.GetCharacters(sortWord, sortOrder);
+			List<long> idList = new List<long>(CharacterDatabase.GetCharacters(sortWord, sortOrder));
 
 			foreach (long id in idList)
 			{

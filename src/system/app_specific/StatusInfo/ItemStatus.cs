@@ -4,8 +4,6 @@ using UnityEngine.UI;
 using common;
 using mst;
 using response;
-using store;
-using User;
 
 public class ItemStatus : MonoBehaviour
 {

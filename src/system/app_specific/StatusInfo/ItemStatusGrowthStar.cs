@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using mst;
-using store;
-using User;
 /// <summary>
 /// アイテムステータスの成長星を管理するクラス
 /// </summary>

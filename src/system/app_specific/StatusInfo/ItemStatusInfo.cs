@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using mst;
-using store;
-using User;
 
 public class ItemStatusInfo : BaseStatusInfo
 {

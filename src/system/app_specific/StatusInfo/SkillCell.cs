@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 
 using mst;
-using User;
 using common;
 
 public class SkillCell : MonoBehaviour 

@@ -24,33 +24,33 @@ public class SupplyStatusInfo : BaseStatusInfo
 		{
 		case ItemStatus.ItemStatusType.MstTicket:
 		case ItemStatus.ItemStatusType.TrnTicket:
-			User.Supply supply = User.SupplyDatabase.GetStack(def.SupplyType.ticket, (int)id);
-			SetInformation((User.Ticket)supply);
+			Supply supply = SupplyDatabase.GetStack(def.SupplyType.ticket, (int)id);
+			SetInformation((Ticket)supply);
 			break;
 
 		case ItemStatus.ItemStatusType.MstTrainingStone:
 		case ItemStatus.ItemStatusType.TrnTrainingStone:
-			User.Supply trainingStone = User.SupplyDatabase.GetStack(def.SupplyType.training_stone, (int)id);
-			SetInformation((User.TrainingStone)trainingStone);
+			Supply trainingStone = SupplyDatabase.GetStack(def.SupplyType.training_stone, (int)id);
+			SetInformation((TrainingStone)trainingStone);
 			break;
 
 		case ItemStatus.ItemStatusType.MstJewel:
 		case ItemStatus.ItemStatusType.TrnJewel:
-			User.Supply jewel = User.SupplyDatabase.GetStack(def.SupplyType.jewel, (int)id);
-			SetInformation((User.Jewel)jewel);
+			Supply jewel = SupplyDatabase.GetStack(def.SupplyType.jewel, (int)id);
+			SetInformation((Jewel)jewel);
 			break;
 
 		case ItemStatus.ItemStatusType.MstSeed:
 		case ItemStatus.ItemStatusType.TrnSeed:
-			User.Supply seed = User.SupplyDatabase.GetStack(def.SupplyType.seed, (int)id);
-			SetInformation((User.Seed)seed);
+			Supply seed = SupplyDatabase.GetStack(def.SupplyType.seed, (int)id);
+			SetInformation((Seed)seed);
 			break;
 		}
 		OpenAnime();
 	}
 
 	//チケット情報を表示する
-	void SetInformation(User.Ticket ticket)
+	void SetInformation(Ticket ticket)
 	{
 		supplyNameText.text = ticket.name;
 		supplyCountText.text = ticket.Count.ToCommaFormat();
@@ -65,7 +65,7 @@ public class SupplyStatusInfo : BaseStatusInfo
 	/// SetStackInformation the training stone.
 	/// </summary>
 	/// <param name="ts">Mst training stone.</param>
-	void SetInformation(User.TrainingStone ts)
+	void SetInformation(TrainingStone ts)
 	{
 		supplyNameText.text = ts.name;
 		supplyCountText.text = ts.count.ToCommaFormat();
@@ -81,7 +81,7 @@ public class SupplyStatusInfo : BaseStatusInfo
 	/// SetStackInformation the jewel.
 	/// </summary>
 	/// <param name="j">J.</param>
-	void SetInformation(User.Jewel j)
+	void SetInformation(Jewel j)
 	{
 		supplyNameText.text = j.name;
 		supplyCountText.text = j.count.ToCommaFormat();
@@ -97,7 +97,7 @@ public class SupplyStatusInfo : BaseStatusInfo
 	/// SetStackInformation the seed.
 	/// </summary>
 	/// <param name="seed">Seed.</param>
-	void SetInformation(User.Seed seed)
+	void SetInformation(Seed seed)
 	{
 		supplyNameText.text = seed.name;
 		supplyCountText.text = seed.count.ToCommaFormat();

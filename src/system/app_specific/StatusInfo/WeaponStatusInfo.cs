@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using mst;
-using store;
-using User;
 
 public class WeaponStatusInfo : BaseStatusInfo
 {

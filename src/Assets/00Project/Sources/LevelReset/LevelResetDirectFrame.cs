@@ -17,13 +17,13 @@ namespace LevelReset
 
         void Start()
         {
-            keepTime = Time.time;
+            keepTime = UnityEngine.Time.time;
             clickCallback.SetCallback(OnClickSkip);
         }
 
         private void OnClickSkip()
         {
-            if (Time.time - keepTime < SKIP_VALID_TIME)
+            if (UnityEngine.Time.time - keepTime < SKIP_VALID_TIME)
                 return;
 
             AnimationEnd();

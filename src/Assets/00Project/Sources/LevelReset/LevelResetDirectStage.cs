@@ -22,7 +22,7 @@ namespace LevelReset
 
         private void OnClickSkip()
         {
-            if (Time.time - keepTime < SKIP_VALID_TIME)
+            if (UnityEngine.Time.time - keepTime < SKIP_VALID_TIME)
                 return;
 
             AnimationEnd();
@@ -32,7 +32,7 @@ namespace LevelReset
 
         public void Open()
         {
-            keepTime = Time.time;
+            keepTime = UnityEngine.Time.time;
             gameObject.SetActive(true);
         }
 

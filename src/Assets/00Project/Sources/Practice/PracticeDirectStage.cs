@@ -36,7 +36,7 @@ namespace Practice
         #region Buttons
         private void OnClickSkip()
         {
-            if (Time.time - keepTime < SKIP_VALID_TIME)
+            if (UnityEngine.Time.time - keepTime < SKIP_VALID_TIME)
                 return;
 
             AnimationEnd();
@@ -46,7 +46,7 @@ namespace Practice
         #region Setter
         public void Open(PracticeRoomDetail practiceRoomDetail, response_PracticeRun rsp)
         {
-            keepTime = Time.time;
+            keepTime = UnityEngine.Time.time;
             gameObject.SetActive(true);
 
             playerShadow.enabled = false;

@@ -1,12 +1,7 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using sw;
-using dac;
 using mst;
-using wpn;
-using route;
-using param;
 using def;
 using util;
 

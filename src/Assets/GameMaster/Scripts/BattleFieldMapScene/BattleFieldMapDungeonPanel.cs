@@ -2,13 +2,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections;
 using System.Collections.Generic;
-using route;
-using sw;
-using dac;
 using mst;
 using System.Linq;
-using wpn;
-using param;
 using util;
 
 namespace BattleField

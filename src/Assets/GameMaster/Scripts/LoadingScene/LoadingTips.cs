@@ -1,10 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Purchasing;
-using Stores;
 using util;
-using param;
-using route;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -3,10 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using wpn;
-using param;
-using route;
-using dac;
 
 namespace menu
 {

@@ -2,12 +2,7 @@ using UnityEngine;
 using UnityEngine.Events;
 using System.Collections;
 using System.Collections.Generic;
-using wpn;
 using System.IO;
-using dac;
-using itbl = GameDataProject.ITable;
-using cmn = GameDataProject.Common;
-using param;
 using System;
 
 namespace MyPage

@@ -33,6 +33,22 @@ public class TrainingStone : Supply
 	/// <summary> ＋１０ </summary>
 	public int value_10;
 
+	/// <summary>
+	/// 鍛錬石の種類（kind の値）
+	/// kind が 3 未満（STATUS_UP、GUARD_STATUS_UP）は鍛錬値、それ以外は鍛錬最大を上げる（StoneType）
+	/// </summary>
+	public static class TrainingStoneType
+	{
+		/// <summary> 武器の鍛錬値を上げる </summary>
+		public const int STATUS_UP = 1;
+		/// <summary> 防具の鍛錬値を上げる </summary>
+		public const int GUARD_STATUS_UP = 2;
+		/// <summary> 武器の鍛錬最大を上げる </summary>
+		public const int OVER_LIMIT_STATUS_UP = 3;
+		/// <summary> 防具の鍛錬最大を上げる </summary>
+		public const int GUARD_OVER_LIMIT = 4;
+	}
+
 	private int[] values = new int[10];
 
 	public TrainingStone()

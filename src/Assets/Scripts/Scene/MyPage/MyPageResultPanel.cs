@@ -7,6 +7,7 @@ using util;
 using local;
 using response;
 using trn;
+using def;
 
 
 namespace MyPage

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using util;
 using mst;
-using DataBase;
 using Dialog;
 using response;
 using System.Collections.Generic;

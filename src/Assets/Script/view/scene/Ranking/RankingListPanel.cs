@@ -1,4 +1,3 @@
-using DataBase;
 using Dialog;
 using response;
 using send;

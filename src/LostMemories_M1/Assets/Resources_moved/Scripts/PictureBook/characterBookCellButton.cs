@@ -33,7 +33,7 @@ namespace PictureBook {
                 while (transform.localScale != targetScale[i]) {
                     // 線形補間で値を入れる
                     if (Vector3.Distance(transform.localScale, targetScale[i]) > 0.002f) {
-                        transform.localScale = Vector3.Lerp(transform.localScale, targetScale[i], smooth * Time.deltaTime);
+                        transform.localScale = Vector3.Lerp(transform.localScale, targetScale[i], smooth * UnityEngine.Time.deltaTime);
                     } else {
                         transform.localScale = targetScale[i];
                     }

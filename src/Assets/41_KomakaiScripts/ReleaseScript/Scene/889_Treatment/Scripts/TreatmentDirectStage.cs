@@ -52,7 +52,7 @@ namespace Treatment
         /// </summary>
         private void OnClickSkip()
         {
-            if (Time.time - this.keepTime < SKIP_VALID_TIME) {
+            if (UnityEngine.Time.time - this.keepTime < SKIP_VALID_TIME) {
                 return;
             }
 
@@ -65,7 +65,7 @@ namespace Treatment
         /// <param name="abnormalResult">治療の結果</param>
         public void Open(response.abnormal_result[] abnormalResult)
         {
-            this.keepTime = Time.time;
+            this.keepTime = UnityEngine.Time.time;
             // 表示していたキャラのアイコンサムネを一旦隠す
             for (int i = 0; i < this.DirectStageSprites.Length; i++) {
                 this.DirectStageSprites[i].enabled = false;

@@ -462,7 +462,7 @@ public class TreatmentScene : MonoBehaviour
         if (data.IndexOf("\"abnormal_result\"") >= 0) {
             // レスポンスで貰った志士の状態を更新
             if( response.trn_character_stack.update != null){
-                foreach( common.Character trn_character_stack in response.trn_character_stack.update){
+                foreach( trn.trn_CharacterStack trn_character_stack in response.trn_character_stack.update){
                     if ( !trn_character_stack.UpdateDatabase()){
                         DialogManager.instance.modalDialog.ErrorMessage(Dialog.ErrorType.WriteError);
                         return;
@@ -522,7 +522,7 @@ public class TreatmentScene : MonoBehaviour
         // 治療キャラのCharacterをそのまま一時的に置いておく
         List<CharacterCellButton> tmpList = new List<CharacterCellButton>();
         // ソートした順番に置いていく
-        List<long> characters = CharacterDatabase.GetCharacters(sortName, sortOrder);
+        List<long> characters = new List<long>(CharacterDatabase.GetCharacters(sortName, sortOrder));
         foreach (long id in characters) {
             // IDからCharacterCellButtonを検索
             CharacterCellButton cell = this.SearchCharacterCellButton(id);

@@ -1,11 +1,8 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using Master;
 using System;
-using Common.Extension;
 using def;
-using def.def_external;
 
 namespace Revive
 {
@@ -302,7 +299,7 @@ namespace Revive
             DialogManager.instance.waitDialog.Close();
 
             response.response_Revive response;
-            if (!data.CheckResponse<response.response_Revive>(out response, DialogManager.instance.modalDialog))
+            if (!util.ResponseHelper.CheckResponse<response.response_Revive>(data, out response, DialogManager.instance.modalDialog))
             {
                 return;
             }
@@ -493,7 +490,7 @@ namespace Revive
 
             // 指定した順番のリストに作り直す
             List<CharacterCellButton> newCharacterCellButtons = new List<CharacterCellButton>();
-            List<long> characterIdList = CharacterDatabase.GetCharacters(sortName, sortOrder);
+            List<long> characterIdList = new List<long>(CharacterDatabase.GetCharacters(sortName, sortOrder));
             foreach (long id in characterIdList)
             {
                 CharacterCellButton button = SearchCharacterCellButton(id);

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Master;
 using def;
 
 public class ReviveScene : MonoBehaviour

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using Common.Extension;
 
 namespace SkillChange
 {
@@ -197,7 +196,7 @@ namespace SkillChange
 
             // 指定した順番のリストに作り直す
             List<CharacterCellButton> newCharacterCellButtons = new List<CharacterCellButton>();
-            List<long> characterIdList = CharacterDatabase.GetCharacters(sortName, sortOrder);
+            List<long> characterIdList = new List<long>(CharacterDatabase.GetCharacters(sortName, sortOrder));
             foreach (long id in characterIdList)
             {
                 CharacterCellButton button = SearchCharacterCellButton(id);

@@ -1,7 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Common.Extension;
-using def.def_external;
 
 namespace SkillChange
 {
@@ -219,7 +217,7 @@ namespace SkillChange
 
             response.response_SoulLearn response;
 
-            if (!json.CheckResponse<response.response_SoulLearn>(out response, DialogManager.instance.modalDialog))
+            if (!util.ResponseHelper.CheckResponse<response.response_SoulLearn>(json, out response, DialogManager.instance.modalDialog))
             {
                 return;
             }

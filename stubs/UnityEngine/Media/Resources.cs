@@ -1,0 +1,116 @@
+// Stand-in for Unity's Resources, ResourceRequest, AssetBundle and AssetBundleRequest (engine not available here):
+// the game's art is not here, so each asset asked for is a blank placeholder of the asked type named after the
+// asset: a GameObject is an inactive prefab template (Instantiate gives a live copy), a component type a template
+// holding one, anything else a new blank object. An untyped Resources.Load is the prefab of the game's component
+// class of that name when there is one, else a (blank) TextAsset.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace UnityEngine
+{
+	internal static class Placeholder
+	{
+		internal static Object Make(Type type, string path)
+		{
+			string name = path.Substring(path.LastIndexOf('/') + 1);
+			if (type == typeof(GameObject))
+			{
+				return GameObject.NewTemplate(name);
+			}
+			if (typeof(Component).IsAssignableFrom(type))
+			{
+				return GameObject.NewTemplate(name).AddComponent(type);
+			}
+			Object asset = (Object)Activator.CreateInstance(type, true);
+			asset.name = name;
+			return asset;
+		}
+
+		/// <summary>The game's component class named like the asset, or null.</summary>
+		internal static Type ComponentNamed(string path)
+		{
+			string name = path.Substring(path.LastIndexOf('/') + 1);
+			foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+			{
+				if (assembly == typeof(Object).Assembly)
+				{
+					continue;
+				}
+				Type type = assembly.GetType(name, false);
+				if (type != null && typeof(Component).IsAssignableFrom(type))
+				{
+					return type;
+				}
+			}
+			return null;
+		}
+	}
+
+	/// <summary>Each path gives the same asset on every load, as in Unity.</summary>
+	public static class Resources
+	{
+		private static readonly Dictionary<(Type, string), Object> s_Loaded = new Dictionary<(Type, string), Object>();
+
+		public static T Load<T>(string path) where T : Object
+		{
+			return (T)Loaded(typeof(T), path);
+		}
+
+		public static Object Load(string path)
+		{
+			Type component = Placeholder.ComponentNamed(path);
+			if (component != null)
+			{
+				return ((Component)Loaded(component, path)).gameObject;
+			}
+			return Loaded(typeof(TextAsset), path);
+		}
+
+		private static Object Loaded(Type type, string path)
+		{
+			Object asset;
+			if (!s_Loaded.TryGetValue((type, path), out asset) || asset == null)
+			{
+				asset = Placeholder.Make(type, path);
+				s_Loaded[(type, path)] = asset;
+			}
+			return asset;
+		}
+
+		/// <summary>Nothing to free: done at once.</summary>
+		public static AsyncOperation UnloadUnusedAssets()
+		{
+			return new AsyncOperation { done = true };
+		}
+	}
+
+	public class ResourceRequest : AsyncOperation
+	{
+		internal Object m_Asset;
+
+		public Object asset { get { return m_Asset; } }
+	}
+
+	public class AssetBundleRequest : ResourceRequest
+	{
+	}
+
+	/// <summary>A downloaded bundle: its assets are blank placeholders; loads are done at once.</summary>
+	public class AssetBundle : Object
+	{
+		public T LoadAsset<T>(string name) where T : Object
+		{
+			return (T)Placeholder.Make(typeof(T), name);
+		}
+
+		public AssetBundleRequest LoadAssetAsync<T>(string name) where T : Object
+		{
+			return new AssetBundleRequest { m_Asset = Placeholder.Make(typeof(T), name), done = true };
+		}
+
+		public void Unload(bool unloadAllLoadedObjects)
+		{
+		}
+	}
+}

@@ -1,0 +1,28 @@
+// Stand-in for Unity's UnityEngine.UI.Graphic and MaskableGraphic (engine not available here): keep the color
+// and raycast flag the game sets; nothing is drawn.
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+	public abstract class Graphic : UIBehaviour
+	{
+		[SerializeField] private Color m_Color = Color.white;
+		[SerializeField] private bool m_RaycastTarget = true;
+
+		public virtual Color color
+		{
+			get { return m_Color; }
+			set { m_Color = value; }
+		}
+
+		public virtual bool raycastTarget
+		{
+			get { return m_RaycastTarget; }
+			set { m_RaycastTarget = value; }
+		}
+	}
+
+	public abstract class MaskableGraphic : Graphic
+	{
+	}
+}
