@@ -36,7 +36,7 @@ public class RoyalShopDatabase
 
 	/// <summary>
 	/// 御用達の商品一覧を取得する（購入数は trn_royal_shop から、未購入なら 0）
-	/// 限定は在庫数が決まっている商品（stock > 0）、それ以外はカテゴリで分け、限定の商品は含まない
+	/// 限定は在庫数が決まっている商品（stock > 0）、道具・志士・装備はカテゴリで分ける（限定の商品も含む）
 	/// </summary>
 	/// <param name="type">一覧の種類（def.RoyalShopType）</param>
 	public static common.RoyalShop[] GetRoyalShopList(int type)
@@ -48,17 +48,17 @@ public class RoyalShopDatabase
 		}
 		else if (type == def.RoyalShopType.Item)
 		{
-			where = string.Format("m.stock=0 and m.category in ({0}, {1}, {2}, {3}, {4})",
+			where = string.Format("m.category in ({0}, {1}, {2}, {3}, {4})",
 				(int)def.RoyalShopCategory.Item, (int)def.RoyalShopCategory.Ticket, (int)def.RoyalShopCategory.TrainingStone,
 				(int)def.RoyalShopCategory.Jewel, (int)def.RoyalShopCategory.Seed);
 		}
 		else if (type == def.RoyalShopType.Character)
 		{
-			where = string.Format("m.stock=0 and m.category={0}", (int)def.RoyalShopCategory.Character);
+			where = string.Format("m.category={0}", (int)def.RoyalShopCategory.Character);
 		}
 		else if (type == def.RoyalShopType.Equipment)
 		{
-			where = string.Format("m.stock=0 and m.category in ({0}, {1}, {2})",
+			where = string.Format("m.category in ({0}, {1}, {2})",
 				(int)def.RoyalShopCategory.Weapon, (int)def.RoyalShopCategory.Guard, (int)def.RoyalShopCategory.Accessory);
 		}
 		else

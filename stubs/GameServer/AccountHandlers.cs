@@ -72,9 +72,9 @@ namespace GameServer
 		{
 			string name = CheckName(c.F("name"), "名前");
 			string clan = CheckName(c.F("clan_name"), "一門名");
+			// only the date's form is checked: the game proposes today + 7 days by default (month and day are what it uses)
 			DateTime birthday;
-			if (!DateTime.TryParseExact(c.F("birthday"), "yyyy-MM-dd", null, System.Globalization.DateTimeStyles.None, out birthday)
-				|| birthday > c.Now)
+			if (!DateTime.TryParseExact(c.F("birthday"), "yyyy-MM-dd", null, System.Globalization.DateTimeStyles.None, out birthday))
 			{
 				throw new GameError("誕生日が正しくありません", 123);
 			}

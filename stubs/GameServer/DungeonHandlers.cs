@@ -345,7 +345,8 @@ namespace GameServer
 							["boost"] = R.S(cap, "boost"),
 							["probability"] = new Row { ["kaiju"] = R.S(cap, "kaiju"), ["sengi"] = R.S(cap, "sengi"), ["shakuhou"] = R.S(cap, "shakuhou") },
 						},
-						["state"] = R.L(mc, "rare").ToString("00"),
+						// 01 normal, 04 special, 05 rare, 06 very rare, 07 legend
+						["state"] = (R.L(mc, "rare") <= 1 ? 1 : R.L(mc, "rare") + 2).ToString("00"),
 					};
 					p.Captures[id] = row;
 					captures.Add(row);
@@ -353,10 +354,10 @@ namespace GameServer
 			}
 			else
 			{
-				// wiped out: the ones below the dungeon's level die, the others are hurt
+				// wiped out: the ones below half the dungeon's level die (3: revival), the others are hurt (1: treatment)
 				foreach (Row m in members)
 				{
-					R.Set(m, "dead_flg", R.L(m, "level") < R.L(d, "level") ? 3 : 1);
+					R.Set(m, "dead_flg", R.L(m, "level") * 2 < R.L(d, "level") ? 3 : 1);
 				}
 			}
 			p.Sorties.Remove(partyId);

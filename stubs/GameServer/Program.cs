@@ -14,6 +14,7 @@ using System.Threading.Tasks;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Http;
+using Microsoft.Extensions.Hosting;
 using Microsoft.Extensions.Logging;
 
 namespace GameServer
@@ -40,8 +41,9 @@ namespace GameServer
 			builder.WebHost.UseUrls("http://127.0.0.1:" + port);
 			var app = builder.Build();
 			app.Run(Handle);
+			app.Start();
 			Console.WriteLine("game-server stand-in listening on 127.0.0.1:" + port);
-			app.Run();
+			app.WaitForShutdown();
 		}
 
 		static async Task Handle(HttpContext http)
@@ -83,7 +85,11 @@ namespace GameServer
 			{
 				try
 				{
-					answer = handler(ctx);
+					// one request at a time: the players' rows are plain lists
+					lock (routes)
+					{
+						answer = handler(ctx);
+					}
 				}
 				catch (GameError e)
 				{

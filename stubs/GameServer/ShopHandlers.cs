@@ -464,10 +464,6 @@ namespace GameServer
 			Player p = c.P;
 			var ch = new Changes();
 			List<string> ids = c.Indexed("equipment[trn_character_stack_id]", "");
-			if (ids.Count == 0)
-			{
-				throw new GameError("志士が選択されていません", 154);
-			}
 			foreach (string id in ids)
 			{
 				Equip.SetSlots(p, ch, long.Parse(id), Equip.Parts.ToDictionary(x => x, x => 0L));

@@ -105,7 +105,7 @@ public static class AES
                     {
                         // 復元後のバイト数
                         byte[] dst_byte = new byte[dec.Length];
-                        csDecrypt.Read(dst_byte , 0 , dst_byte.Length);
+                        for (int read = 0, n; (n = csDecrypt.Read(dst_byte, read, dst_byte.Length - read)) > 0; read += n) { }
 
                         decryptString = Encoding.UTF8.GetString(dst_byte).TrimEnd('\0');
                     }

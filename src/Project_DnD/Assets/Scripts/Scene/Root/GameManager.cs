@@ -40,11 +40,9 @@ public class GameManager : util.MonoSingleton<GameManager>
     /// </summary>
     public event Action<string> OnSceneResume;
 
-    // 開いている追加シーン
-    private List<string> additiveScenes = new List<string>();
-
-    // 実行中のシーン遷移
+    // 実行中のシーン遷移と遷移先
     private IEnumerator changeSceneRoutine;
+    private string changingSceneName;
 
     #endregion
 
@@ -193,7 +191,7 @@ public class GameManager : util.MonoSingleton<GameManager>
     /// シーンを切り替える(メニューバーも隠す)
     /// </summary>
     /// <param name="sceneName">シーン名</param>
-    /// <param name="isForce">true:遷移中でも切り替える</param>
+    /// <param name="isForce">true:同じシーンへ遷移中でも切り替え直す</param>
     public void ChangeScene( string sceneName, bool isForce = false )
     {
         StartChangeScene( sceneName, false, isForce );
@@ -214,7 +212,6 @@ public class GameManager : util.MonoSingleton<GameManager>
     /// <param name="sceneName">シーン名</param>
     public void AdditiveSecne( string sceneName )
     {
-        additiveScenes.Add( sceneName );
         SceneManager.LoadSceneAsync( sceneName, LoadSceneMode.Additive );
     }
 
@@ -224,13 +221,6 @@ public class GameManager : util.MonoSingleton<GameManager>
     /// <param name="sceneName">シーン名</param>
     public void UnloadScene( string sceneName )
     {
-        if( !additiveScenes.Contains( sceneName ) )
-        {
-            Debug.LogWarning( "UnloadScene : not additive scene -> " + sceneName );
-            return;
-        }
-
-        additiveScenes.Remove( sceneName );
         StartCoroutine( UnloadSceneCoroutine( sceneName ) );
     }
 
@@ -238,14 +228,17 @@ public class GameManager : util.MonoSingleton<GameManager>
     {
         if( changeSceneRoutine != null )
         {
-            if( !isForce )
+            // 同じシーンへの遷移中(ボタンの連打)は無視する
+            if( sceneName == changingSceneName && !isForce )
             {
-                Debug.LogWarning( "ChangeScene : busy -> " + sceneName );
                 return;
             }
+
+            // 別のシーンへの遷移は新しい方を優先する
             StopCoroutine( changeSceneRoutine );
         }
 
+        changingSceneName = sceneName;
         changeSceneRoutine = ChangeSceneCoroutine( sceneName, isSubScene );
         StartCoroutine( changeSceneRoutine );
     }
@@ -262,7 +255,6 @@ public class GameManager : util.MonoSingleton<GameManager>
             MenuManager.instance.HideBar();
         }
 
-        additiveScenes.Clear();
         currentSubScene = sceneName;
 
         AsyncOperation operation = SceneManager.LoadSceneAsync( sceneName, LoadSceneMode.Single );
@@ -286,6 +278,7 @@ public class GameManager : util.MonoSingleton<GameManager>
         yield return StartCoroutine( MenuManager.instance.FadeOut() );
 
         changeSceneRoutine = null;
+        changingSceneName = null;
     }
 
     private IEnumerator UnloadSceneCoroutine( string sceneName )
