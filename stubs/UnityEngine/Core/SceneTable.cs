@@ -10,12 +10,26 @@ namespace UnityEngine
 		/// <summary>Scene name → type names (short or full) of behaviours added at the top of the scene, in order.</summary>
 		public static readonly Dictionary<string, string[]> Extras = new Dictionary<string, string[]>
 		{
+			// Title, terms, tutorial, login, Loading, Start
+			// MyPage, parties, characters, status, logs
+			// battlefield, ranking, capture, quests
+			// shop, blacksmith, enchant, royal shop
+			// gacha, gold purchase
+			// temple
+			// mailbox, book, options, settings, menu, navigator, sorting
 		};
 
 		/// <summary>"Type.field" (short or full type name) → the editor value: an int gives an array's length
 		/// (its elements filled like any field), an array gives the elements, anything else the value itself.</summary>
 		public static readonly Dictionary<string, object> Values = new Dictionary<string, object>
 		{
+			// Title, terms, tutorial, login, Loading, Start
+			// MyPage, parties, characters, status, logs
+			// battlefield, ranking, capture, quests
+			// shop, blacksmith, enchant, royal shop
+			// gacha, gold purchase
+			// temple
+			// mailbox, book, options, settings, menu, navigator, sorting
 		};
 
 		internal static string[] ExtrasOf(string scene)
