@@ -15,7 +15,7 @@ namespace Game.Tests
 	public sealed class Play : IDisposable
 	{
 		static readonly string root = FindRoot();
-		static readonly string config = new DirectoryInfo(AppContext.BaseDirectory).Parent.Parent.Name;
+		static readonly string config = new DirectoryInfo(AppContext.BaseDirectory).Parent.Name;
 
 		public readonly string DataPath = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 		readonly Process server;
