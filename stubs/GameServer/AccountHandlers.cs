@@ -26,6 +26,7 @@ namespace GameServer
 			routes["player/clan_naming"] = c => Naming(c, "player_name_update_request[clan_name]", "clan_name");
 			routes["serial/register"] = Serial;
 			routes["kouken/get"] = KoukenGet;
+			routes["mypage/get"] = MypageGet;
 			routes["payment/status"] = c => new Row(Master.Setting("payment_status"));
 			routes["payment/verify_receipt_android"] = VerifyAndroid;
 			routes["payment/verify_receipt_iphone"] = VerifyIos;
@@ -80,7 +81,13 @@ namespace GameServer
 			}
 
 			Row np = Master.Setting("new_player");
-			var p = Players.Add(new Player((name + clan + c.Now.Ticks).GetHashCode()));
+			// the player's dice are seeded by what it registered with, so the same requests draw the same results
+			int seed = 17;
+			foreach (char letter in name + clan + c.F("birthday"))
+			{
+				seed = seed * 31 + letter;
+			}
+			var p = Players.Add(new Player(seed));
 			var ch = new Changes();
 			p.Info = new Row
 			{
@@ -147,12 +154,13 @@ namespace GameServer
 			return r;
 		}
 
-		static string NewKey(Random rng, int length, string chars)
+		/// <summary>A random key (token, session, password): not from the player's dice, so two players never share one.</summary>
+		static string NewKey(int length, string chars)
 		{
 			var sb = new StringBuilder();
 			for (int i = 0; i < length; i++)
 			{
-				sb.Append(chars[rng.Next(chars.Length)]);
+				sb.Append(chars[Random.Shared.Next(chars.Length)]);
 			}
 			return sb.ToString();
 		}
@@ -165,9 +173,9 @@ namespace GameServer
 				throw new GameError("プレイヤー情報が見つかりません", 2);
 			}
 			const string hex = "0123456789abcdef";
-			p.Token = NewKey(p.Rng, 32, hex);
-			p.SessionId = NewKey(p.Rng, 26, hex);
-			p.ValidateId = NewKey(p.Rng, 16, hex);
+			p.Token = NewKey(32, hex);
+			p.SessionId = NewKey(26, hex);
+			p.ValidateId = NewKey(16, hex);
 			c.SessionId = p.SessionId;
 
 			// the first login of a day: continued-login bonus, delivered to the present box
@@ -196,7 +204,8 @@ namespace GameServer
 			long kishinDungeon = R.L(Master.Server, "kishin_release_dungeon");
 			var result = new Row
 			{
-				["mst_key"] = Master.TableNames.ToArray(),
+				// the tables to download: none when the client already has this master version
+				["mst_key"] = c.F("client_info[mst_version]") == Master.Version ? new string[0] : Master.TableNames.ToArray(),
 				["appli_version"] = Master.Server["appli_version"],
 				["mst_version"] = Master.Version,
 				["token"] = p.Token,
@@ -291,7 +300,7 @@ namespace GameServer
 		static Row ChangeOver(Ctx c)
 		{
 			Player p = c.P;
-			p.Password = NewKey(p.Rng, 10, "ABCDEFGHJKLMNPQRSTUVWXYZ23456789");
+			p.Password = NewKey(10, "ABCDEFGHJKLMNPQRSTUVWXYZ23456789");
 			Row r = Resp.Ok();
 			r["trn_change_over"] = new Row { ["password"] = p.Password };
 			return r;
@@ -369,6 +378,21 @@ namespace GameServer
 				["end_datetime"] = R.Date(start.AddMonths(1).AddSeconds(-1)),
 				["reward"] = Master.Server["kouken_rewards"],
 			};
+			return r;
+		}
+
+		/// <summary>MyPage: quests ready to claim, unread messages and the news banners showing now (server.information).</summary>
+		static Row MypageGet(Ctx c)
+		{
+			Player p = c.P;
+			Row r = Resp.Ok();
+			r["can_clear_quest_count"] = p.Quests.Values.Count(f => f == Quest.Complete);
+			r["not_read"] = p.Messages.Count(m => R.L(m, "view_flg") == 0);
+			r["information_update_flg"] = 0;
+			r["current_datetime"] = R.Date(c.Now);
+			r["mst_information"] = Master.List("information")
+				.Where(i => DateTime.Parse(R.S(i, "start_datetime")) <= c.Now && c.Now <= DateTime.Parse(R.S(i, "end_datetime")))
+				.OrderByDescending(i => R.L(i, "priority")).ToArray();
 			return r;
 		}
 

@@ -174,7 +174,8 @@ namespace GameServer
 			};
 		}
 
-		const int PageSize = 20;
+		/// <summary>Messages a page of the list (server.message_page_size).</summary>
+		static int PageSize { get { return R.I(Master.Server, "message_page_size"); } }
 
 		/// <summary>page (from 1): the list; message_id: one message's detail, which marks it read.</summary>
 		static Row GetMessage(Ctx c)

@@ -1,4 +1,4 @@
-// Stand-in for the SQLiteUnityKit plug-in's DataRow: one row, column name to value (long, double, string, byte[] or
+// Stand-in for the SQLiteUnityKit plug-in's DataRow: one row, column name to value (int, double, string, byte[] or
 // null, as SQLite holds it). A column the row does not have reads as null, as the game's readers expect.
 using System.Collections.Generic;
 

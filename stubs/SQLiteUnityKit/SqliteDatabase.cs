@@ -62,7 +62,8 @@ public class SqliteDatabase
 		}
 	}
 
-	/// <summary>The rows of the query, each value as SQLite holds it: long, double, string, byte[], or null.</summary>
+	/// <summary>The rows of the query, each value as SQLite holds it: int (an integer, as the game's readers set it
+	/// straight into int fields), double, string, byte[], or null.</summary>
 	public DataTable ExecuteQuery(string query)
 	{
 		DataTable table = new DataTable();
@@ -83,7 +84,8 @@ public class SqliteDatabase
 							// of the first table
 							if (!row.ContainsKey(reader.GetName(i)))
 							{
-								row.Add(reader.GetName(i), reader.IsDBNull(i) ? null : reader.GetValue(i));
+								object value = reader.IsDBNull(i) ? null : reader.GetValue(i);
+								row.Add(reader.GetName(i), value is long number ? (int)number : value);
 							}
 						}
 						table.Rows.Add(row);

@@ -37,4 +37,13 @@ public class WebViewObject : MonoBehaviour
 	{
 		visible = v;
 	}
+
+	/// <summary>What the shown page sends the game (Unity.call(message) in its script), as the plug-in hands it on.</summary>
+	public void CallFromJS(string message)
+	{
+		if (callback != null)
+		{
+			callback(message);
+		}
+	}
 }

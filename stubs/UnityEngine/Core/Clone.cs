@@ -29,6 +29,7 @@ namespace UnityEngine
 				copy.activeFlag = source.activeFlag;
 				foreach (KeyValuePair<object, object> pair in new List<KeyValuePair<object, object>>(map))
 					if (pair.Key is Component from) CopyFields(from, (Component)pair.Value, map);
+				copy.tr.parentTr = null;	// the copied Transform fields name the original's parent: the copy has none yet
 				if (Object.Alive(parent)) copy.tr.Attach(parent);
 				else EngineLoop.AddRoot(copy, null);
 				Lifecycle.Refresh(copy);

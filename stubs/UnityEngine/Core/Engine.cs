@@ -170,6 +170,7 @@ namespace UnityEngine
 			if (type.IsEnum)
 				return long.TryParse(arg, out long number) ? Enum.ToObject(type, number) : Enum.Parse(type, arg, true);
 			if (type == typeof(bool)) return arg == "1" || bool.Parse(arg == "0" ? "false" : arg);
+			if (typeof(Component).IsAssignableFrom(type)) return LiveInHierarchy().FindAll(type.IsInstanceOfType)[int.Parse(arg)];
 			return Convert.ChangeType(arg, type, CultureInfo.InvariantCulture);
 		}
 

@@ -153,6 +153,18 @@ namespace UnityEngine.SceneManagement
 			}
 		}
 
+		/// <summary>The name of the scene being built (null between loads).</summary>
+		internal static string BuildingName() { return building != null ? building.name : null; }
+
+		/// <summary>Whether the type is one of the extras of the scene being built (it stands at the scene's top).</summary>
+		internal static bool IsBuildingExtra(Type type)
+		{
+			if (building == null) return false;
+			foreach (string extra in SceneTable.ExtrasOf(building.name))
+				if (FindType(extra) == type) return true;
+			return false;
+		}
+
 		static void Unload(string name)
 		{
 			SceneData scene = scenes.Find(s => s.name == name);

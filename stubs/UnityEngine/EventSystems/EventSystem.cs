@@ -36,7 +36,7 @@ namespace UnityEngine.EventSystems
 		}
 
 		/// <summary>
-		/// A tap (finger down and up) on <paramref name="go"/>: enter, pointer down, selection of the object,
+		/// A tap (finger down and up) on <paramref name="go"/>: selection of the object, enter, pointer down, select,
 		/// pointer up, click, exit — each sent to the nearest object up the hierarchy that handles it, as Unity does.
 		/// Returns false when nothing there handles a pointer event.
 		/// </summary>
@@ -45,9 +45,10 @@ namespace UnityEngine.EventSystems
 			EventSystem es = current;
 			PointerEventData data = new PointerEventData(es);
 			bool handled = false;
+			// the tapped object is the selected one from the moment the finger enters it (the game's PointerEnter entries read it)
+			es.SetSelectedGameObject(go);
 			EventTrigger.Run(go, EventTriggerType.PointerEnter, data);
 			handled |= Send<IPointerDownHandler>(go, h => h.OnPointerDown(data));
-			es.SetSelectedGameObject(go);
 			EventTrigger.Run(go, EventTriggerType.Select, data);
 			handled |= Send<IPointerUpHandler>(go, h => h.OnPointerUp(data));
 			handled |= Send<IPointerClickHandler>(go, h => h.OnPointerClick(data));

@@ -40,7 +40,7 @@ namespace UnityEngine
 	/// <summary>A text file in the project: blank ones hold no text.</summary>
 	public class TextAsset : Object
 	{
-		private readonly string m_Text = "";
+		internal string m_Text = "";
 
 		public string text { get { return m_Text; } }
 	}

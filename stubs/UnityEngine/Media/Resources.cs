@@ -2,7 +2,7 @@
 // the game's art is not here, so each asset asked for is a blank placeholder of the asked type named after the
 // asset: a GameObject is an inactive prefab template (Instantiate gives a live copy), a component type a template
 // holding one, anything else a new blank object. An untyped Resources.Load is the prefab of the game's component
-// class of that name when there is one, else a (blank) TextAsset.
+// class of that name when there is one, else a TextAsset, blank unless the scene table holds its text ("Resources/path").
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -24,6 +24,7 @@ namespace UnityEngine
 			}
 			Object asset = (Object)Activator.CreateInstance(type, true);
 			asset.name = name;
+			if (asset is TextAsset text && SceneTable.Values.TryGetValue("Resources/" + path, out object given)) text.m_Text = (string)given;
 			return asset;
 		}
 

@@ -22,6 +22,7 @@ namespace UnityEngine.UI
 		public RectTransform content
 		{
 			get { return m_Content; }
+			set { m_Content = value; }
 		}
 
 		public bool horizontal

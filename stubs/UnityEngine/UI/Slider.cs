@@ -1,5 +1,5 @@
 // Stand-in for Unity's UnityEngine.UI.Slider (engine not available here): keeps its value within its range
-// (0 to 1, Unity's default).
+// (0 to 1, Unity's default); the player's `type` drags it.
 namespace UnityEngine.UI
 {
 	public class Slider : Selectable
@@ -12,6 +12,15 @@ namespace UnityEngine.UI
 		{
 			get { return m_Value; }
 			set { m_Value = System.Math.Clamp(value, m_MinValue, m_MaxValue); }
+		}
+
+		/// <summary>Player hook (`type FIELD VALUE`): the handle dragged to that value (its onValueChanged is editor-wired:
+		/// the player taps that handler, then releases with the EventTrigger's OnPointerUp).</summary>
+		internal override bool EngineType(string text)
+		{
+			if (!float.TryParse(text, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float v)) return false;
+			value = v;
+			return true;
 		}
 	}
 }

@@ -129,9 +129,9 @@ namespace Dialog {
           return;
         }
 
-        PlayerPrefsHelper.RegisterFlag = 2;                           // レビュー完了フラグオン
-
       }
+
+      PlayerPrefsHelper.RegisterFlag = 2;                             // レビュー完了フラグオン
 
     }
 

@@ -133,7 +133,7 @@ public class PresentScene : MonoBehaviour {
         }
         tempList2.AddRange(tempList1);
 
-        notReceivedCount = 0;
+        if(page == 1) notReceivedCount = 0;
         int receivingCount = 0;
         for(int i = 0; i < tempList2.Count; i++) {
             Present.PresentCellButton button = Instantiate(cellButton);
@@ -146,7 +146,7 @@ public class PresentScene : MonoBehaviour {
                 notReceivedCount++;
             }
         }
-        bulkButton.interactable = receivingCount > 0;
+        bulkButton.interactable = receivingCount > 0 || (page > 1 && bulkButton.interactable);
 
         UpdateCountText();
 
@@ -172,13 +172,15 @@ public class PresentScene : MonoBehaviour {
 
     public void NextMessageList(BaseEventData eventData) {
         if(isPresentListEnd) return;
+        page++;
+        LoadPresentList();
     }
 
     public void Onclick_PresentBox(Present.PresentCellButton pcb) {
         presentCellButton = pcb;
         util.MonoSingleton<AudioManager>.instance.PlayYes();
         util.MonoSingleton<DialogManager>.instance.waitDialog.Connecting();
-        isNewMessageOpen = pcb.box.view_flg == 1;
+        isNewMessageOpen = pcb.box.view_flg == 0;
         var param = new send.send_GetMessage(0, pcb.box.message_id);
         util.MonoSingleton<HttpManager>.instance.Post(URL.GET_MESSAGE, param, GetMessageDetailCallback);
     }
@@ -254,6 +256,7 @@ public class PresentScene : MonoBehaviour {
     // 再度読み込み
     public void ConfirmMessageCallback(int n) {
         page = 1;
+        isPresentListEnd = false;
         scrollView.content.DestroyChildren();
         LoadPresentList();
     }
