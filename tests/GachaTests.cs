@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Text.Json;
 using UnityEngine;
 using UnityEngine.Purchasing;
@@ -202,8 +201,7 @@ namespace Game.Tests
 
 		static void Start(Play play)
 		{
-			int port = (int)typeof(Play).GetField("port", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(play);
-			Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + port);
+			Environment.SetEnvironmentVariable("http_proxy", play.Proxy);
 			Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", play.DataPath);
 			Engine.Reset();
 			Engine.LoadScene("Title");

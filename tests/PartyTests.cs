@@ -168,6 +168,20 @@ namespace Game.Tests
 			}
 		}
 
+		[Fact]
+		public void Job27_TheListsEquipButtonOpensTheSlotCharactersStatus()
+		{
+			using (Play play = new Play())
+			{
+				string output = play.Run(Lines(NewPlayer, FirstParty, "tap MyPageCharacterButton#1.OnClick_CharacterButton", "tap OnClick_SoubiButton",
+					Mark("status"), "show"));
+				string status = After(output, "status");
+				Assert.Contains("◆部隊編成", status);	// the list stays under the status
+				Assert.Contains("◆ステータス", status);
+				Assert.Contains("沖田 総司\n1\n", status);
+			}
+		}
+
 		#endregion
 
 		#region 19 sortie guards
@@ -514,17 +528,32 @@ namespace Game.Tests
 		#region 26 news banners
 
 		[Fact]
-		public void Job26_BannersShowTheNewsInPeriodAndOpenTheirPage()
+		public void Job26_BannersTurnThroughTheNewsInPeriodAndOpenTheirPage()
 		{
 			using (Play play = new Play())
 			{
-				// the first banner has turned to the second by the time MyPage settles (every 3 s)
-				string output = play.Run(Lines(NewPlayer, "tap OnClickBanner"));
-				Assert.Matches(new Regex("WebView: http://[^/]+/site/information/2\n"), output);
+				// by priority: information 1, after 3 s information 2; its turning animation ends, 3 s later information 1 again
+				string output = play.Run(Lines(NewPlayer, "wait 3.5", "tap OnClickBanner", "tap OnAnimationEnd", "wait 3.5", "tap OnClickBanner"));
+				Assert.Matches(new Regex("WebView: http://[^/]+/site/information/2\n(.*\n)*WebView: http://[^/]+/site/information/1\n"), output);
 				Assert.DoesNotContain("information/3", output);	// its period is over
 			}
 		}
 
+
+		[Theory]
+		[InlineData(1, true)]	// a time-limited battlefield began a minute ago: 60 minutes to go from its start
+		[InlineData(120, false)]	// over: the board is hidden
+		public void Job26_TheBoardCountsDownATimeLimitedBattlefieldWhileItLasts(int minutesAgo, bool shown)
+		{
+			using (Play play = new Play())
+			{
+				play.Run(NewPlayer);
+				play.Query("update trn_player set timelimit_dungeon_start_datetime = '" + DateTime.Now.AddMinutes(-minutesAgo).ToString("yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture) + "'");
+				string output = play.Run(Lines(LoggedIn, "show"));
+				Assert.Equal(shown, Regex.IsMatch(output, "\n時限戦場 終了まで 5[89]:[0-5][0-9]\n"));
+				Assert.Equal(shown, output.Contains("時限戦場"));
+			}
+		}
 		#endregion
 	}
 }

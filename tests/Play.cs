@@ -21,6 +21,9 @@ namespace Game.Tests
 		readonly Process server;
 		readonly int port;
 
+		/// <summary>The http_proxy setting that points the game at this play's server.</summary>
+		public string Proxy { get { return "http://127.0.0.1:" + port; } }
+
 		public Play()
 		{
 			Directory.CreateDirectory(DataPath);
@@ -42,7 +45,7 @@ namespace Game.Tests
 		public string Run(params string[] lines)
 		{
 			ProcessStartInfo info = Start("example", "example", "");
-			info.Environment["http_proxy"] = "http://127.0.0.1:" + port;
+			info.Environment["http_proxy"] = Proxy;
 			info.Environment["UNITY_PERSISTENT_DATA_PATH"] = DataPath;
 			using (Process game = Process.Start(info))
 			{

@@ -15,6 +15,7 @@ namespace UnityEngine
 			// MyPage, parties, characters, status, logs
 			{ "MyPage", new[] { "MyPage.MyPagePartySelectPanel", "MyPage.MyPagePartyDetailPanel", "MyPage.MyPageBreakUpPanel" } },	// the panels side by side, each shown or hidden alone
 			{ "Status", new[] { "StatusPanel", "ItemStatus" } },	// the status panel and the item popup, beside the root
+			{ "Log", new[] { "DetailLogPanel" } },	// the battle log panel, beside the list
 			// battlefield, ranking, capture, quests
 			{ "BattleFieldMap", new[] { "SubTitle", "BattleFieldMapZoom", "BattleFieldMapNormalDungeonPanel", "BattleFieldMapDungeonPanel",
 				"BattleFieldMapSpecialDungeonSeriesPanel", "BattleFieldMapSpecialDungeonInfoPanel", "BattleFieldNormalDungeonLastButton" } },
@@ -40,8 +41,7 @@ namespace UnityEngine
 		};
 
 		/// <summary>"Type.field" (short or full type name) → the editor value: an int gives an array's length
-		/// (its elements filled like any field), an array gives the elements, a Prefab the template of a GameObject
-		/// field, a SceneObject the scene object of one, anything else the value itself.
+		/// (its elements filled like any field), an array gives the elements, anything else the value itself.
 		/// "arrayField[i].field" gives the value of one element's field (the element object is named so);
 		/// "Type.gameObject" names the engine components (Button, Image...) beside it on its object;
 		/// "Scene/Type.field" holds in that scene only; "Type.activeSelf": false leaves its object inactive; "Type.field.prefab": false makes a field under a prefab header a scene object; a behaviour's type name given to a GameObject field gives the object holding it (a template when it is not in the scene); "Type.field.child": true gives a field an object of its own below its owner (not the scene's one of its type); "Resources/path" gives the text of a TextAsset the game
@@ -70,13 +70,17 @@ namespace UnityEngine
 			{ "StatusScene.skillRankIcons", 3 },	// mst_class_skill rank 1-3
 			{ "StatusScene.tabName", new[] { "成長", "装備", "スキル" } },	// tab index 0 growth, 1 equipment, 2 skills
 			{ "StatusScene.itemStatus.prefab", false }, { "StatusScene.statusPanel.prefab", false },	// placed in the scene: Start fills them
+			{ "StatusEquipButton.itemStatus.prefab", false },	// the scene's item popup, which a held slot opens
 			{ "StatusPanel.textParameter", 12 },	// level, next exp, hp, str, dex, pie, vit, int, agi, luk, organization, thought
 			{ "StatusPanel.spriteRarityCharacter", 6 },	// def.Rarity C..GL
 			{ "StatusGrowthBar.imageStar", 5 },	// growth 0-4 shows 1-5 stars
 			{ "StatusGrowthBar.spriteStars", 2 },	// dark, lit
+			{ "WeaponStatusInfo.typeSources", 3 },	// the item popup: weapon category 1-3 (mst_weapon)
+			{ "WeaponStatusInfo.enchantSkillCells", 3 },	// the 3 enchant slots (Equipment.GetEnchants)
+			{ "GuardStatusInfo.enchantSkillCells", 3 },
 			{ "LogScene.ranks", 6 },	// result rank
-			{ "LogScene.logButton", new Prefab("UnityEngine.UI.Image", "LogButton") },	// the row prefab: its background image and its script
-			{ "LogButton.detailLogPanel", new SceneObject("DetailLogPanel") },	// the battle log panel the rows open
+			{ "LogScene.logButton", "LogButton" }, { "LogButton.gameObject", new[] { "Image" } },	// the row prefab: its script and background
+			{ "LogButton.detailLogPanel", "DetailLogPanel" }, { "DetailLogPanel.activeSelf", false },	// the battle log panel the rows open
 			{ "LogScene.partyIndexSprites", 10 },
 			{ "DetailLogPanel.pageButton", 4 },	// first, prev, next, last
 			{ "DetailLogPanel.enemies", 5 },	// 0-2 for one or three monsters, 3-4 for two
@@ -88,7 +92,6 @@ namespace UnityEngine
 			{ "dungeonSeriesButtons[3].series_id", 1031 }, { "dungeonSeriesButtons[4].series_id", 1041 }, { "dungeonSeriesButtons[5].series_id", 1051 },
 			{ "dungeonSeriesButtons[6].series_id", 1061 }, { "dungeonSeriesButtons[7].series_id", 1071 }, { "dungeonSeriesButtons[8].series_id", 1081 },
 			{ "dungeonSeriesButtons[9].series_id", 1091 },
-			{ "Resources/Data/mapZoomData", "1001\t0\t0\t2\n1011\t0\t0\t2\n1021\t0\t0\t2\n1031\t0\t0\t2\n1041\t0\t0\t2\n1051\t0\t0\t2\n1061\t0\t0\t2\n1071\t0\t0\t2\n1081\t0\t0\t2\n1091\t0\t0\t2" },	// series, zoom x, y, scale (BattleFieldMapZoom)
 			{ "BattleFieldMapDungeonPanel.activeSelf", false }, { "BattleFieldMapCheckDungeonPanel.activeSelf", false },	// panels opened later
 			{ "BattleFieldMapSpecialDungeonSeriesPanel.activeSelf", false }, { "BattleFieldMapSpecialDungeonInfoPanel.activeSelf", false },
 			{ "SortieAnimationPanel.activeSelf", false }, { "SortieAnimationPanel.partyNums", 10 },	// party index 0-9
@@ -190,29 +193,6 @@ namespace UnityEngine
 			{ "ReviewDialog.questionString", new[] { "依頼達成おめでとうございます！\nよろしければこのゲームを評価してください", "このゲームを評価してください" } },	// def ReviewType order
 			{ "ReviewDialog.responseString", new[] { "ご評価ありがとうございました", "ありがとうございます！\nストアでもぜひ評価をお願いします" } },	// not five stars, five stars
 		};
-
-		/// <summary>The editor value of a GameObject field that names a prefab: the behaviours (short or full type names) it carries.</summary>
-		public sealed class Prefab
-		{
-			internal readonly string[] types;
-
-			public Prefab(params string[] types)
-			{
-				this.types = types;
-			}
-		}
-
-		/// <summary>The editor value of a GameObject field that names an object of the scene, hidden at first: the behaviour
-		/// (short or full type name) it holds.</summary>
-		public sealed class SceneObject
-		{
-			internal readonly string type;
-
-			public SceneObject(string type)
-			{
-				this.type = type;
-			}
-		}
 
 		internal static string[] ExtrasOf(string scene)
 		{

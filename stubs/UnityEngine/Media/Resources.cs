@@ -2,7 +2,8 @@
 // the game's art is not here, so each asset asked for is a blank placeholder of the asked type named after the
 // asset: a GameObject is an inactive prefab template (Instantiate gives a live copy), a component type a template
 // holding one, anything else a new blank object. An untyped Resources.Load is the prefab of the game's component
-// class of that name when there is one, else a TextAsset, blank unless the scene table holds its text ("Resources/path").
+// class of that name when there is one, else a TextAsset: the text of the data file the game ships under
+// src/Assets/Resources/ (copied beside the game as Resources/), blank when there is none.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -24,7 +25,6 @@ namespace UnityEngine
 			}
 			Object asset = (Object)Activator.CreateInstance(type, true);
 			asset.name = name;
-			if (asset is TextAsset text && SceneTable.Values.TryGetValue("Resources/" + path, out object given)) text.m_Text = (string)given;
 			return asset;
 		}
 
@@ -74,6 +74,11 @@ namespace UnityEngine
 			if (!s_Loaded.TryGetValue((type, path), out asset) || asset == null)
 			{
 				asset = Placeholder.Make(type, path);
+				string folder = System.IO.Path.Combine(AppContext.BaseDirectory, "Resources", System.IO.Path.GetDirectoryName(path));
+				string name = System.IO.Path.GetFileName(path) + ".";
+				if (asset is TextAsset text && System.IO.Directory.Exists(folder))
+					foreach (string file in System.IO.Directory.GetFiles(folder))
+						if (System.IO.Path.GetFileName(file).StartsWith(name)) text.m_Text = System.IO.File.ReadAllText(file);
 				s_Loaded[(type, path)] = asset;
 			}
 			return asset;
