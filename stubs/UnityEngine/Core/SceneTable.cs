@@ -71,6 +71,7 @@ namespace UnityEngine
 			{ "StatusScene.tabName", new[] { "成長", "装備", "スキル" } },	// tab index 0 growth, 1 equipment, 2 skills
 			{ "StatusScene.itemStatus.prefab", false }, { "StatusScene.statusPanel.prefab", false },	// placed in the scene: Start fills them
 			{ "StatusEquipButton.itemStatus.prefab", false },	// the scene's item popup, which a held slot opens
+			{ "StatusScene.subTitle.child", true },	// its own title, not the one of the list it is opened over
 			{ "StatusPanel.textParameter", 12 },	// level, next exp, hp, str, dex, pie, vit, int, agi, luk, organization, thought
 			{ "StatusPanel.spriteRarityCharacter", 6 },	// def.Rarity C..GL
 			{ "StatusGrowthBar.imageStar", 5 },	// growth 0-4 shows 1-5 stars
