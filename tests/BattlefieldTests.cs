@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using Xunit;
+using static Game.Tests.Play;
 
 namespace Game.Tests
 {
@@ -10,22 +11,6 @@ namespace Game.Tests
 	/// game-server stand-in.</summary>
 	public class BattlefieldTests
 	{
-		/// <summary>The modal dialog's Yes button (the dialogs stand first in the hierarchy, Yes first among their buttons).</summary>
-		const string Yes = "tap Button#0.OnPointerClick";
-		/// <summary>Closes a modal dialog's message.</summary>
-		const string Close = "tap ModalDialog#0.OnClick_Close";
-
-		/// <summary>A new player registered and logged in, past the login bonus, at MyPage.</summary>
-		static readonly string[] NewPlayer =
-		{
-			"tap OnClick_StartButton", "tap OnClick_TermsYes", "tap OnClick_Skip", "tap OnClick_RegisterButton",
-			"tap OnClick_RegisterYesButton", "tap OnClick_End", "tap OnClick_StartButton",
-			"tap OnClick_StratButton", "tap OnClick_StratButton", "tap OnClick_StratButton",
-		};
-
-		/// <summary>A later run of the same player: logged in, at MyPage (or Capture when captured warriors wait).</summary>
-		static readonly string[] LoggedIn = { "tap OnClick_StartButton", "tap OnClick_StratButton" };
-
 		/// <summary>MyPage → battlefield map → the first region (series 1001) → its first flag (江戸市中): the sortie check.</summary>
 		static readonly string[] ToEdo =
 		{
@@ -38,31 +23,9 @@ namespace Game.Tests
 		/// <summary>At MyPage, the first party (the last button: they are made from the largest index) is collected.</summary>
 		static readonly string[] Collect = { "wait 1", "tap MyPagePartyButton#9.OnClick_PartyButton", "wait 3" };
 
-		static string[] Lines(params object[] parts)
-		{
-			return parts.SelectMany(p => p is string[] many ? many : new[] { (string)p }).ToArray();
-		}
-
 		static string[] Taps(string tap, int times)
 		{
 			return Enumerable.Repeat(tap, times).ToArray();
-		}
-
-		/// <summary>A line that marks the output (the player answers an unknown handler with a line naming it).</summary>
-		static string Mark(string name)
-		{
-			return "tap ___" + name;
-		}
-
-		/// <summary>What was printed after the mark up to the next one.</summary>
-		static string After(string output, string name)
-		{
-			string mark = "no live behaviour has a method ___";
-			int start = output.IndexOf(mark + name + "\n", StringComparison.Ordinal);
-			Assert.True(start >= 0, "mark " + name + " not reached");
-			start += mark.Length + name.Length + 1;
-			int end = output.IndexOf(mark, start, StringComparison.Ordinal);
-			return end < 0 ? output.Substring(start) : output.Substring(start, end - start);
 		}
 
 		static long Count(Play play, string sql)

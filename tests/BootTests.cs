@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
+using static Game.Tests.Play;
 
 namespace Game.Tests
 {
@@ -10,8 +11,6 @@ namespace Game.Tests
 	/// login bonus, played from Title against the game-server stand-in.</summary>
 	public class BootTests
 	{
-		/// <summary>The modal dialog's Yes / No buttons: the dialogs stand first in the hierarchy, Yes first among their buttons.</summary>
-		const string Yes = "tap Button#0.OnPointerClick";
 		const string No = "tap Button#1.OnPointerClick";
 
 		/// <summary>The first run: terms, slides skipped, the prefilled player registered, back at Title.</summary>
@@ -20,17 +19,6 @@ namespace Game.Tests
 			"tap OnClick_StartButton", "tap OnClick_TermsYes", "tap OnClick_Skip", "tap OnClick_RegisterButton",
 			"tap OnClick_RegisterYesButton", "tap OnClick_End",
 		};
-
-		static string[] Lines(params object[] parts)
-		{
-			return parts.SelectMany(p => p is string[] many ? many : new[] { (string)p }).ToArray();
-		}
-
-		/// <summary>A line that marks the output (the player answers an unknown handler with a line naming it).</summary>
-		static string Mark(string name)
-		{
-			return "tap ___" + name;
-		}
 
 		/// <summary>What was printed before the mark, since the mark before it.</summary>
 		static string Shown(string output, string name)
@@ -117,13 +105,15 @@ namespace Game.Tests
 			}
 		}
 
-		[Fact]
-		public void TutorialSlidesSkipToRegistration()
+		[Theory]
+		[InlineData("tap OnClick_Skip")]
+		[InlineData("tap OnClick_Next;tap OnClick_Next")]
+		public void TutorialSlidesGoOnToRegistration(string slides)
 		{
 			using (Play play = new Play())
 			{
-				string output = play.Run("tap OnClick_StartButton", "tap OnClick_TermsYes", "tap OnClick_Skip",
-					Probe("TutorialScene"), "show", Mark("end"));
+				string output = play.Run(Lines("tap OnClick_StartButton", "tap OnClick_TermsYes", slides.Split(';'),
+					Probe("TutorialScene"), "show", Mark("end")));
 
 				Assert.True(IsLive(output, "TutorialScene"));
 				Assert.Contains("無名の侍\n無所属\n", output);

@@ -5,6 +5,7 @@ using System.Text.Json;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
+using static Game.Tests.Play;
 
 namespace Game.Tests
 {
@@ -25,12 +26,6 @@ namespace Game.Tests
 
 		/// <summary>mst_summon_series 4 (志士三連召喚, 90 金貨, 3 pulls, a 召喚手形 each time) is the first cell (id desc).</summary>
 		static readonly string[] ThreePull = { "tap ChangeSubScene GachaShop", "tap ChangeSubScene Gacha", "tap OnClick_GachaButton 0" };
-
-		/// <summary>Typed lines from single lines and runs of them.</summary>
-		static string[] Lines(params object[] parts)
-		{
-			return parts.SelectMany(part => part as string[] ?? new[] { (string)part }).ToArray();
-		}
 
 		static long Count(Play play, string table)
 		{

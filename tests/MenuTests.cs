@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
+using static Game.Tests.Play;
 
 namespace Game.Tests
 {
@@ -10,44 +11,6 @@ namespace Game.Tests
 	/// (shared/JOBS.md 67-77), played from Title against the game-server stand-in.</summary>
 	public class MenuTests
 	{
-		/// <summary>The modal dialog's Yes button (the dialogs stand first in the hierarchy, Yes first among their buttons).</summary>
-		const string Yes = "tap Button#0.OnPointerClick";
-		/// <summary>Closes a modal dialog's message.</summary>
-		const string Close = "tap ModalDialog#0.OnClick_Close";
-
-		/// <summary>A new player registered and logged in, past the login bonus, at MyPage.</summary>
-		static readonly string[] NewPlayer =
-		{
-			"tap OnClick_StartButton", "tap OnClick_TermsYes", "tap OnClick_Skip", "tap OnClick_RegisterButton",
-			"tap OnClick_RegisterYesButton", "tap OnClick_End", "tap OnClick_StartButton",
-			"tap OnClick_StratButton", "tap OnClick_StratButton", "tap OnClick_StratButton",
-		};
-
-		/// <summary>A later run of the same player: logged in, at MyPage.</summary>
-		static readonly string[] LoggedIn = { "tap OnClick_StartButton", "tap OnClick_StratButton" };
-
-		static string[] Lines(params object[] parts)
-		{
-			return parts.SelectMany(p => p is string[] many ? many : new[] { (string)p }).ToArray();
-		}
-
-		/// <summary>A line that marks the output (the player answers an unknown handler with a line naming it).</summary>
-		static string Mark(string name)
-		{
-			return "tap ___" + name;
-		}
-
-		/// <summary>What was printed after the mark up to the next one.</summary>
-		static string After(string output, string name)
-		{
-			string mark = "no live behaviour has a method ___";
-			int start = output.IndexOf(mark + name + "\n", StringComparison.Ordinal);
-			Assert.True(start >= 0, "mark " + name + " not reached");
-			start += mark.Length + name.Length + 1;
-			int end = output.IndexOf(mark, start, StringComparison.Ordinal);
-			return end < 0 ? output.Substring(start) : output.Substring(start, end - start);
-		}
-
 		/// <summary>How many live behaviours of the class there are (the player names the count when the index is past it).</summary>
 		static string Count(string className)
 		{

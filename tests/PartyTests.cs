@@ -3,6 +3,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading;
 using Xunit;
+using static Game.Tests.Play;
 
 namespace Game.Tests
 {
@@ -17,20 +18,6 @@ namespace Game.Tests
 	[Collection("PartyTests")]
 	public class PartyTests
 	{
-		/// <summary>The modal dialog's Yes button (the dialogs stand first in the hierarchy, Yes first among their buttons).</summary>
-		const string Yes = "tap Button#0.OnPointerClick";
-
-		/// <summary>A new player registered and logged in, past the login bonus, at MyPage.</summary>
-		static readonly string[] NewPlayer =
-		{
-			"tap OnClick_StartButton", "tap OnClick_TermsYes", "tap OnClick_Skip", "tap OnClick_RegisterButton",
-			"tap OnClick_RegisterYesButton", "tap OnClick_End", "tap OnClick_StartButton",
-			"tap OnClick_StratButton", "tap OnClick_StratButton", "tap OnClick_StratButton",
-		};
-
-		/// <summary>A later run of the same player, at MyPage.</summary>
-		static readonly string[] LoggedIn = { "tap OnClick_StartButton", "tap OnClick_StratButton" };
-
 		/// <summary>The first party (the last of the 10 buttons: they are made from the largest index).</summary>
 		const string FirstParty = "tap MyPagePartyButton#9.OnClick_PartyButton";
 
@@ -55,28 +42,6 @@ namespace Game.Tests
 			"tap OnClick_BuyButton 1", "tap OnClick_ExecuteBuyButton", "tap ModalDialog#0.OnClick_Close",
 			"tap ChangeSubScene MyPage",
 		};
-
-		static string[] Lines(params object[] parts)
-		{
-			return parts.SelectMany(p => p is string[] many ? many : new[] { (string)p }).ToArray();
-		}
-
-		/// <summary>A line that marks the output (the player answers an unknown handler with a line naming it).</summary>
-		static string Mark(string name)
-		{
-			return "tap ___" + name;
-		}
-
-		/// <summary>What was printed after the mark up to the next one.</summary>
-		static string After(string output, string name)
-		{
-			string mark = "no live behaviour has a method ___";
-			int start = output.IndexOf(mark + name + "\n", StringComparison.Ordinal);
-			Assert.True(start >= 0, "mark " + name + " not reached");
-			start += mark.Length + name.Length + 1;
-			int end = output.IndexOf(mark, start, StringComparison.Ordinal);
-			return end < 0 ? output.Substring(start) : output.Substring(start, end - start);
-		}
 
 		static long Long(Play play, string sql)
 		{

@@ -1,10 +1,13 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
 using Microsoft.Data.Sqlite;
+using Xunit;
 
 namespace Game.Tests
 {
@@ -16,6 +19,45 @@ namespace Game.Tests
 	{
 		static readonly string root = FindRoot();
 		static readonly string config = new DirectoryInfo(AppContext.BaseDirectory).Parent.Name;
+
+		/// <summary>The modal dialog's Yes button (the dialogs stand first in the hierarchy, Yes first among their buttons).</summary>
+		public const string Yes = "tap Button#0.OnPointerClick";
+		/// <summary>Closes a modal dialog's message.</summary>
+		public const string Close = "tap ModalDialog#0.OnClick_Close";
+
+		/// <summary>A new player registered and logged in, past the login bonus, at MyPage.</summary>
+		public static readonly string[] NewPlayer =
+		{
+			"tap OnClick_StartButton", "tap OnClick_TermsYes", "tap OnClick_Skip", "tap OnClick_RegisterButton",
+			"tap OnClick_RegisterYesButton", "tap OnClick_End", "tap OnClick_StartButton",
+			"tap OnClick_StratButton", "tap OnClick_StratButton", "tap OnClick_StratButton",
+		};
+
+		/// <summary>A later run of the same player: logged in, at MyPage (or Capture when captured warriors wait).</summary>
+		public static readonly string[] LoggedIn = { "tap OnClick_StartButton", "tap OnClick_StratButton" };
+
+		/// <summary>The typed lines of a play: single lines and runs of lines, in order.</summary>
+		public static string[] Lines(params object[] parts)
+		{
+			return parts.SelectMany(p => p is string line ? new[] { line } : (IEnumerable<string>)p).ToArray();
+		}
+
+		/// <summary>A line that marks the output (the player answers an unknown handler with a line naming it).</summary>
+		public static string Mark(string name)
+		{
+			return "tap ___" + name;
+		}
+
+		/// <summary>What was printed after the mark up to the next one.</summary>
+		public static string After(string output, string name)
+		{
+			string mark = "no live behaviour has a method ___";
+			int start = output.IndexOf(mark + name + "\n", StringComparison.Ordinal);
+			Assert.True(start >= 0, "mark " + name + " not reached");
+			start += mark.Length + name.Length + 1;
+			int end = output.IndexOf(mark, start, StringComparison.Ordinal);
+			return end < 0 ? output.Substring(start) : output.Substring(start, end - start);
+		}
 
 		public readonly string DataPath = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 		readonly Process server;

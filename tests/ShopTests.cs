@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Xunit;
+using static Game.Tests.Play;
 
 namespace Game.Tests
 {
@@ -28,17 +29,6 @@ namespace Game.Tests
 		static string[] Buy(int cell)
 		{
 			return new[] { "tap OnClick_BuyButton " + cell, "tap OnClick_ExecuteBuyButton", "show", "tap ModalDialog#0.OnClick_Close" };
-		}
-
-		static string[] Lines(params object[] parts)
-		{
-			List<string> lines = new List<string>();
-			foreach (object p in parts)
-			{
-				if (p is string s) lines.Add(s);
-				else lines.AddRange((IEnumerable<string>)p);
-			}
-			return lines.ToArray();
 		}
 
 		static long Long(Play play, string sql)

@@ -1,14 +1,13 @@
 using System;
 using System.Linq;
 using Xunit;
+using static Game.Tests.Play;
 
 namespace Game.Tests
 {
 	/// <summary>The temple's jobs (shared/JOBS.md 56-66), played from Title against the game-server stand-in.</summary>
 	public class TempleTests
 	{
-		/// <summary>The modal dialog's Yes button: the dialogs stand first in the hierarchy, Yes first among their buttons.</summary>
-		const string Yes = "tap Button#0.OnPointerClick";
 		const string No = "tap Button#1.OnPointerClick";
 
 		/// <summary>Registers a new player (近藤 勇, 沖田 総司, 斎藤 一 in the first party) and returns the 銭貨 it then holds;

@@ -28,8 +28,10 @@ namespace GameServer
 			}
 			else if (path.EndsWith(".unity3d"))
 			{
-				// the art is missing: a bundle is a few placeholder bytes, the engine stand-in gives blank assets for it
-				byte[] bundle = System.Text.Encoding.ASCII.GetBytes("UnityFS placeholder " + path);
+				// the art is missing: a bundle is a few placeholder bytes, the engine stand-in gives blank assets for it;
+				// the tutorial's bundle holds its slide script (a text asset: the engine stand-in reads the bundle's text)
+				byte[] bundle = System.Text.Encoding.UTF8.GetBytes(path.EndsWith("/tutorial/tutorial_data.unity3d")
+					? (string)Master.Server["tutorial_data"] : "UnityFS placeholder " + path);
 				http.Response.ContentType = "application/octet-stream";
 				await http.Response.Body.WriteAsync(bundle, 0, bundle.Length);
 			}

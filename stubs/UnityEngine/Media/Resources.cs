@@ -102,12 +102,17 @@ namespace UnityEngine
 	{
 	}
 
-	/// <summary>A downloaded bundle: its assets are blank placeholders; loads are done at once.</summary>
+	/// <summary>A downloaded bundle: a text asset is the bundle's own text, other assets are blank placeholders;
+	/// loads are done at once.</summary>
 	public class AssetBundle : Object
 	{
+		internal byte[] m_Bytes = new byte[0];
+
 		public T LoadAsset<T>(string name) where T : Object
 		{
-			return (T)Placeholder.Make(typeof(T), name);
+			Object asset = Placeholder.Make(typeof(T), name);
+			if (asset is TextAsset text) text.m_Text = System.Text.Encoding.UTF8.GetString(m_Bytes);
+			return (T)asset;
 		}
 
 		public AssetBundleRequest LoadAssetAsync<T>(string name) where T : Object

@@ -128,7 +128,7 @@ namespace UnityEngine
 				}
 				if (m_Bundle == null)
 				{
-					m_Bundle = new AssetBundle();
+					m_Bundle = new AssetBundle { m_Bytes = m_Bytes };
 					m_Bundle.name = Path.GetFileName(new Uri(m_Url).AbsolutePath);
 				}
 				return m_Bundle;
