@@ -226,6 +226,30 @@ namespace Game.Tests
 			}
 		}
 
+		[Fact]
+		public void LevelResetOfAVeteranBringsHimBackToLevelOneForPoints()
+		{
+			using (Play play = new Play())
+			{
+				Join(play);
+				// the royal purveyor's 志士 tab: 山南 敬助 (R, Lv.70) for 300 銀貨; he heads the list, sorted by level
+				play.Run("tap OnClick_StartButton", "tap ChangeSubScene Shop", "tap ChangeSubScene RoyalShop", "tap OnClick_BuyButton 1",
+					"tap OnClick_ExecuteBuyButton", Close);
+				string[] pick = { "tap ChangeSubScene LevelReset", "tap CharacterCellButton#0.OnClick_CharacterButton", "tap OnClick_ExecButton" };
+				string output = play.Run(AtTemple(Lines(pick, Mark("question"), "show", No)));
+				Assert.Contains("山南 敬助\n2,070\n", After(output, "question"));	// (70 - 1) × R 3 × 10 points
+				Assert.Contains("<color=yellow>寄進させた志士はLv.1に戻ります</color>", After(output, "question"));
+				Assert.Equal(70L, play.Query("select level from trn_character_stack where name = '山南 敬助'"));
+
+				output = play.Run(AtTemple(Lines(pick, Yes, Mark("done"), "show", Close, Mark("list"), "show")));
+				Assert.Contains("2,070ポイントを獲得しました  貢献ポイント: 2,070", After(output, "done"));
+				Assert.Contains("Lv.1\nLv.1\nLv.1\nLv.1\nレベル", After(output, "list"));
+				Assert.Equal(1L, play.Query("select level from trn_character_stack where name = '山南 敬助'"));
+				Assert.Equal(4L, play.Query("select skill_count_max from trn_character_stack where name = '山南 敬助'"));	// one more slot
+				Assert.Equal(1L, play.Query("select level_reset_cnt from trn_character_stack where name = '山南 敬助'"));
+			}
+		}
+
 		#endregion
 
 		#region 61-63 skills: the characters are listed 近藤, 沖田, 斎藤 (the party), then 原田
