@@ -113,46 +113,19 @@ public class AssetBundleLoader : MonoBehaviour {
 			case "chara/icon/chara_icon":
 				//キャラのアイコンはmst_character.idに対応
 				AssetBundleKeeper.ClearCharaIcon();
-				foreach (int id in AssetBundleDatabase.GetIds("mst_character", "id"))
-				{
-					Sprite sprite = ab.LoadAsset<Sprite>(GetAssetName("chara_icon_", id));
-					if (sprite != null)
-					{
-						AssetBundleKeeper.AddCharaIcon(id, sprite);
-					}
-				}
+				KeepSprites(ab, "chara_icon_", "id", AssetBundleKeeper.AddCharaIcon, "mst_character");
 				break;
 
 			case "icon/icon":
 				//装備・アイテムのアイコンはasset_bundle_idに対応
 				AssetBundleKeeper.ClearIcon();
-				foreach (string table in new string[] { "mst_weapon", "mst_guard", "mst_accessory", "mst_item" })
-				{
-					foreach (int id in AssetBundleDatabase.GetIds(table, "asset_bundle_id"))
-					{
-						Sprite sprite = ab.LoadAsset<Sprite>(GetAssetName("icon_", id));
-						if (sprite != null)
-						{
-							AssetBundleKeeper.AddIcon(id, sprite);
-						}
-					}
-				}
+				KeepSprites(ab, "icon_", "asset_bundle_id", AssetBundleKeeper.AddIcon, "mst_weapon", "mst_guard", "mst_accessory", "mst_item");
 				break;
 
 			case "supply/supply":
 				//消耗品(チケット・宝玉・種・修練石)のアイコンはasset_bundle_idに対応
 				AssetBundleKeeper.ClearSupplyIcon();
-				foreach (string table in new string[] { "mst_ticket", "mst_jewel", "mst_seed", "mst_training_stone" })
-				{
-					foreach (int id in AssetBundleDatabase.GetIds(table, "asset_bundle_id"))
-					{
-						Sprite sprite = ab.LoadAsset<Sprite>(GetAssetName("supply_", id));
-						if (sprite != null)
-						{
-							AssetBundleKeeper.AddSupplyIcon(id, sprite);
-						}
-					}
-				}
+				KeepSprites(ab, "supply_", "asset_bundle_id", AssetBundleKeeper.AddSupplyIcon, "mst_ticket", "mst_jewel", "mst_seed", "mst_training_stone");
 				break;
 
 			case "battlefield/top/battlefield_top":
@@ -162,15 +135,26 @@ public class AssetBundleLoader : MonoBehaviour {
 			case "battlefield/list/battlefield_list":
 				//バトルフィールドのリスト画像はダンジョンシリーズIDに対応
 				AssetBundleKeeper.ClearBattleFieldList();
-				foreach (int id in AssetBundleDatabase.GetIds("mst_dungeon_series", "id"))
-				{
-					Sprite sprite = ab.LoadAsset<Sprite>(GetAssetName("battlefield_list_", id));
-					if (sprite != null)
-					{
-						AssetBundleKeeper.AddBattleFieldList(id, sprite);
-					}
-				}
+				KeepSprites(ab, "battlefield_list_", "id", AssetBundleKeeper.AddBattleFieldList, "mst_dungeon_series");
 				break;
+		}
+	}
+
+	/// <summary>
+	/// テーブルのIDごとのスプライトをAssetBundleから取り出して保管する
+	/// </summary>
+	private static void KeepSprites(AssetBundle ab, string prefix, string column, Action<int, Sprite> add, params string[] tables)
+	{
+		foreach (string table in tables)
+		{
+			foreach (int id in AssetBundleDatabase.GetIds(table, column))
+			{
+				Sprite sprite = ab.LoadAsset<Sprite>(GetAssetName(prefix, id));
+				if (sprite != null)
+				{
+					add(id, sprite);
+				}
+			}
 		}
 	}
 
