@@ -107,6 +107,7 @@ namespace Game.Tests
 				string[] names = Enumerable.Range(0, 3)
 					.Select(i => (string)play.Query("select name from trn_character_stack order by id limit 1 offset " + (before + i))).ToArray();
 				int at = 0;
+				output = "\n" + output;
 				foreach (string name in names.Append(names[2]))
 				{
 					at = output.IndexOf("\n" + name + "\n", at);

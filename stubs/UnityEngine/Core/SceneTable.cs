@@ -44,8 +44,11 @@ namespace UnityEngine
 		/// (its elements filled like any field), an array gives the elements, anything else the value itself.
 		/// "arrayField[i].field" gives the value of one element's field (the element object is named so);
 		/// "Type.gameObject" names the engine components (Button, Image...) beside it on its object;
-		/// "Scene/Type.field" holds in that scene only; "Type.activeSelf": false leaves its object inactive; "Type.field.prefab": false makes a field under a prefab header a scene object; a behaviour's type name given to a GameObject field gives the object holding it (a template when it is not in the scene); "Type.field.child": true gives a field an object of its own below its owner (not the scene's one of its type); "Resources/path" gives the text of a TextAsset the game
-		/// loads from Resources.</summary>
+		/// "Scene/Type.field" holds in that scene only; "Type.activeSelf": false leaves its object inactive;
+		/// "Type.field.prefab": false makes a field under a prefab header a scene object; a behaviour's type name given
+		/// to a GameObject field gives the object holding it (a template when it is not in the scene);
+		/// "Type.field.child": true gives a field an object of its own below its owner (not the scene's one of its type);
+		/// "Type.field.parent": "other" puts the field's object below the object of the owner's field "other".</summary>
 		public static readonly Dictionary<string, object> Values = new Dictionary<string, object>
 		{
 			// Title, terms, tutorial, login, Loading, Start
@@ -173,6 +176,13 @@ namespace UnityEngine
 			{ "UserDetailDialog.rarityIconSources", 6 },	// def.Rarity C..GL (rare - 1)
 			{ "Practice.SearchPanel.activeSelf", false },	// opened by the top panel's guest button
 			// mailbox, book, options, settings, menu, navigator, sorting
+			{ "ModalDialog.TitleIcon.parent", "Header" },	// the dialog's title lives in its header, hidden with it
+			{ "ModalDialog.TitleText.parent", "Header" },
+			{ "MenuManager.PlayerNameText.parent", "statusBar" },	// the player's name and balances live in the status bar
+			{ "MenuManager.ClanNameText.parent", "statusBar" },
+			{ "MenuManager.GameCoinText.parent", "statusBar" },
+			{ "MenuManager.AdventurePointText.parent", "statusBar" },
+			{ "MenuManager.RGText.parent", "statusBar" },
 			{ "PresentScene.tabName", new[] { "すべて", "未受取" } },	// def.PresentFilter order
 			{ "displayToggle.gameObject", new[] { "EventTrigger" } },	// CharacterBookScene's 全て/入手済 toggle: Start adds its Select entry
 			{ "CharacterBookCellButton.gameObject", new[] { "Image" } },	// the cell is the character's icon
