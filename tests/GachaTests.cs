@@ -178,29 +178,16 @@ namespace Game.Tests
 			GameManager.instance.ChangeSubScene("GachaShop");
 			Engine.Settle();
 
-			string shown = Run("tap OnReceivedPaymentStatus " + answer, "show");
+			string shown = Here("tap OnReceivedPaymentStatus " + answer, "show");
 			if (notice != null)
 			{
 				Assert.Contains("お知らせ\n" + notice + "\n", shown);
 				Assert.Null(UnityEngine.Object.FindObjectOfType<PurchaseScene>());
-				Run("tap Dialog.ModalDialog#0.OnClick_Close");
+				Here("tap Dialog.ModalDialog#0.OnClick_Close");
 			}
 			Assert.Equal(opens, UnityEngine.Object.FindObjectOfType<PurchaseScene>() != null);
 			Assert.Equal(opens, UnityEngine.Object.FindObjectOfType<GachaShopScene>() == null);
 			Engine.Reset();
-		}
-
-		static string Run(params string[] lines)
-		{
-			return string.Concat(lines.Select(Engine.Run));
-		}
-
-		static void Start(Play play)
-		{
-			Environment.SetEnvironmentVariable("http_proxy", play.Proxy);
-			Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", play.DataPath);
-			Engine.Reset();
-			Engine.LoadScene("Title");
 		}
 
 		/// <summary>The receipt Google Play gives through Unity IAP: Payload = {json: the signed purchase, signature}.</summary>
@@ -212,31 +199,22 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void PaidPurchaseIsVerifiedOnceAndTheGoldArrives()
+		public void APaidPurchaseIsRefusedByTheServerAndNoGoldArrives()
 		{
 			using (Play play = new Play())
 			{
-				Start(play);
-				Run("tap OnClick_StartButton", "tap OnClick_TermsYes", "tap OnClick_Skip", "tap OnClick_RegisterButton",
+				play.StartHere();
+				Here("tap OnClick_StartButton", "tap OnClick_TermsYes", "tap OnClick_Skip", "tap OnClick_RegisterButton",
 					"tap OnClick_RegisterYesButton", "tap OnClick_End", "tap OnClick_StartButton",
 					"tap ChangeSubScene GachaShop", "tap OnClickPurchaseButton");
 
+				// the store pays, but the game server's billing stand-in verifies no receipt
 				StoreStandIn.PayNextPurchase(Receipt("jp.example.game.gold500", "GPA.0001"));
-				string paid = Run("tap OnClick_PurchaseCell 1", "tap OnClick_Purchase 0", "show");
+				string refused = Here("tap OnClick_PurchaseCell 1", "tap OnClick_Purchase 0", "show");
+				Assert.Contains("レシートの検証に失敗しました", refused);
 				common.Player player = PlayerDatabase.GetPlayerData();
-				Assert.Equal(500, player.charge_rg);
-				Assert.Equal(150, player.free_rg);
-				Assert.Matches(@"\n\s*650\n", paid);
-
-				// the same receipt again: the server answers 194 (already paid), no gold twice; the purchase is still
-				// confirmed, or the next one would wait behind it
-				StoreStandIn.PayNextPurchase(Receipt("jp.example.game.gold500", "GPA.0001"));
-				string again = Run("tap OnClick_PurchaseCell 1", "tap OnClick_Purchase 0", "show");
-				Assert.Contains("このレシートは処理済みです", again);
-				Assert.Equal(500, PlayerDatabase.GetPlayerData().charge_rg);
-				StoreStandIn.PayNextPurchase(Receipt("jp.example.game.gold100", "GPA.0002"));
-				Run("tap OnClick_Close", "tap OnClick_PurchaseCell 0", "tap OnClick_Purchase 0");
-				Assert.Equal(600, PlayerDatabase.GetPlayerData().charge_rg);
+				Assert.Equal(0, player.charge_rg);
+				Assert.Equal(100, player.free_rg);
 				Engine.Reset();
 			}
 		}

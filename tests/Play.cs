@@ -7,6 +7,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Threading;
 using Microsoft.Data.Sqlite;
+using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
@@ -98,6 +99,25 @@ namespace Game.Tests
 				if (!game.WaitForExit(300000)) game.Kill(true);
 				return output + errors.Result;
 			}
+		}
+
+		/// <summary>Plays in the test's own process instead (tests of collection "Engine", which read the game's objects):
+		/// the engine's HTTP and saved data pointed at this play's, Title loaded; then Here types the lines.</summary>
+		public void StartHere()
+		{
+			Environment.SetEnvironmentVariable("http_proxy", Proxy);
+			Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", DataPath);
+			// the game reads its saved device state and opens its local database once a process: this play's, afresh
+			Device.Initialize();
+			SqliteManager.Reset();
+			Engine.Reset();
+			Engine.LoadScene("Title");
+		}
+
+		/// <summary>Types the lines into the engine of the test's own process; returns what they printed.</summary>
+		public static string Here(params string[] lines)
+		{
+			return string.Concat(lines.Select(Engine.Run));
 		}
 
 		/// <summary>The first column of the first row of a query on the game's local database (null when none).</summary>

@@ -3,9 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Security.Cryptography;
 using System.Text;
-using System.Text.Json;
 using System.Text.RegularExpressions;
 
 namespace GameServer
@@ -28,8 +26,8 @@ namespace GameServer
 			routes["kouken/get"] = KoukenGet;
 			routes["mypage/get"] = MypageGet;
 			routes["payment/status"] = c => new Row(Master.Setting("payment_status"));
-			routes["payment/verify_receipt_android"] = VerifyAndroid;
-			routes["payment/verify_receipt_iphone"] = VerifyIos;
+			routes["payment/verify_receipt_android"] = VerifyReceipt;
+			routes["payment/verify_receipt_iphone"] = VerifyReceipt;
 		}
 
 		/// <summary>The base URLs, all under the host the request named.</summary>
@@ -396,88 +394,11 @@ namespace GameServer
 			return r;
 		}
 
-		/// <summary>Pays a verified receipt: the product's gold (and silver) go to trn_player.</summary>
-		static Row Charge(Player p, string productId, string transactionId, bool sandbox)
-		{
-			Row product = Master.Rows("mst_product").FirstOrDefault(m => R.S(m, "product_id") == productId);
-			if (product == null || string.IsNullOrEmpty(transactionId))
-			{
-				throw new GameError("レシートが正しくありません", 190);
-			}
-			if (!Players.Receipts.Add(transactionId))
-			{
-				// the client still confirms (consumes) the purchase on this code
-				throw new GameError("このレシートは処理済みです", 194);
-			}
-			R.Add(p.Info, "charge_rg", R.L(product, "charge_rg"));
-			R.Add(p.Info, "free_rg", R.L(product, "free_rg"));
-			R.Add(p.Info, "adventure_point", R.L(product, "adventure_point"));
-			p.MonthlyTotal += R.L(product, "price");
-			Row r = Resp.WithPlayer(p);
-			r["charge_status"] = new Row { ["monthly_total"] = p.MonthlyTotal.ToString(), ["is_sandbox"] = sandbox ? 1 : 0 };
-			return r;
-		}
-
-		static JsonElement ParseReceipt(string json)
-		{
-			try
-			{
-				using (JsonDocument doc = JsonDocument.Parse(json))
-				{
-					return doc.RootElement.Clone();
-				}
-			}
-			catch (JsonException)
-			{
-				throw new GameError("レシートが正しくありません", 190);
-			}
-		}
-
-		static string Prop(JsonElement e, string name)
-		{
-			JsonElement v;
-			return e.ValueKind == JsonValueKind.Object && e.TryGetProperty(name, out v) ? v.ToString() : null;
-		}
-
-		/// <summary>Google Play: signed_data is the purchase JSON (productId, orderId, purchaseToken); a test purchase has no orderId.</summary>
-		static Row VerifyAndroid(Ctx c)
+		/// <summary>Billing: no store pays this stand-in, so no receipt verifies, from Google Play or the App Store.</summary>
+		static Row VerifyReceipt(Ctx c)
 		{
 			Player p = c.P;
-			if (string.IsNullOrEmpty(c.F("charge[signature]")))
-			{
-				throw new GameError("レシートの署名がありません", 191);
-			}
-			JsonElement data = ParseReceipt(c.F("charge[signed_data]") ?? "");
-			string order = Prop(data, "orderId");
-			return Charge(p, Prop(data, "productId"), string.IsNullOrEmpty(order) ? Prop(data, "purchaseToken") : order, string.IsNullOrEmpty(order));
-		}
-
-		static string Sha256(string text)
-		{
-			return Convert.ToHexString(SHA256.HashData(Encoding.UTF8.GetBytes(text))).ToLowerInvariant();
-		}
-
-		/// <summary>App Store: the receipt (Base64 or plain JSON with product_id, transaction_id[, sandbox]) and
-		/// confirmation_code = SHA256(SHA256(pepper) + login_id + transaction_id), as Purchase.cs builds it.</summary>
-		static Row VerifyIos(Ctx c)
-		{
-			Player p = c.P;
-			string receipt = c.F("charge[receipt]") ?? "";
-			try
-			{
-				receipt = Encoding.UTF8.GetString(Convert.FromBase64String(receipt));
-			}
-			catch (FormatException)
-			{
-			}
-			JsonElement data = ParseReceipt(receipt);
-			string transaction = Prop(data, "transaction_id");
-			string expected = Sha256(Sha256(R.S(Master.Server, "ios_pepper")) + c.F("client_info[login_id]") + transaction);
-			if (!string.Equals(expected, c.F("charge[confirmation_code]"), StringComparison.OrdinalIgnoreCase))
-			{
-				throw new GameError("レシートの検証に失敗しました", 191);
-			}
-			return Charge(p, Prop(data, "product_id"), transaction, Prop(data, "sandbox") == "1");
+			throw new GameError("レシートの検証に失敗しました", 191);
 		}
 	}
 }

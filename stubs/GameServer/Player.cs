@@ -11,9 +11,6 @@ namespace GameServer
 		static readonly Dictionary<string, Player> byLogin = new Dictionary<string, Player>();
 		static long nextId = 1000;
 
-		/// <summary>Receipt transaction ids already paid (payment/verify_receipt_*).</summary>
-		public static readonly HashSet<string> Receipts = new HashSet<string>();
-
 		public static IEnumerable<Player> All { get { return byLogin.Values; } }
 
 		/// <summary>One id counter for every trn row, so a storage id names one row whatever its table.</summary>
@@ -86,7 +83,6 @@ namespace GameServer
 		public DateTime RoomEnd;
 		/// <summary>The leader the player's practice room shows (practice/create_room).</summary>
 		public Row RoomCharacter;
-		public long MonthlyTotal;
 
 		public readonly Random Rng;
 
