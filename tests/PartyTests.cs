@@ -31,7 +31,7 @@ namespace Game.Tests
 		/// <summary>The first party's detail → its leader's face held down → the leader's status.</summary>
 		static readonly string[] LeaderStatus = { FirstParty, "tap CharacterCellButton#0.OnPointerDown" };
 
-		/// <summary>Boltac's shop: 打刀 and 槍 from the weapon tab, 陣笠 and 胴丸 from the guard tab, then back to MyPage.</summary>
+		/// <summary>Boltac's shop: 打刀 and 槍 from the weapon tab, 陣笠, 胴丸 and 肩当 (a mantle) from the guard tab, then back to MyPage.</summary>
 		static readonly string[] BuyEquipment =
 		{
 			"tap ChangeSubScene Shop", "tap ChangeSubScene Buy",
@@ -40,6 +40,7 @@ namespace Game.Tests
 			"tap EventTrigger#1.OnPointerClick",
 			"tap OnClick_BuyButton 0", "tap OnClick_ExecuteBuyButton", "tap ModalDialog#0.OnClick_Close",
 			"tap OnClick_BuyButton 1", "tap OnClick_ExecuteBuyButton", "tap ModalDialog#0.OnClick_Close",
+			"tap OnClick_BuyButton 2", "tap OnClick_ExecuteBuyButton", "tap ModalDialog#0.OnClick_Close",
 			"tap ChangeSubScene MyPage",
 		};
 
@@ -355,8 +356,9 @@ namespace Game.Tests
 		{
 			using (Play play = new Play())
 			{
+				// then the mantle slot (StatusScene's fifth, sent as part 8) takes 肩当
 				string output = play.Run(Lines(NewPlayer, BuyEquipment, LeaderStatus, "tap OnClick_OpenListWeapon", Mark("list"), "show",
-					"tap OnClick_ChangeEquipment 1", Mark("changed"), "show"));
+					"tap OnClick_ChangeEquipment 1", Mark("changed"), "show", "tap OnClick_OpenGuard 4", "tap OnClick_ChangeEquipment 1"));
 
 				Assert.Contains("装備なし\n打刀\n10\n槍\n14\n", After(output, "list"));	// the blank and the two weapons, by attack
 				Assert.Contains("威力　　　<color=#F7E60D>5～10</color>", After(output, "changed"));
@@ -364,6 +366,9 @@ namespace Game.Tests
 				long weapon = Long(play, "select equipment_weapon_1 from trn_player_unit where trn_character_stack_id = " + leader);
 				Assert.Equal(1L, Long(play, "select mst_weapon_id from trn_weapon_stack where id = " + weapon));
 				Assert.Equal(leader, Long(play, "select trn_character_stack_id from trn_weapon_stack where id = " + weapon));
+				Assert.Equal(leader, Long(play, "select trn_character_stack_id from trn_guard_stack where mst_guard_id = 4"));
+				Assert.Equal(Long(play, "select id from trn_guard_stack where mst_guard_id = 4"),
+					Long(play, "select equipment_mantle from trn_player_unit where trn_character_stack_id = " + leader));
 			}
 		}
 
@@ -393,8 +398,8 @@ namespace Game.Tests
 
 				Assert.Contains("推奨防備", After(output, "question"));
 				string armoured = After(output, "armoured");
-				Assert.Contains("装備なし\n陣笠\n胴丸\n装備なし\n", armoured);	// weapon kept (none), helmet and armour on
-				Assert.Contains("撃剣耐性　<color=#F7E60D>9</color>", armoured);
+				Assert.Contains("装備なし\n陣笠\n胴丸\n装備なし\n肩当\n", armoured);	// weapon kept (none), helmet, armour and mantle on
+				Assert.Contains("撃剣耐性　<color=#F7E60D>11</color>", armoured);
 				Assert.Equal(8, Regex.Matches(After(output, "stripped"), "装備なし").Count);
 				Assert.Equal(0L, Long(play, "select count(*) from trn_guard_stack where trn_character_stack_id > 0"));
 				Assert.Equal(0L, Long(play, "select equipment_helmet + equipment_armor from trn_player_unit where trn_character_stack_id = (select min(id) from trn_character_stack)"));

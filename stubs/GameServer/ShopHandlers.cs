@@ -16,8 +16,8 @@ namespace GameServer
 
 		public static readonly string[] Tables = { "trn_weapon_stack", "trn_guard_stack", "trn_accessory_stack" };
 
-		/// <summary>part id → slot: 1 weapon_1, 2 weapon_2, 3 shield, 4 helmet, 5 armor, 6 gloves, 7 mantle, 8 foot, 9-11 accessories.</summary>
-		static readonly string[] byPartId = { null, "weapon_1", "weapon_2", "shield", "helmet", "armor", "gloves", "mantle", "foot", "accessories_1", "accessories_2", "accessories_3" };
+		/// <summary>part id → slot: 1 weapon_1, 2 weapon_2, 3 shield, 4 helmet, 5 armor, 6 gloves, 7 foot, 8 mantle, 9-11 accessories.</summary>
+		static readonly string[] byPartId = { null, "weapon_1", "weapon_2", "shield", "helmet", "armor", "gloves", "foot", "mantle", "accessories_1", "accessories_2", "accessories_3" };
 
 		/// <summary>mst_guard.type that fits each guard slot (StatusScene.getGuardType).</summary>
 		static readonly Dictionary<string, long> guardType = new Dictionary<string, long>
