@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using Xunit;
 using static Game.Tests.Play;
@@ -408,18 +409,22 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void PracticeGuestFightsARoomAndIsRewarded()
+		public void PracticeGuestFightsAnEqualLeaderEvenlyAndIsRewarded()
 		{
 			using (Play play = new Play())
 			{
+				Join(play);
+				play.Run(AtTemple("tap ChangeSubScene Practice", "tap OnClick_HostButton"));
+				// a second player on the same server (the first one's saved data gone), led by an equal 近藤 勇: the guest
+				// sends no level, the server takes its leader's
+				foreach (string file in Directory.GetFiles(play.DataPath)) File.Delete(file);
 				long coins = Join(play);
 				string output = play.Run(AtTemple("tap ChangeSubScene Practice", "tap OnClick_GuestButton", "show",
 					"tap UserCellButton#0.OnClick_Cell", "tap OnClick_ExecButton", "tap PracticeDirectStage#0.AnimationEnd", "show"));
 
-				Assert.Contains("芹沢 鴨", output);
-				Assert.Contains("伊東 甲子太郎", output);
-				Assert.Contains("芹沢 鴨さんに乱稽古を挑み 敗北しました  報酬を受け取りました  銭貨 100枚", output);
-				Assert.Equal(coins + 100, Coins(play));
+				Assert.Contains("芹沢 鴨", output);	// the data file's rooms listed after the other player's
+				Assert.Contains("無名の侍さんに乱稽古を挑み 勝利しました  報酬を受け取りました  銭貨 300枚", output);
+				Assert.Equal(coins + 300, Coins(play));
 			}
 		}
 

@@ -481,7 +481,8 @@ namespace GameServer
 			return practiceStats.Sum(s => R.L(f, s));
 		}
 
-		/// <summary>乱稽古: the sum of the leader's stats against the room's; a win gives more coins; practice_join_max a day.</summary>
+		/// <summary>乱稽古: the sum of the leader's stats and level against the room's; a win gives more coins; practice_join_max a day.
+		/// The guest sends its leader's stats but no level: the leader is the player's own character of those stats.</summary>
 		static Row PracticeRun(Ctx c)
 		{
 			Player p = c.P;
@@ -496,7 +497,13 @@ namespace GameServer
 			{
 				throw new GameError("本日の参加回数が残っていません", 253);
 			}
-			bool victory = Power(Fighter(c, 0)) >= Power((Row)room["character"]);
+			Row sent = Fighter(c, 0);
+			Row leader = p.T("trn_character_stack").FirstOrDefault(ch => practiceStats.All(s => s == "level" || R.L(ch, s) == R.L(sent, s)));
+			if (leader == null)
+			{
+				throw new GameError("部隊長が見つかりません", 254);
+			}
+			bool victory = Power(leader) >= Power((Row)room["character"]);
 			p.PracticeRuns++;
 			Row reward = Master.Setting("practice_reward");
 			var changes = new Changes();
