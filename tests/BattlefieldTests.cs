@@ -102,6 +102,8 @@ namespace Game.Tests
 				Assert.Contains("<color=#AFAFB0FF>銀10</color>", items);
 				Assert.Contains("<color=#AFAFB0FF>銀30</color>", items);
 				Assert.Contains("\n40\n", items);
+				Assert.Contains("約25秒", items);	// 兵糧 -30%: 36 s × 70 %, and the server brings the party back as much sooner
+				Assert.Equal(2L, Count(play, "select strftime('%s', edate) - strftime('%s', sdate) from local_dungeon_logs"));	// 3 s × 70 %
 				Assert.Contains("一番隊が江戸市中に出撃しました", After(output, "sortie"));
 				Assert.Equal("1,2,0", play.Query("select items from local_party_items"));
 				Assert.Equal(1001L, play.Query("select mst_dungeon_id from local_dungeon_logs"));

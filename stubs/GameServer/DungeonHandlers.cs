@@ -14,7 +14,7 @@ namespace GameServer
 		public long DungeonId;
 		public List<long> Members = new List<long>();
 		public long Discount;
-		public long ExpBonus;
+		public long Shorten;
 		public DateTime Start;
 		public DateTime Return;
 		public DateTime End;
@@ -116,7 +116,7 @@ namespace GameServer
 			List<string> costs = c.Indexed("dungeon_start[item]", "[cost_type]");
 			for (int i = 0; i < items.Count; i++)
 			{
-				// carried items: group 1 strengthens the party, 2 raises exp (%), 3 discounts the shortcut (%)
+				// carried items: group 1 strengthens the party, 2 shortens the expedition (%), 3 discounts the shortcut (%)
 				Row portable = Master.Need("mst_portable", long.Parse(items[i]));
 				if (i < costs.Count && costs[i] == "1")
 				{
@@ -129,7 +129,7 @@ namespace GameServer
 				switch (R.L(portable, "group_id"))
 				{
 					case 1: power += R.L(portable, "value"); break;
-					case 2: s.ExpBonus += R.L(portable, "value"); break;
+					case 2: s.Shorten += R.L(portable, "value"); break;
 					case 3: s.Discount += R.L(portable, "value"); break;
 				}
 			}
@@ -137,7 +137,7 @@ namespace GameServer
 			s.Rank = RankOf((double)power / Math.Max(1, R.L(d, "level")));
 			s.Wiped = s.Rank == "C";
 			s.Start = c.Now.AddTicks(-(c.Now.Ticks % TimeSpan.TicksPerSecond));
-			long seconds = Math.Max(1, R.L(d, "log_seconds"));
+			long seconds = Math.Max(1, R.L(d, "log_seconds") * (100 - Math.Min(100, s.Shorten)) / 100);
 			s.Return = s.Start.AddSeconds(seconds);
 			s.End = s.Wiped ? s.Start.AddSeconds(Math.Max(1, seconds * 2 / 3)) : s.Return;
 			p.Sorties[partyId] = s;
@@ -293,7 +293,7 @@ namespace GameServer
 			{
 				long level = R.L(d, "level");
 				gold = level * R.L(Master.Server, "gold_per_level") * members.Count;
-				exp = level * R.L(Master.Server, "exp_per_level") * (100 + s.ExpBonus) / 100;
+				exp = level * R.L(Master.Server, "exp_per_level");
 				R.Add(p.Info, "game_coin", gold);
 				foreach (Row m in members)
 				{
