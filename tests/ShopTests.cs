@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 using static Game.Tests.Play;
 
@@ -26,7 +28,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>Buys the n-th cell of the open list: the question, its yes, the message shown and closed.</summary>
-		static string[] Buy(int cell)
+		internal static string[] Buy(int cell)
 		{
 			return new[] { "tap OnClick_BuyButton " + cell, "tap OnClick_ExecuteBuyButton", "show", "tap ModalDialog#0.OnClick_Close" };
 		}
@@ -204,24 +206,6 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void Job49_EnchantAWeaponWithAJewel()
-		{
-			using (Play play = new Play())
-			{
-				string output = InShop(play, true, Lines("tap ChangeSubScene Buy", Buy(0), "tap ChangeSubScene RoyalShop",
-					"tap EventTrigger#1.OnPointerClick", Buy(3), "tap ChangeSubScene Enchant", "show",
-					"tap BlacksmithEquipmentCellButton#0.OnClick_Cell", "show", "tap JewelCellButton#0.OnClick_Button", "show",
-					"tap OnClick_ExecButton", "tap AnimationEnd", "show")).Replace("\r", "");
-				Assert.Contains("◆改良　<size=24>改良する装備品を選択してください</size>", output);
-				Assert.Contains("紅玉\n1個", output);
-				Assert.Contains("なし\nなし\nなし\n紅玉\n1→0", output);	// the confirm panel: no enchant yet, the jewel used
-				Assert.Contains("なし\nなし\nなし\n剛力\nなし\nなし", output);	// the dialog: before, after (mst_shop_enchant_lot 1)
-				Assert.Equal(1L, Long(play, "select mst_enchant_id_1 from trn_weapon_stack"));
-				Assert.Equal(0L, Long(play, "select ifnull(sum(count), 0) from trn_jewel_stack"));
-			}
-		}
-
-		[Fact]
 		public void EnchantListsOnlyJewelsThatFitTheEquipment()
 		{
 			using (Play play = new Play())
@@ -278,6 +262,58 @@ namespace Game.Tests
 					"tap ModalDialog#0.OnClick_Close", "tap EventTrigger#3.OnPointerClick", "tap OnClick_BuyButton 0", "show"));
 				Assert.Equal(3, output.Split("所持数が最大数に達しています").Length);
 				Assert.Equal(0L, Long(play, "select count(*) from trn_weapon_stack"));
+			}
+		}
+	}
+
+	/// <summary>Job 49 played in the test's own process, where the shop hub's 改良 button is read (collection "Engine").</summary>
+	[Collection("Engine")]
+	public class EnchantTests
+	{
+		/// <summary>From MyPage the first party sorties to that region's flag and comes back at once for gold, past its results.</summary>
+		static string[] SortieAndComeBack(int region, int flag)
+		{
+			return new[] { "tap OnClick_SortieButton", "tap BattleFieldNormalDungeonSeriesButton#" + region + ".OnPointerClick",
+				"tap OnClick_DungeonButton " + flag, "tap BattleFieldMapCheckDungeonPanel#0.OnClick_SortieButton", "tap AnimationEnd", "wait 1.1",
+				"tap MyPagePartyButton#9.OnClick_PartyButton", "tap OnClick_ComebackButton", Yes, "tap AnimationEnd", "tap OnClick_NextButton" };
+		}
+
+		/// <summary>江戸市中 and 京の町 (their captured warriors left), then 大坂城下, whose clear releases 会津若松 (series 1041):
+		/// 60 of the new player's 100 金貨.</summary>
+		static readonly string[] ClearOsaka = Lines(SortieAndComeBack(0, 0), "tap OnClick_Cancel", Yes, "wait 1",
+			SortieAndComeBack(0, 1), "tap OnClick_Cancel", Yes, "wait 1", SortieAndComeBack(3, 0), "wait 1");
+
+		static bool EnchantOpens()
+		{
+			return GameObject.Find("enchantButton").GetComponent<Button>().interactable;
+		}
+
+		[Fact]
+		public void Job49_ClearingOsakaOpensTheEnchantShopWhereAWeaponTakesThreeJewels()
+		{
+			using (Play play = new Play())
+			{
+				play.StartHere();
+				Here(Lines(NewPlayer, "tap ChangeSubScene Shop"));
+				Assert.False(EnchantOpens());
+				// the welcome gifts hold 打刀 and 紅玉 ×2; two more 紅玉 from the royal purveyor for the 40 金貨 left
+				Here(Lines("tap ChangeSubScene MyPage", ClearOsaka, "tap ChangeSubScene Present", "tap NextMessageList", "tap OnClick_BulkButton", Yes,
+					"tap ChangeSubScene Shop"));
+				Assert.True(EnchantOpens());
+
+				string[] enchant = { "tap JewelCellButton#0.OnClick_Button", "show", "tap OnClick_ExecButton", "tap AnimationEnd", "show" };
+				string[] next = { "tap EnchantSuccessDialog#0.OnClick_Button" };
+				string output = Here(Lines("tap ChangeSubScene RoyalShop", "tap EventTrigger#1.OnPointerClick", ShopTests.Buy(3), ShopTests.Buy(3),
+					"tap ChangeSubScene Shop", "tap ChangeSubScene Enchant", "tap BlacksmithEquipmentCellButton#0.OnClick_Cell", enchant, next,
+					enchant, next, enchant, next, "tap JewelCellButton#0.OnClick_Button", "tap OnClick_ExecButton", "show")).Replace("\r", "");
+
+				Assert.Contains("なし\nなし\nなし\n紅玉\n4→3", output);	// the confirm panel: no enchant yet, the jewel used
+				Assert.Contains("なし\nなし\nなし\n剛力\nなし\nなし", output);	// the dialog: before, after (mst_shop_enchant_lot 1)
+				Assert.Contains("剛力\n剛力\n剛力\n紅玉\n1→0", output);	// three slots full: the fourth is refused, the jewel kept
+				Assert.Contains("これ以上改良できません", output);
+				Assert.Equal(3L, Convert.ToInt64(play.Query("select mst_enchant_id_1 + mst_enchant_id_2 + mst_enchant_id_3 from trn_weapon_stack where mst_weapon_id = 1")));
+				Assert.Equal(1L, Convert.ToInt64(play.Query("select count from trn_jewel_stack where mst_jewel_id = 1")));
+				Engine.Reset();
 			}
 		}
 	}

@@ -355,7 +355,7 @@ namespace GameServer
 		}
 
 		/// <summary>改良: the jewel gives one of the enchants mst_shop_enchant_lot lists for (kind, jewel_id) — its
-		/// category column is the mst_enchant id — into the first empty slot.</summary>
+		/// category column is the mst_enchant id — into the first empty of the three slots the game shows (Equipment.GetEnchants).</summary>
 		static Row Enchant(Ctx c)
 		{
 			Player p = c.P;
@@ -371,7 +371,7 @@ namespace GameServer
 			{
 				throw new GameError("この宝玉はこの装備に使えません", 171);
 			}
-			int slot = Enumerable.Range(1, 6).FirstOrDefault(i => R.L(item, "mst_enchant_id_" + i) == 0);
+			int slot = Enumerable.Range(1, 3).FirstOrDefault(i => R.L(item, "mst_enchant_id_" + i) == 0);
 			if (slot == 0)
 			{
 				throw new GameError("これ以上改良できません", 172);
