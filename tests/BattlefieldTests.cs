@@ -74,7 +74,7 @@ namespace Game.Tests
 			{
 				string output = play.Run(Lines(NewPlayer, "tap OnClick_SortieButton",
 					"tap BattleFieldNormalDungeonSeriesButton#1.OnPointerClick", Mark("locked"), "show",
-					"tap OnClick_SpecialDungeonButton", "tap OnClick_DungeonButton 0", Mark("special"), "show",
+					"tap OnClick_SpecialDungeonButton", "tap OnClick_DungeonButton 1", Mark("special"), "show",
 					"tap OnClick_DungeonButton 0", Mark("check"), "show"));
 
 				string locked = After(output, "locked");
@@ -121,7 +121,7 @@ namespace Game.Tests
 			// the top gold tier: 120 > 100 gold, offered the gold shop
 			{ Lines(ToEdo, Taps("tap BattleFieldMapItemButton#0.OnClick_ItemSelect", 6)), "<color=#e7bd2c>金貨</color>が不足しています  購入しますか？" },
 			// the special battlefield takes a ticket the new player does not have
-			{ new[] { "tap OnClick_SortieButton", "tap OnClick_SpecialDungeonButton", "tap OnClick_DungeonButton 0", "tap OnClick_DungeonButton 0" }, "通行手形が不足しています" },
+			{ new[] { "tap OnClick_SortieButton", "tap OnClick_SpecialDungeonButton", "tap OnClick_DungeonButton 1", "tap OnClick_DungeonButton 0" }, "通行手形が不足しています" },
 		};
 
 		[Theory]

@@ -510,18 +510,29 @@ namespace Game.Tests
 		}
 
 
-		[Theory]
-		[InlineData(1, true)]	// a time-limited battlefield began a minute ago: 60 minutes to go from its start
-		[InlineData(120, false)]	// over: the board is hidden
-		public void Job26_TheBoardCountsDownATimeLimitedBattlefieldWhileItLasts(int minutesAgo, bool shown)
+		[Fact]
+		public void Job26_EnteringTheTimeLimitedBattlefieldPutsItsCountdownOnTheBoard()
+		{
+			using (Play play = new Play())
+			{
+				// 池田屋, the time-limited battlefield, lists first among the special ones; the server starts its 60 minutes
+				string output = play.Run(Lines(NewPlayer, Mark("before"), "show", "tap OnClick_SortieButton", "tap OnClick_SpecialDungeonButton",
+					"tap OnClick_DungeonButton 0", "tap OnClick_DungeonButton 0", "tap BattleFieldMapCheckDungeonPanel#0.OnClick_SortieButton",
+					"tap AnimationEnd", "wait 1.1", Mark("after"), "show"));
+				Assert.DoesNotContain("時限戦場", After(output, "before"));
+				Assert.Matches(new Regex("\n時限戦場 終了まで 59:[0-5][0-9]\n"), After(output, "after"));
+			}
+		}
+
+		[Fact]
+		public void Job26_TheBoardIsHiddenOnceTheTimeLimitedBattlefieldIsOver()
 		{
 			using (Play play = new Play())
 			{
 				play.Run(NewPlayer);
-				play.Query("update trn_player set timelimit_dungeon_start_datetime = '" + DateTime.Now.AddMinutes(-minutesAgo).ToString("yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture) + "'");
+				play.Query("update trn_player set timelimit_dungeon_start_datetime = '" + DateTime.Now.AddMinutes(-120).ToString("yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture) + "'");
 				string output = play.Run(Lines(LoggedIn, "show"));
-				Assert.Equal(shown, Regex.IsMatch(output, "\n時限戦場 終了まで 5[89]:[0-5][0-9]\n"));
-				Assert.Equal(shown, output.Contains("時限戦場"));
+				Assert.DoesNotContain("時限戦場", output);
 			}
 		}
 		#endregion

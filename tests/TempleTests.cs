@@ -47,7 +47,7 @@ namespace Game.Tests
 				"tap CharacterCellButton#1.OnClick_CharacterButton", "tap OnClick_Farewell", Yes, Yes));
 			play.Run("tap OnClick_StartButton", "tap OnClick_StratButton", "tap MenuManager#0.ChangeSubScene MyPage",
 				"tap MyPagePartyButton#9.OnClick_PartyButton", "tap MyPagePartyDetailPanel#0.OnClick_SortieButton", "tap OnClick_SpecialDungeonButton",
-				"tap BattleFieldMapSpecialDungeonSeriesPanel#0.OnClick_DungeonButton 0",
+				"tap BattleFieldMapSpecialDungeonSeriesPanel#0.OnClick_DungeonButton 1",
 				"tap BattleFieldMapSpecialDungeonInfoPanel#0.OnClick_DungeonButton " + (nearDeath ? 0 : 1), "tap BattleFieldMapCheckDungeonPanel#0.OnClick_SortieButton");
 			System.Threading.Thread.Sleep(2500);	// a party that falls is back after 2/3 of the dungeon's log seconds
 		}

@@ -143,6 +143,13 @@ namespace GameServer
 			p.Sorties[partyId] = s;
 			R.Set(party, "status", 2);
 			p.Logs[partyId] = Log(s, d, party, members);
+			// a time-limited battlefield: entering it starts the player's timelimit_dungeon_minutes unless they are running
+			DateTime began;
+			if (R.L(d, "dungeon_type") == 2 && !(DateTime.TryParse(R.S(p.Info, "timelimit_dungeon_start_datetime"), out began)
+				&& c.Now < began.AddMinutes(R.L(Master.Server, "timelimit_dungeon_minutes"))))
+			{
+				p.Info["timelimit_dungeon_start_datetime"] = R.Date(c.Now);
+			}
 
 			Row r = Resp.WithPlayer(p);
 			r["dungeon_log"] = new[] { p.Logs[partyId] };
