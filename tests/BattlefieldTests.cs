@@ -261,7 +261,8 @@ namespace Game.Tests
 				Assert.Contains("初陣\n江戸市中から部隊を帰還させよ\n銭貨500枚", After(output, "detail"));
 				Assert.Contains("受注数 1/1", After(output, "accepted"));
 				string refused = After(output, "refused");
-				Assert.Contains("一度に受けられる依頼を超えているため受注できません", refused);
+				Assert.Contains("一度に受けられる依頼を 超えているため受注できません", refused);	// the game's own message: no request sent
+				Assert.DoesNotContain("サーバーエラー", refused);
 				Assert.Contains("受注数 1/1", refused);
 			}
 		}

@@ -2,11 +2,11 @@
 /// クエストの状態（clear_flag）
 /// </summary>
 /// <remarks>
-/// クエストの clear_flag をそのままキャストする：0=未受注、1=受注中、2=達成。
+/// クエストの clear_flag をそのままキャストする：0=受注中、1=達成、2=未受注（受注上限の判定は clear_flag == 2）。
 /// </remarks>
 public enum QuestStatus
 {
-    None = 0,       // 未受注
-    Progress = 1,   // 受注中
-    Complete = 2,   // 達成
+    Progress = 0,   // 受注中
+    Complete = 1,   // 達成
+    None = 2,       // 未受注
 }
