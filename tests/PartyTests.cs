@@ -513,7 +513,7 @@ namespace Game.Tests
 			using (Play play = new Play())
 			{
 				play.Run(NewPlayer);
-				play.Query("update trn_player set timelimit_dungeon_start_datetime = '" + DateTime.Now.AddMinutes(-minutesAgo).ToString("yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture) + "'");
+				play.Query("update trn_player set timelimit_dungeon_start_datetime = '" + DateTime.UtcNow.AddHours(9).AddMinutes(-minutesAgo).ToString("yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture) + "'");
 				string output = play.Run(Lines(LoggedIn, "show"));
 				Assert.Equal(shown, Regex.IsMatch(output, "\n時限戦場 終了まで 5[89]:[0-5][0-9]\n"));
 				Assert.Equal(shown, output.Contains("時限戦場"));

@@ -404,6 +404,7 @@ namespace Game.Tests
 				Assert.Contains("稽古部屋設置完了", output);
 				Assert.Contains("OpenURL: https://twitter.com/intent/tweet?text=" + Uri.EscapeDataString("部屋番号【" + room + "】"), output);
 				Assert.Equal(2, output.Split("3/3 回\n" + room + "\n").Length - 1);	// shown once hosted, and again on coming back
+				Assert.Contains("3/3 回\n" + room + "\n00:59:5", output);	// the 60-minute room counts down in Japan time, whatever the machine's zone
 			}
 		}
 

@@ -168,6 +168,9 @@ namespace GameServer
 			Set(r, key, L(r, key) + delta);
 		}
 
+		/// <summary>The game server keeps Japan time (UTC+9, no DST) whatever the machine's zone.</summary>
+		public static readonly TimeSpan Japan = TimeSpan.FromHours(9);
+
 		public static string Date(DateTime t)
 		{
 			return t.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);

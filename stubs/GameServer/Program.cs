@@ -73,7 +73,7 @@ namespace GameServer
 				name = name.Substring(slash + 1);
 			}
 
-			var ctx = new Ctx(form, http.Request.Host.Value, DateTime.Now);
+			var ctx = new Ctx(form, http.Request.Host.Value, DateTimeOffset.UtcNow.ToOffset(R.Japan).DateTime);
 			Row answer;
 			Func<Ctx, Row> handler;
 			if (!routes.TryGetValue(name, out handler))

@@ -383,7 +383,7 @@ namespace GameServer
 			return new Row
 			{
 				["no"] = open ? p.RoomNo : 0,
-				["end_datetime"] = open ? new DateTimeOffset(p.RoomEnd).ToUnixTimeSeconds().ToString() : "0",
+				["end_datetime"] = open ? new DateTimeOffset(p.RoomEnd, R.Japan).ToUnixTimeSeconds().ToString() : "0",
 			};
 		}
 

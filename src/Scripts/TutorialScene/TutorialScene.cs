@@ -203,7 +203,7 @@ public class TutorialScene : MonoBehaviour
 
         AnalyticsHelper.SetUserInfo(tab.player_entry_result.trn_player.soul_id);
 
-        PlayerPrefsHelper.CreateAccountDatetime = System.DateTime.Now.ToString("yyyy-MM-dd");
+        PlayerPrefsHelper.CreateAccountDatetime = GameManager.instance.GetCurrentDateTime().ToString("yyyy-MM-dd");
 
         // パーティメンバーの初期化
         PartyDatabase.InitPartyMembers();

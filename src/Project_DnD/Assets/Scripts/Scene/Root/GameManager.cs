@@ -300,11 +300,11 @@ public class GameManager : util.MonoSingleton<GameManager>
     #region 日時
 
     /// <summary>
-    /// 現在日時
+    /// 現在日時（日本時間：端末のタイムゾーンによらず UTC+9）
     /// </summary>
     public DateTime GetCurrentDateTime()
     {
-        return DateTime.Now;
+        return DateTime.UtcNow.AddHours(9);
     }
 
     /// <summary>
