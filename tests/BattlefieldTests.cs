@@ -33,14 +33,16 @@ namespace Game.Tests
 			return Convert.ToInt64(play.Query(sql));
 		}
 
-		/// <summary>A new player sorties its first party to 江戸市中 (quest 1 accepted first when asked), waits until the
+		/// <summary>A new player born 2000-01-01 (the server seeds a player's dice with what it registered, so they fall
+		/// alike on any day) sorties its first party to 江戸市中 (quest 1 accepted first when asked), waits until the
 		/// party is home (the server's clock) and collects it in a second run.</summary>
 		static void SortieAndCollect(Play play, bool acceptFirstQuest)
 		{
 			string[] quest = acceptFirstQuest
 				? new[] { "tap ChangeSubScene Quest", "tap OnClick_QuestCellButton 0", "tap QuestDetailPanel#0.OnClick_ExeQuestButton", "tap ChangeSubScene MyPage" }
 				: new string[0];
-			play.Run(Lines(NewPlayer, quest, ToEdo, Sortie));
+			string[] born = { "type BirthYearInputField 2000", "type BirthMonthInputField 1", "type BirthDayInputField 1" };
+			play.Run(Lines(NewPlayer.Take(3), born, NewPlayer.Skip(3), quest, ToEdo, Sortie));
 			Thread.Sleep(3500);
 			play.Run(Lines(LoggedIn, Collect));
 		}
@@ -199,21 +201,25 @@ namespace Game.Tests
 
 		#region 39 captured warriors
 
-		[Fact]
-		public void TalkingToACapturedWarriorRecruitsHimAndGoesOnToMyPage()
+		[Theory]
+		[InlineData(1, "藤堂 平助 が仲間になった", 1, 0)]	// the player's first roll, 65 of 100, is under sengi's 3 × 30%
+		[InlineData(3, "<color=#975029FF>銭100</color>を受け取った  藤堂 平助 は去っていった", 0, 100)]	// but not under shakuhou's 1 × 30%
+		public void TalkingToACapturedWarriorRecruitsHimOrPaysTheConsolationAndGoesOnToMyPage(int approach, string said, long recruited, long coins)
 		{
 			using (Play play = new Play())
 			{
 				SortieAndCollect(play, false);
 				Assert.Equal(1L, Count(play, "select count(*) from local_capture_characters"));
-				string output = play.Run(Lines(LoggedIn, Mark("capture"), "show", "tap OnClick_Capture 1", "tap AnimationFadeoutEnd",
+				long before = Count(play, "select game_coin from trn_player");
+				string output = play.Run(Lines(LoggedIn, Mark("capture"), "show", "tap OnClick_Capture " + approach, "tap AnimationFadeoutEnd",
 					Mark("talked"), "show", Close, "wait 1", "tap MyPageScene#0.___probe"));
 
 				Assert.Contains("あんたたちの仲間に入れてくれないか", After(output, "capture"));
-				Assert.Contains("藤堂 平助 が仲間になった", After(output, "talked"));
+				Assert.Contains(said, After(output, "talked"));
 				Assert.Contains("MyPageScene#0 has no method ___probe", output);
 				Assert.Equal(0L, Count(play, "select count(*) from local_capture_characters"));
-				Assert.Equal(1L, Count(play, "select count(*) from trn_character_stack where mst_character_id = 107"));
+				Assert.Equal(recruited, Count(play, "select count(*) from trn_character_stack where mst_character_id = 107"));
+				Assert.Equal(before + coins, Count(play, "select game_coin from trn_player"));
 			}
 		}
 

@@ -191,7 +191,7 @@ public class CaptureScene : MonoBehaviour
 			{
 				string message = string.Empty;
 
-				if( result.hobaku_result.achievement != null && result.hobaku_result.achievement.character_stack != null )
+				if( result.hobaku_result.achievement != null && result.hobaku_result.achievement.character_stack != null && result.hobaku_result.achievement.character_stack.Length > 0 )
 				{
 					foreach( trn.trn_CharacterStack tcs in result.hobaku_result.achievement.character_stack )
 					{
