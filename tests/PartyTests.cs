@@ -202,22 +202,44 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>90 金貨 for a three-pull, then a sortie to 江戸市中 carrying 傷薬 paid in gold (the item's fourth tier, 5) and
+		/// the taps on 早馬 (1-3 silver tiers): 5 金貨 left, the way home costs 10 less the discount; the come-back asks.</summary>
+		static string[] ComebackWithFiveGold(Play play, int horse)
+		{
+			play.Run(Lines(NewPlayer, "tap ChangeSubScene GachaShop", "tap ChangeSubScene Gacha", "tap OnClick_GachaButton 0"));
+			return Lines(LoggedIn, "tap OnClick_SortieButton", "tap BattleFieldNormalDungeonSeriesButton#0.OnPointerClick",
+				"tap OnClick_DungeonButton 0", Enumerable.Repeat("tap BattleFieldMapItemButton#0.OnClick_ItemSelect", 4).ToArray(),
+				Enumerable.Repeat("tap BattleFieldMapItemButton#2.OnClick_ItemSelect", horse).ToArray(),
+				"tap BattleFieldMapCheckDungeonPanel#0.OnClick_SortieButton", "tap AnimationEnd", "wait 1.1", FirstParty, "tap OnClick_ComebackButton");
+		}
+
 		[Fact]
 		public void Job20_ShortOfGoldTheComebackOffersThePurchaseScreen()
 		{
 			using (Play play = new Play())
 			{
-				// 90 金貨 for a three-pull, 5 for carried 傷薬 (the item's fourth tier is paid in gold): 5 left, the way home costs 10
-				play.Run(Lines(NewPlayer, "tap ChangeSubScene GachaShop", "tap ChangeSubScene Gacha", "tap OnClick_GachaButton 0"));
-				string output = play.Run(Lines(LoggedIn, "tap OnClick_SortieButton", "tap BattleFieldNormalDungeonSeriesButton#0.OnPointerClick",
-					"tap OnClick_DungeonButton 0", Enumerable.Repeat("tap BattleFieldMapItemButton#0.OnClick_ItemSelect", 4).ToArray(),
-					"tap BattleFieldMapCheckDungeonPanel#0.OnClick_SortieButton", "tap AnimationEnd", "wait 1.1",
-					FirstParty, "tap OnClick_ComebackButton", Yes, Mark("short"), "show", Yes, Mark("purchase"), "show"));
+				string output = play.Run(Lines(ComebackWithFiveGold(play, 0), Yes, Mark("short"), "show", Yes, Mark("purchase"), "show"));
 
 				Assert.Contains("金貨不足\n<color=#e7bd2c>金貨</color>が不足しています  購入しますか？", After(output, "short"));
 				Assert.Contains("◆金貨購入", After(output, "purchase"));
 				Assert.Equal(5L, Long(play, "select free_rg + charge_rg from trn_player"));
 				Assert.Equal(2L, Long(play, "select status from trn_party where id = " + FirstPartyId(play)));	// still out
+			}
+		}
+
+		[Fact]
+		public void Job20_AnEarlyHorseDiscountIsThePriceTheGoldMustCover()
+		{
+			using (Play play = new Play())
+			{
+				// 早馬 -50% (its second tier, paid in silver): the 5 金貨 left pay the way home
+				string output = play.Run(Lines(ComebackWithFiveGold(play, 2), Mark("cost"), "show", Yes, "tap AnimationEnd", Mark("result"), "show"));
+
+				Assert.Contains("<color='#e7bd2c'>必要 : 金貨 10 → 5 枚</color> <size=26>携行品【時間】使用により50％ 割引！</size>", After(output, "cost"));
+				Assert.DoesNotContain("金貨不足", output);
+				Assert.Contains("<color=#975029>150</color>\n江戸市中\n", After(output, "result"));
+				Assert.Equal(0L, Long(play, "select free_rg + charge_rg from trn_player"));
+				Assert.Equal(1L, Long(play, "select status from trn_party where id = " + FirstPartyId(play)));
 			}
 		}
 

@@ -380,6 +380,7 @@ namespace MyPage
                     + "\n<size=26>携行品【時間】使用により" + response.discount + "％ 割引！</size>";
             }
             COMEBACK_MODAL_MESSAGE += "\n\nよろしいですか？";
+            shortcutCost = response.cost;//所持金貨と比べるのは支払う（割引後の）金額
 
             MonoSingleton<DialogManager>.instance.modalDialog.Question(
                 COMEBACK_MODAL_MESSAGE,
