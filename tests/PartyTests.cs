@@ -264,6 +264,26 @@ namespace Game.Tests
 			}
 		}
 
+		[Fact]
+		public void Job22_AfterAPartyWithNoCapturedWarriorTheNextPartyOpensAtOnce()
+		{
+			using (Play play = new Play())
+			{
+				// 稽古の間 (a special battlefield, entered with a 出陣手形 of the welcome gifts) holds no warrior to capture
+				play.Run(Lines(NewPlayer, "tap ChangeSubScene Present", "tap NextMessageList", "tap OnClick_BulkButton", Yes));
+				play.Run(Lines(LoggedIn, FirstParty, "tap MyPagePartyDetailPanel#0.OnClick_SortieButton", "tap OnClick_SpecialDungeonButton",
+					"tap BattleFieldMapSpecialDungeonSeriesPanel#0.OnClick_DungeonButton 0", "tap BattleFieldMapSpecialDungeonInfoPanel#0.OnClick_DungeonButton 1",
+					"tap BattleFieldMapCheckDungeonPanel#0.OnClick_SortieButton", "tap AnimationEnd", "wait 1.1"));
+				Thread.Sleep(4500);
+				string output = play.Run(Lines(LoggedIn, FirstParty, "tap AnimationEnd", Mark("result"), "show", "tap OnClick_NextButton",
+					"tap MyPagePartyButton#8.OnClick_PartyButton", Mark("second"), "show"));
+
+				Assert.Contains("稽古の間", After(output, "result"));
+				Assert.Equal(0L, Long(play, "select count(*) from local_capture_characters"));
+				Assert.Contains("お梅\n部隊の準備はいいですか", After(output, "second"));	// 二番隊's detail: no leader, the guide speaks
+			}
+		}
+
 		#endregion
 
 		#region 21 withdraw

@@ -51,11 +51,12 @@ namespace Game.Tests
 			System.Threading.Thread.Sleep(2500);	// a party that falls is back after 2/3 of the dungeon's log seconds
 		}
 
-		/// <summary>The player, logged in, meets the fallen party coming back on MyPage, then these lines.</summary>
+		/// <summary>The player, logged in, meets the fallen party coming back on MyPage (its rank animation ends, then the
+		/// results' Next), then these lines.</summary>
 		static string[] Back(params string[] lines)
 		{
 			return new[] { "tap OnClick_StartButton", "tap OnClick_StratButton", "tap MenuManager#0.ChangeSubScene MyPage",
-				"tap MyPagePartyButton#9.OnClick_PartyButton", "tap OnClick_NextButton" }.Concat(lines).ToArray();
+				"tap MyPagePartyButton#9.OnClick_PartyButton", "tap AnimationEnd", "tap OnClick_NextButton" }.Concat(lines).ToArray();
 		}
 
 		static object Skill(Play play, string name, int slot)
