@@ -52,11 +52,12 @@ namespace Game.Tests
 			System.Threading.Thread.Sleep(2500);	// a party that falls is back after 2/3 of the dungeon's log seconds
 		}
 
-		/// <summary>The player, logged in, meets the fallen party coming back on MyPage, then these lines.</summary>
+		/// <summary>The player, logged in, meets the fallen party coming back on MyPage (its rank animation ends, then the
+		/// results' Next), then these lines.</summary>
 		static string[] Back(params string[] lines)
 		{
 			return new[] { "tap OnClick_StartButton", "tap OnClick_StratButton", "tap MenuManager#0.ChangeSubScene MyPage",
-				"tap MyPagePartyButton#9.OnClick_PartyButton", "tap OnClick_NextButton" }.Concat(lines).ToArray();
+				"tap MyPagePartyButton#9.OnClick_PartyButton", "tap AnimationEnd", "tap OnClick_NextButton" }.Concat(lines).ToArray();
 		}
 
 		static object Skill(Play play, string name, int slot)
@@ -405,6 +406,7 @@ namespace Game.Tests
 				Assert.Contains("稽古部屋設置完了", output);
 				Assert.Contains("OpenURL: https://twitter.com/intent/tweet?text=" + Uri.EscapeDataString("部屋番号【" + room + "】"), output);
 				Assert.Equal(2, output.Split("3/3 回\n" + room + "\n").Length - 1);	// shown once hosted, and again on coming back
+				Assert.Contains("3/3 回\n" + room + "\n00:59:5", output);	// the 60-minute room counts down in Japan time, whatever the machine's zone
 			}
 		}
 
