@@ -112,8 +112,12 @@ namespace UnityEngine.SceneManagement
 				Pending p = pending[0];
 				if (p.load && !p.op.allowSceneActivation) return;
 				pending.RemoveAt(0);
-				if (p.load) Load(p.name, p.mode);
-				else Unload(p.name);
+				try
+				{
+					if (p.load) Load(p.name, p.mode);
+					else Unload(p.name);
+				}
+				catch (Exception e) { EngineLoop.LogException(e); }	// logged, as the engine does, and the game goes on
 				p.op.done = true;
 			}
 		}
