@@ -1,7 +1,8 @@
 // Stand-in for the InfiniteScroll (uGUI) script (a scroll list that reuses a few item objects): on Start (a frame on) it makes
 // instantiateItemCount item objects from its prefab under its own transform (the ScrollRect's content), one
 // itemScale below the other, calls OnPostSetupItems on the IInfiniteScrollSetup behaviours of its object, then
-// onUpdateItem for each index shown. Nothing scrolls here, so the items are never reused for other indexes.
+// onUpdateItem for each index shown. The player's `scroll ROW` moves the items to rows ROW on and fills them again,
+// as a swipe down the list would.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -39,6 +40,8 @@ public class InfiniteScroll : MonoBehaviour
 	public float itemScale = -1;
 
 	public OnItemChangeEvent onUpdateItem = new OnItemChangeEvent();
+
+	private readonly List<GameObject> items = new List<GameObject>();
 
 	/// <summary>The editor puts the list on its scroll view's content: the ScrollRect above it, else the first of its
 	/// scene part, gets this object as its content; a scroll view the wiring made below it for a field of the list's
@@ -99,7 +102,6 @@ public class InfiniteScroll : MonoBehaviour
 			itemScale = itemBase.sizeDelta.y;
 		}
 
-		List<GameObject> items = new List<GameObject>();
 		for (int i = 0; i < instantiateItemCount; i++)
 		{
 			RectTransform item = Instantiate(itemBase, transform, false);
@@ -120,5 +122,16 @@ public class InfiniteScroll : MonoBehaviour
 		{
 			onUpdateItem.Invoke(i, items[i]);
 		}
+	}
+
+	/// <summary>The player's `scroll ROW`: the items show rows ROW, ROW + 1... (the list's setup hides rows past its end).</summary>
+	internal override bool EngineScroll(int row)
+	{
+		for (int i = 0; i < items.Count; i++)
+		{
+			items[i].transform.localPosition = new Vector3(0, -itemScale * (row + i), 0);
+			onUpdateItem.Invoke(row + i, items[i]);
+		}
+		return items.Count > 0;
 	}
 }

@@ -30,6 +30,9 @@ namespace UnityEngine
 
 		/// <summary>Player hook (`type`): take typed text as an input field would; false when not an input.</summary>
 		internal virtual bool EngineType(string text) { return false; }
+
+		/// <summary>Player hook (`scroll`): show a list from that row on; false when not a list.</summary>
+		internal virtual bool EngineScroll(int row) { return false; }
 	}
 
 	public class Behaviour : Component

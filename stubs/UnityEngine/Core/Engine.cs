@@ -1,5 +1,5 @@
 // The engine's part for a person or a test (Unity's player is not available here): loads the first scene, runs
-// frames until nothing is waiting, and reads typed lines: tap, type, show, wait, quit. Not a Unity type.
+// frames until nothing is waiting, and reads typed lines: tap, type, scroll, shake, show, wait, quit. Not a Unity type.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -59,6 +59,12 @@ namespace UnityEngine
 			{
 				case "tap": Tap(rest, output); break;
 				case "type": TypeText(rest, output); break;
+				case "scroll": Scroll(rest, output); break;
+				case "shake":
+					Input.shaken = true;
+					EngineLoop.Frame();
+					Input.shaken = false;
+					break;
 				case "show": Show(output); break;
 				case "wait":
 					if (float.TryParse(rest, NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds))
@@ -187,6 +193,17 @@ namespace UnityEngine
 				catch (Exception e) { EngineLoop.LogException(e); return; }
 			}
 			output.WriteLine("no live input field " + field);
+		}
+
+		static void Scroll(string rest, TextWriter output)
+		{
+			if (!int.TryParse(rest, out int row)) { output.WriteLine("scroll: row expected, got '" + rest + "'"); return; }
+			for (int i = EngineLoop.behaviours.Count - 1; i >= 0; i--)
+			{
+				MonoBehaviour mb = EngineLoop.behaviours[i];
+				if (!mb.destroyed && mb.go.activeInHierarchy && mb.EngineScroll(row)) return;
+			}
+			output.WriteLine("no live list to scroll");
 		}
 
 		/// <summary>Prints the shown texts of active objects, depth-first over the open scenes and dialogs.</summary>
