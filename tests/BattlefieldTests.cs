@@ -318,12 +318,18 @@ namespace Game.Tests
 				Assert.Equal(1L, Count(play, "select charge_count + free_count from trn_ticket_stack where mst_ticket_id = 2"));
 				Assert.Contains("さらなる追撃\n記念撮影", After(output, "board"));
 				Thread.Sleep(3500);
+				// closing the reward message asks for a review (job 74): five stars register it
 				output = play.Run(Lines(LoggedIn, leave, Collect, "tap ChangeSubScene Quest", "tap OnClick_QuestCellButton 1", Mark("claimed"), "show",
-					"tap PhotoCanvas#0.___probe"));
+					"tap PhotoCanvas#0.___probe", Close, Mark("review"), "show", "tap OnClick_StarButton 4", "tap ReviewDialog#0.OnClick_ReviewButton",
+					Mark("rated"), "show"));
 
 				Assert.Contains("古銭1枚 を受け取りました", After(output, "claimed"));
 				Assert.Contains("PhotoCanvas#0 has no method ___probe", output);
-				Assert.Contains("\"photo_enabled\":1", File.ReadAllText(Path.Combine(play.DataPath, "PlayerPrefs.json")));
+				Assert.Contains("依頼達成おめでとうございます", After(output, "review"));
+				Assert.Contains("ストアでもぜひ評価をお願いします", After(output, "rated"));
+				string prefs = File.ReadAllText(Path.Combine(play.DataPath, "PlayerPrefs.json"));
+				Assert.Contains("\"photo_enabled\":1", prefs);
+				Assert.Contains("\"register_flag\":2", prefs);
 			}
 		}
 

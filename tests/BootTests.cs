@@ -304,7 +304,7 @@ namespace Game.Tests
 		{
 			using (Play play = new Play())
 			{
-				string issued = play.Run(Lines(FirstRun, "tap OnClick_StartButton", "tap ChangeSubScene Option",
+				string issued = play.Run(Lines(FirstRun, "tap OnClick_StartButton", "tap ChangeSubScene Option", ChangeOverButton,
 					"tap ChangeOverNoticePanel#0.OnClick_Yes", "show", Mark("password")));
 				string password = Regex.Match(Shown(issued, "password"), "(?m)^([A-Z0-9]{10})$").Groups[1].Value;
 				Assert.NotEqual("", password);

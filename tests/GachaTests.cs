@@ -165,13 +165,14 @@ namespace Game.Tests
 		}
 
 		/// <summary>The gate on the other answers payment/status can give (the stand-in's store is open, without notice):
-		/// a notice is shown first, and only an open store goes on to Purchase, after the notice is closed.</summary>
+		/// a notice is shown first, with its link when it has one, and only an open store goes on to Purchase, after the notice is closed.</summary>
 		[Theory]
-		[InlineData("{\"status\":\"closed\"}", null, false)]
-		[InlineData("{\"status\":\"open\",\"notice_text\":\"年末年始は問い合わせの返信が遅れます\"}", "年末年始は問い合わせの返信が遅れます", true)]
-		[InlineData("{\"status\":\"closed\",\"notice_text\":\"ただいま金貨の販売を停止しています\",\"notice_anchor\":\"詳しくはこちら\",\"notice_href\":\"http://web.app.example/notice\"}", "ただいま金貨の販売を停止しています", false)]
-		[InlineData("{\"notice_text\":\"\"}", null, true)]
-		public void StoreStatusGateShowsTheNoticeAndKeepsAClosedStoreShut(string answer, string notice, bool opens)
+		[InlineData("{\"status\":\"closed\"}", null, null, false)]
+		[InlineData("{\"status\":\"open\",\"notice_text\":\"年末年始は問い合わせの返信が遅れます\"}", "年末年始は問い合わせの返信が遅れます", null, true)]
+		[InlineData("{\"status\":\"closed\",\"notice_text\":\"ただいま金貨の販売を停止しています\",\"notice_anchor\":\"詳しくはこちら\",\"notice_href\":\"http://web.app.example/notice\"}", "ただいま金貨の販売を停止しています",
+			"http://web.app.example/notice", false)]
+		[InlineData("{\"notice_text\":\"\"}", null, null, true)]
+		public void StoreStatusGateShowsTheNoticeAndKeepsAClosedStoreShut(string answer, string notice, string link, bool opens)
 		{
 			Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Directory.CreateTempSubdirectory("game-test-").FullName);
 			Engine.Reset();
@@ -183,6 +184,16 @@ namespace Game.Tests
 			{
 				Assert.Contains("お知らせ\n" + notice + "\n", shown);
 				Assert.Null(UnityEngine.Object.FindObjectOfType<PurchaseScene>());
+				Assert.Equal(link != null, shown.Contains("詳しくはこちら\n"));
+				if (link != null)
+				{
+					TextWriter log = Console.Error;
+					StringWriter opened = new StringWriter();
+					Console.SetError(opened);
+					try { Run("tap Button#0.OnPointerClick"); }	// the link, first in the dialog's frame
+					finally { Console.SetError(log); }
+					Assert.Contains("OpenURL: " + link + "\n", opened.ToString());
+				}
 				Run("tap Dialog.ModalDialog#0.OnClick_Close");
 			}
 			Assert.Equal(opens, UnityEngine.Object.FindObjectOfType<PurchaseScene>() != null);

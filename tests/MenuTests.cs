@@ -176,13 +176,15 @@ namespace Game.Tests
 			using (Play play = new Play())
 			{
 				string output = play.Run(Lines(NewPlayer, "tap ChangeSubScene Option",
-					"tap ChangeOverNoticePanel#0.Open", "tap OnClick_Yes", Mark("issued"), "show",
+					ChangeOverButton, "tap OnClick_Yes", Mark("issued"), "show",
 					"tap OnClick_CopyButton", Mark("copied"), "show"));
 				Assert.Matches(new Regex("\n[A-Z2-9]{10}\n"), After(output, "issued"));
 				Assert.Contains("引き継ぎIDをコピーしました", After(output, "copied"));
 
-				output = play.Run(Lines(LoggedIn, "tap ChangeSubScene Option", "tap ChangeOverNoticePanel#0.Open", "tap OnClick_No", Mark("no"), "show"));
+				output = play.Run(Lines(LoggedIn, "tap ChangeSubScene Option", ChangeOverButton, "tap OnClick_No", Mark("no"), "show",
+					ChangeOverButton, "tap OnClick_Yes", Mark("again"), "show"));
 				Assert.DoesNotMatch(new Regex("\n[A-Z2-9]{10}\n"), After(output, "no"));	// No issues nothing
+				Assert.Matches(new Regex("\n[A-Z2-9]{10}\n"), After(output, "again"));	// the button opens the closed panel again
 			}
 		}
 
@@ -191,11 +193,14 @@ namespace Game.Tests
 		{
 			using (Play play = new Play())
 			{
-				string output = play.Run(Lines(NewPlayer, "tap ChangeSubScene Option", "tap PlayerInfo#0.Open", Mark("info"), "show",
+				string output = play.Run(Lines(NewPlayer, "tap ChangeSubScene Option", PlayerInfoButton, Mark("info"), "show",
 					"tap OnClick_EditNameButton", "type NameInputField 土方歳三", "tap OnClick_ChangeName", Mark("name"), "show", Close,
-					"tap OnClick_EditClanNameButton", "type ClanNameInputField 試衛館", "tap OnClick_ChangeClan", Mark("clan"), "show"));
+					"tap OnClick_EditClanNameButton", "type ClanNameInputField 試衛館", "tap OnClick_ChangeClan", Mark("clan"), "show", Close,
+					"tap PlayerInfo#0.OnClick_ReturnButton", Mark("closed"), "show", PlayerInfoButton, Mark("again"), "show"));
 
 				Assert.Contains("100001", After(output, "info"));	// the soul id
+				Assert.DoesNotContain("100001", After(output, "closed"));
+				Assert.Contains("100001", After(output, "again"));	// the button opens the closed panel again
 				Assert.Contains("局長の名前を変更しました", After(output, "name"));
 				Assert.StartsWith("土方歳三\n", After(output, "name").TrimStart());	// the menu bar's name first
 				Assert.Contains("組織名を変更しました", After(output, "clan"));
@@ -212,7 +217,7 @@ namespace Game.Tests
 		{
 			using (Play play = new Play())
 			{
-				string output = play.Run(Lines(NewPlayer, "tap ChangeSubScene Option", "tap PlayerInfo#0.Open",
+				string output = play.Run(Lines(NewPlayer, "tap ChangeSubScene Option", PlayerInfoButton,
 					"tap OnClick_EditClanNameButton", "type ClanNameInputField " + clan, "tap OnClick_ChangeClan", Mark("done"), "show"));
 
 				string done = After(output, "done");

@@ -2,6 +2,8 @@ using System;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading;
+using MyPage;
+using UnityEngine;
 using Xunit;
 using static Game.Tests.Play;
 
@@ -71,6 +73,25 @@ namespace Game.Tests
 				Thread.Sleep(3500);
 				play.Run(LoggedIn);
 				Assert.Equal(3L, Long(play, "select status from trn_party where id = " + FirstPartyId(play)));
+			}
+		}
+
+		[Fact]
+		public void Job16_ShakingTheDeviceSortsThePartiesByReturnTime()
+		{
+			using (Play play = new Play())
+			{
+				// played in this process, to read where the buttons stand: a member moved to the second party, which sorties
+				Environment.SetEnvironmentVariable("http_proxy", play.Proxy);
+				Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", play.DataPath);
+				Engine.Reset();
+				Engine.LoadScene("Title");
+				foreach (string line in Lines(NewPlayer, "tap MyPagePartyButton#8.OnClick_PartyButton", "tap MyPageCharacterButton#0.OnClick_CharacterButton",
+					"tap CharacterCellButton#7.OnClick_CharacterButton", SortieToEdo, "shake")) Engine.Run(line);
+
+				MyPagePartyButton[] buttons = UnityEngine.Object.FindObjectOfType<MyPagePartySelectPanel>().GetComponentsInChildren<MyPagePartyButton>();
+				Assert.Equal(new[] { 1, 0, 2, 3, 4, 5, 6, 7, 8, 9 }, buttons.OrderBy(b => b.transform.localPosition.x).Select(b => b.partyIndex));	// the out one first
+				Engine.Reset();
 			}
 		}
 
@@ -406,20 +427,20 @@ namespace Game.Tests
 		{
 			using (Play play = new Play())
 			{
-				// 打刀 bought and worn by the leader; its slot held down opens the item's popup
-				string[] buySword = { "tap ChangeSubScene Shop", "tap ChangeSubScene Buy", "tap OnClick_BuyButton 0", "tap OnClick_ExecuteBuyButton",
-					"tap ModalDialog#0.OnClick_Close", "tap ChangeSubScene MyPage" };
+				// 打刀 worn by the leader: its slot held down opens the item's popup; 槍, not worn, is held down in the weapon list
 				string[] locks = { "tap OnClick_LockButton", "tap StatusEquipButton#0.OnPointerDown", Mark("popup"), "show",
-					"tap WeaponStatusInfo#0.OnClick_LockButton", "tap ItemStatus#0.OnClick_ReturnButton" };
-				string output = play.Run(Lines(NewPlayer, buySword, LeaderStatus, "tap OnClick_OpenListWeapon", "tap OnClick_ChangeEquipment 1", locks));
+					"tap WeaponStatusInfo#0.OnClick_LockButton", "tap ItemStatus#0.OnClick_ReturnButton", "tap OnClick_OpenListWeapon",
+					"tap ChangeButton#1.OnPointerDown", Mark("listed"), "show", "tap WeaponStatusInfo#0.OnClick_LockButton", "tap ItemStatus#0.OnClick_ReturnButton" };
+				string output = play.Run(Lines(NewPlayer, BuyEquipment, LeaderStatus, "tap OnClick_OpenListWeapon", "tap OnClick_ChangeEquipment 1", locks));
 
 				Assert.Contains("打刀\nよく斬れる刀\n5～10\n", After(output, "popup"));
+				Assert.Contains("槍\n長柄の槍\n8～14\n", After(output, "listed"));
 				Assert.Equal(1L, Long(play, "select isLock from trn_character_stack where id = (select min(id) from trn_character_stack)"));
-				Assert.Equal(1L, Long(play, "select isLock from trn_weapon_stack"));
+				Assert.Equal(2L, Long(play, "select sum(isLock) from trn_weapon_stack"));
 
 				play.Run(Lines(LoggedIn, LeaderStatus, locks));
 				Assert.Equal(0L, Long(play, "select isLock from trn_character_stack where id = (select min(id) from trn_character_stack)"));
-				Assert.Equal(0L, Long(play, "select isLock from trn_weapon_stack"));
+				Assert.Equal(0L, Long(play, "select sum(isLock) from trn_weapon_stack"));
 			}
 		}
 

@@ -24,6 +24,8 @@ namespace Game.Tests
 		public const string Yes = "tap Button#0.OnPointerClick";
 		/// <summary>Closes a modal dialog's message.</summary>
 		public const string Close = "tap ModalDialog#0.OnClick_Close";
+		/// <summary>Option's change-over and player-info buttons (its first live buttons while no review is registered).</summary>
+		public const string ChangeOverButton = "tap Button#0.OnPointerClick", PlayerInfoButton = "tap Button#1.OnPointerClick";
 
 		/// <summary>A new player registered and logged in, past the login bonus, at MyPage.</summary>
 		public static readonly string[] NewPlayer =

@@ -11,7 +11,8 @@ namespace UnityEngine
 		public static readonly Dictionary<string, string[]> Extras = new Dictionary<string, string[]>
 		{
 			// Title, terms, tutorial, login, Loading, Start
-			{ "Title", new[] { "TitleChangeOverPanel" } },	// beside the change-over notice panel (which hides itself before opening it), not under it
+			// the change-over panel beside its notice panel (which hides itself before opening it), and the web view the panels open, not under them
+			{ "Title", new[] { "TitleChangeOverPanel", "Dialog.WebViewDialog" } },
 			// MyPage, parties, characters, status, logs
 			{ "MyPage", new[] { "MyPage.MyPagePartySelectPanel", "MyPage.MyPagePartyDetailPanel", "MyPage.MyPageBreakUpPanel" } },	// the panels side by side, each shown or hidden alone
 			{ "Status", new[] { "StatusPanel", "ItemStatus" } },	// the status panel and the item popup, beside the root
@@ -21,6 +22,7 @@ namespace UnityEngine
 				"BattleFieldMapSpecialDungeonSeriesPanel", "BattleFieldMapSpecialDungeonInfoPanel", "BattleFieldNormalDungeonLastButton" } },
 			{ "Ranking", new[] { "Ranking.DungeonSeriesPanel", "Ranking.RankingListPanel" } },	// the two panels side by side
 			// shop, blacksmith, enchant, royal shop
+			{ "Buy", new[] { "ItemStatus" } }, { "Sell", new[] { "ItemStatus" } }, { "RoyalShop", new[] { "ItemStatus" } },	// the item popup the cells open
 			{ "Blacksmith", new[] { "Blacksmith.BlacksmithEquipmentPanel", "Blacksmith.BlacksmithStonePanel", "Blacksmith.BlacksmithConfirmPanel",
 				"Blacksmith.BlacksmithDirectStage", "Blacksmith.BlacksmithSuccessDialog" } },	// the empty root's panels, side by side
 			{ "Enchant", new[] { "NSEnchant.EnchantEquipmentPanel", "NSEnchant.EnchantJewelPanel", "NSEnchant.EnchantConfirmPanel",
@@ -48,10 +50,16 @@ namespace UnityEngine
 		/// "Type.field.prefab": false makes a field under a prefab header a scene object; a behaviour's type name given
 		/// to a GameObject field gives the object holding it (a template when it is not in the scene);
 		/// "Type.field.child": true gives a field an object of its own below its owner (not the scene's one of its type);
-		/// "Type.field.parent": "other" puts the field's object below the object of the owner's field "other".</summary>
+		/// "Type.field.parent": "other" puts the field's object below the object of the owner's field "other";
+		/// "Type.field.name": "Name" names the field's object as the editor did (the code finds it by that name);
+		/// "Type.children": paths ("a/Name") of objects below its object that no field holds, each with the engine components
+		/// of "Name.gameObject"; "Name.onClick": "Type.Method" is the editor's onClick of the button on the object so named,
+		/// calling that method on the scene's object of that type.</summary>
 		public static readonly Dictionary<string, object> Values = new Dictionary<string, object>
 		{
 			// Title, terms, tutorial, login, Loading, Start
+			{ "TitleCheckTermsPanel.activeSelf", false }, { "TitlePlayerSystemPanel.activeSelf", false },	// the panels TitleScene opens
+			{ "TitleChangeOverNoticePanel.activeSelf", false }, { "TitleChangeOverPanel.activeSelf", false },
 			{ "StartScene.dungeonSeriesSet", 10 },	// one progress slider a normal series (GameSystem.DUNGEON_SERIESES)
 			// MyPage, parties, characters, status, logs
 			{ "MyPagePartyButton.Background", 3 },	// waiting, out, cannot sortie
@@ -73,12 +81,13 @@ namespace UnityEngine
 			{ "StatusScene.skillRankIcons", 3 },	// mst_class_skill rank 1-3
 			{ "StatusScene.tabName", new[] { "成長", "装備", "スキル" } },	// tab index 0 growth, 1 equipment, 2 skills
 			{ "StatusScene.itemStatus.prefab", false }, { "StatusScene.statusPanel.prefab", false },	// placed in the scene: Start fills them
-			{ "StatusEquipButton.itemStatus.prefab", false },	// the scene's item popup, which a held slot opens
+			{ "StatusEquipButton.itemStatus.prefab", false }, { "ChangeButton.itemStatus.prefab", false },	// the scene's item popup, which a held slot or list row opens
 			{ "StatusScene.subTitle.child", true },	// its own title, not the one of the list it is opened over
 			{ "StatusPanel.textParameter", 12 },	// level, next exp, hp, str, dex, pie, vit, int, agi, luk, organization, thought
 			{ "StatusPanel.spriteRarityCharacter", 6 },	// def.Rarity C..GL
 			{ "StatusGrowthBar.imageStar", 5 },	// growth 0-4 shows 1-5 stars
 			{ "StatusGrowthBar.spriteStars", 2 },	// dark, lit
+			{ "ItemStatus.activeSelf", false },	// the item popup: Open shows it, its close hides it
 			{ "WeaponStatusInfo.typeSources", 3 },	// the item popup: weapon category 1-3 (mst_weapon)
 			{ "WeaponStatusInfo.enchantSkillCells", 3 },	// the 3 enchant slots (Equipment.GetEnchants)
 			{ "GuardStatusInfo.enchantSkillCells", 3 },
@@ -113,6 +122,7 @@ namespace UnityEngine
 			{ "CaptureScene.hobakuIcons", 4 },	// approach level 0-3
 			{ "QuestCellButton.gameObject", new[] { "Button", "Image" } },
 			{ "QuestCellButton.frameSprite", 5 }, { "QuestCellButton.kindSprite", 7 }, { "QuestCellButton.statusSprite", 3 },	// by icon, open_type, clear_flag
+			{ "QuestScene.reviewDialog.prefab", false },	// the review dialog placed in the scene: Open is called on it
 			{ "QuestDetailPanel.activeSelf", false }, { "enterButton.gameObject", new[] { "Image" } },
 			{ "BattleFieldNormalDungeonLastButton.rankSprites", 6 },	// C..SSS
 			{ "BattleFieldSpecialDungeonInfoButton.DungeonSprite", 4 },	// by dungeon_type
@@ -121,6 +131,9 @@ namespace UnityEngine
 			{ "SellScene.tabName", new[] { "武器", "防具", "装飾品", "道具" } },
 			{ "PhotoCanvas.Portraits", 7 },	// party positions 0-6
 			{ "RoyalShopCellButton.coins", 2 },	// by adventure_point_flg (金貨, 銀貨)
+			{ "BuyCellButton.itemStatus.prefab", false }, { "RoyalShopCellButton.itemStatus.prefab", false },	// the scene's item popup
+			{ "SellScene.itemStatus.prefab", false }, { "SellCellButton.itemStatus.prefab", false },
+			{ "SellCellButton.selectNum.parent", "selectFrame" },	// a row's number shows with its frame
 			{ "SellListController.itemBase", "Sell.SellCellButton" },	// the cell its InfiniteScroll item prefab holds
 			{ "BlacksmithEquipmentPanel.tabName", new[] { "武器", "防具", "装飾品" } },	// GoodsType order
 			{ "BlacksmithListController.itemBase", "BlacksmithEquipmentCellButton" },
@@ -178,6 +191,8 @@ namespace UnityEngine
 			// mailbox, book, options, settings, menu, navigator, sorting
 			{ "ModalDialog.TitleIcon.parent", "Header" },	// the dialog's title lives in its header, hidden with it
 			{ "ModalDialog.TitleText.parent", "Header" },
+			{ "ModalDialog.frame.name", "Frame" }, { "ModalDialog.children", new[] { "Frame/BrowserButton" } },	// the notice's link, shown by ShowBrowserButton
+			{ "BrowserButton.gameObject", new[] { "Text", "Button" } }, { "BrowserButton.activeSelf", false },
 			{ "MenuManager.PlayerNameText.parent", "statusBar" },	// the player's name and balances live in the status bar
 			{ "MenuManager.ClanNameText.parent", "statusBar" },
 			{ "MenuManager.GameCoinText.parent", "statusBar" },
@@ -191,6 +206,10 @@ namespace UnityEngine
 			{ "SkillCell.raritySprites", 3 },	// skill rank 1..3 (rank−1)
 			{ "DebugButon.activeSelf", false }, { "ReviewButton.activeSelf", false },	// OptionScene shows them when they apply
 			{ "OptionChangeOverPanel.activeSelf", false },	// opened by the change-over notice panel
+			{ "ChangeOverNoticePanel.activeSelf", false }, { "PlayerInfo.activeSelf", false },	// opened by Option's buttons
+			{ "ChangeOverButton.onClick", "Option.ChangeOverNoticePanel.Open" },
+			{ "OptionScene.children", new[] { "PlayerInfoButton" } }, { "PlayerInfoButton.gameObject", new[] { "Button" } },
+			{ "PlayerInfoButton.onClick", "PlayerInfo.Open" },
 			{ "OptionScene.reviewDialog.prefab", false }, { "OptionScene.webViewDialog.prefab", false },	// dialogs placed in the scene: Open is called on them
 			{ "reviewDialog.activeSelf", false },	// opened by Open
 			{ "bgmSlider.gameObject", new[] { "EventTrigger" } }, { "seSlider.gameObject", new[] { "EventTrigger" } },	// SettingScene adds its entries to these
