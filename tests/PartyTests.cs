@@ -291,7 +291,7 @@ namespace Game.Tests
 				// 稽古の間 (a special battlefield, entered with a 出陣手形 of the welcome gifts) holds no warrior to capture
 				play.Run(Lines(NewPlayer, "tap ChangeSubScene Present", "tap NextMessageList", "tap OnClick_BulkButton", Yes));
 				play.Run(Lines(LoggedIn, FirstParty, "tap MyPagePartyDetailPanel#0.OnClick_SortieButton", "tap OnClick_SpecialDungeonButton",
-					"tap BattleFieldMapSpecialDungeonSeriesPanel#0.OnClick_DungeonButton 0", "tap BattleFieldMapSpecialDungeonInfoPanel#0.OnClick_DungeonButton 1",
+					"tap BattleFieldMapSpecialDungeonSeriesPanel#0.OnClick_DungeonButton 1", "tap BattleFieldMapSpecialDungeonInfoPanel#0.OnClick_DungeonButton 1",
 					"tap BattleFieldMapCheckDungeonPanel#0.OnClick_SortieButton", "tap AnimationEnd", "wait 1.1"));
 				Thread.Sleep(4500);
 				string output = play.Run(Lines(LoggedIn, FirstParty, "tap AnimationEnd", Mark("result"), "show", "tap OnClick_NextButton",

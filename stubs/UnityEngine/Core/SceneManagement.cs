@@ -58,6 +58,8 @@ namespace UnityEngine.SceneManagement
 
 		public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
 		{
+			// no scene is named so: the engine says so and loads nothing, the open scenes stay
+			if (string.IsNullOrEmpty(sceneName)) { EngineLoop.LogError("Cannot load scene: Invalid scene name (empty string)"); return null; }
 			Pending p = new Pending { name = sceneName, load = true, mode = mode, op = new AsyncOperation() };
 			pending.Add(p);
 			return p.op;

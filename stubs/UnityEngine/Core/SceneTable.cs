@@ -72,6 +72,7 @@ namespace UnityEngine
 			{ "MyPageResultPanel.resultCharacters", 7 },
 			{ "MyPageResultPanel.resultRankSources", 6 },	// by GameDefine.Rank: none, B..SSS
 			{ "MyPageResultAnimationPanel.resultRankSources", 6 },
+			{ "ResultPanel.activeSelf", false },	// MyPageResultAnimationPanel's result panel field, which nothing opens (MyPageResultManager makes the one shown)
 			{ "StatusScene.statusEquipButton", 8 },	// by StatusScene.enumChange: weapon, helmet, armour, gloves, mantle, foot, acc1, acc2
 			{ "StatusScene.equipImageItem", 8 },
 			{ "StatusScene.skillBoxs", 10 },	// skill slots 1-10
@@ -121,7 +122,7 @@ namespace UnityEngine
 			{ "CaptureScene.statusStarArea", 7 },	// vit, str, pie, dex, int, agi, luk growth
 			{ "CaptureScene.hobakuIcons", 4 },	// approach level 0-3
 			{ "QuestCellButton.gameObject", new[] { "Button", "Image" } },
-			{ "QuestCellButton.frameSprite", 5 }, { "QuestCellButton.kindSprite", 7 }, { "QuestCellButton.statusSprite", 3 },	// by icon, open_type, clear_flag
+			{ "QuestCellButton.frameSprite", 5 }, { "QuestCellButton.kindSprite", 7 }, { "QuestCellButton.statusSprite", 2 },	// by icon, open_type, clear_flag (in progress, complete; none hides it)
 			{ "QuestScene.reviewDialog.prefab", false },	// the review dialog placed in the scene: Open is called on it
 			{ "QuestDetailPanel.activeSelf", false }, { "enterButton.gameObject", new[] { "Image" } },
 			{ "BattleFieldNormalDungeonLastButton.rankSprites", 6 },	// C..SSS
