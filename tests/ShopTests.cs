@@ -33,6 +33,19 @@ namespace Game.Tests
 			return new[] { "tap OnClick_BuyButton " + cell, "tap OnClick_ExecuteBuyButton", "show", "tap ModalDialog#0.OnClick_Close" };
 		}
 
+		/// <summary>From MyPage the first party sorties to that region's flag and comes back at once for gold, past its results.</summary>
+		internal static string[] SortieAndComeBack(int region, int flag)
+		{
+			return new[] { "tap OnClick_SortieButton", "tap BattleFieldNormalDungeonSeriesButton#" + region + ".OnPointerClick",
+				"tap OnClick_DungeonButton " + flag, "tap BattleFieldMapCheckDungeonPanel#0.OnClick_SortieButton", "tap AnimationEnd", "wait 1.1",
+				"tap MyPagePartyButton#9.OnClick_PartyButton", "tap OnClick_ComebackButton", Yes, "tap AnimationEnd", "tap OnClick_NextButton" };
+		}
+
+		/// <summary>江戸市中 and 京の町 (their captured warriors left), whose clear releases 大坂城下 (series 1031) and so the blacksmith:
+		/// 30 of the new player's 100 金貨, 450 銭貨 won.</summary>
+		internal static readonly string[] ClearKyoto = Lines(SortieAndComeBack(0, 0), "tap OnClick_Cancel", Yes, "wait 1",
+			SortieAndComeBack(0, 1), "tap OnClick_Cancel", Yes, "wait 1");
+
 		static long Long(Play play, string sql)
 		{
 			return Convert.ToInt64(play.Query(sql) ?? 0L);
@@ -172,17 +185,17 @@ namespace Game.Tests
 		{
 			using (Play play = new Play())
 			{
-				string output = InShop(play, true, Lines("tap ChangeSubScene Buy", Buy(0), "tap ChangeSubScene RoyalShop",
-					"tap EventTrigger#1.OnPointerClick", Buy(2), "tap ChangeSubScene Blacksmith", "show",
+				string output = play.Run(Lines(NewPlayer, ClearKyoto, "tap ChangeSubScene Shop", "tap ChangeSubScene Buy", Buy(0),
+					"tap ChangeSubScene RoyalShop", "tap EventTrigger#1.OnPointerClick", Buy(2), "tap ChangeSubScene Blacksmith", "show",
 					"tap BlacksmithEquipmentCellButton#0.OnClick_Cell", "tap StoneCellButton#0.OnClick_Button", "show",
 					"tap OnClick_ExecButton", "tap AnimationEnd", "show"));
 				Assert.Contains("◆鍛錬　<size=24>鍛錬する装備品を選択してください</size>", output);
 				Assert.Contains("\n100％\n3→2個\n50\n", output.Replace("\r", ""));	// mst_training 0: 100 %, 50 銭貨
 				Assert.Contains("<color=yellow>打刀＋1</color>", output);	// the success dialog's after cell
-				Assert.Contains("     2,850", output);	// 3,000 - 100 - 50
-				Assert.Equal(1L, Long(play, "select training_value from trn_weapon_stack"));
+				Assert.Contains("     3,300", output);	// 3,000 + 450 won - 100 - 50
+				Assert.Equal(1L, Long(play, "select training_value from trn_weapon_stack where mst_weapon_id=1"));
 				Assert.Equal(2L, Long(play, "select count from trn_training_stone_stack where mst_training_stone_id=1"));
-				Assert.Equal(2850L, Long(play, "select game_coin from trn_player"));
+				Assert.Equal(3300L, Long(play, "select game_coin from trn_player"));
 			}
 		}
 
@@ -191,8 +204,8 @@ namespace Game.Tests
 		{
 			using (Play play = new Play())
 			{
-				InShop(play, true, Lines("tap ChangeSubScene Buy", Buy(0), "tap EventTrigger#2.OnPointerClick", Buy(0),
-					"tap ChangeSubScene RoyalShop", "tap EventTrigger#1.OnPointerClick", Buy(2)));
+				play.Run(Lines(NewPlayer, ClearKyoto, "tap ChangeSubScene Shop", "tap ChangeSubScene Buy", Buy(0), "tap EventTrigger#2.OnPointerClick",
+					Buy(0), "tap ChangeSubScene RoyalShop", "tap EventTrigger#1.OnPointerClick", Buy(2)));
 				play.Query("update trn_player set game_coin=40");
 				string output = InShop(play, false, "tap ChangeSubScene Blacksmith", "tap BlacksmithEquipmentCellButton#0.OnClick_Cell",
 					"tap StoneCellButton#0.OnClick_Button", "tap OnClick_ExecButton", "show", "tap ModalDialog#0.OnClick_Close",
@@ -200,24 +213,8 @@ namespace Game.Tests
 					"tap BlacksmithEquipmentCellButton#0.OnClick_Cell", "tap StoneCellButton#0.OnClick_Button");
 				Assert.Contains("銭貨が不足しています", output);	// 40 < 50
 				Assert.Contains("no live StoneCellButton#0", output);	// no training stone for an accessory
-				Assert.Equal(0L, Long(play, "select training_value from trn_weapon_stack"));
+				Assert.Equal(0L, Long(play, "select training_value from trn_weapon_stack where mst_weapon_id=1"));
 				Assert.Equal(3L, Long(play, "select count from trn_training_stone_stack"));
-			}
-		}
-
-		[Fact]
-		public void EnchantListsOnlyJewelsThatFitTheEquipment()
-		{
-			using (Play play = new Play())
-			{
-				// 紅玉 fits weapons and guards (mst_shop_enchant_lot), not accessories
-				string output = InShop(play, true, Lines("tap ChangeSubScene Buy", "tap EventTrigger#1.OnPointerClick", Buy(0),
-					"tap EventTrigger#2.OnPointerClick", Buy(0), "tap ChangeSubScene RoyalShop", "tap EventTrigger#1.OnPointerClick", Buy(3),
-					"tap ChangeSubScene Enchant", "tap EventTrigger#1.OnPointerClick", "tap BlacksmithEquipmentCellButton#0.OnClick_Cell",
-					"tap JewelCellButton#0.OnClick_Button", "show", "tap OnClick_ReturnButton", "tap OnClick_ReturnButton",
-					"tap EventTrigger#2.OnPointerClick", "tap BlacksmithEquipmentCellButton#0.OnClick_Cell", "tap JewelCellButton#0.OnClick_Button"));
-				Assert.Contains("◆改良　<size=24>改良を実行してください</size>", output);	// the guard took it
-				Assert.Contains("no live JewelCellButton#0", output);	// the accessory lists none
 			}
 		}
 
@@ -266,26 +263,14 @@ namespace Game.Tests
 		}
 	}
 
-	/// <summary>Job 49 played in the test's own process, where the shop hub's 改良 button is read (collection "Engine").</summary>
+	/// <summary>Job 49 played in the test's own process, where the shop hub's 鍛冶/改良 buttons are read (collection "Engine").</summary>
 	[Collection("Engine")]
 	public class EnchantTests
 	{
-		/// <summary>From MyPage the first party sorties to that region's flag and comes back at once for gold, past its results.</summary>
-		static string[] SortieAndComeBack(int region, int flag)
+		/// <summary>Whether the shop hub's button of that name can be tapped.</summary>
+		static bool Opens(string button)
 		{
-			return new[] { "tap OnClick_SortieButton", "tap BattleFieldNormalDungeonSeriesButton#" + region + ".OnPointerClick",
-				"tap OnClick_DungeonButton " + flag, "tap BattleFieldMapCheckDungeonPanel#0.OnClick_SortieButton", "tap AnimationEnd", "wait 1.1",
-				"tap MyPagePartyButton#9.OnClick_PartyButton", "tap OnClick_ComebackButton", Yes, "tap AnimationEnd", "tap OnClick_NextButton" };
-		}
-
-		/// <summary>江戸市中 and 京の町 (their captured warriors left), then 大坂城下, whose clear releases 会津若松 (series 1041):
-		/// 60 of the new player's 100 金貨.</summary>
-		static readonly string[] ClearOsaka = Lines(SortieAndComeBack(0, 0), "tap OnClick_Cancel", Yes, "wait 1",
-			SortieAndComeBack(0, 1), "tap OnClick_Cancel", Yes, "wait 1", SortieAndComeBack(3, 0), "wait 1");
-
-		static bool EnchantOpens()
-		{
-			return GameObject.Find("enchantButton").GetComponent<Button>().interactable;
+			return GameObject.Find(button).GetComponent<Button>().interactable;
 		}
 
 		[Fact]
@@ -295,22 +280,31 @@ namespace Game.Tests
 			{
 				play.StartHere();
 				Here(Lines(NewPlayer, "tap ChangeSubScene Shop"));
-				Assert.False(EnchantOpens());
-				// the welcome gifts hold 打刀 and 紅玉 ×2; two more 紅玉 from the royal purveyor for the 40 金貨 left
-				Here(Lines("tap ChangeSubScene MyPage", ClearOsaka, "tap ChangeSubScene Present", "tap NextMessageList", "tap OnClick_BulkButton", Yes,
-					"tap ChangeSubScene Shop"));
-				Assert.True(EnchantOpens());
+				Assert.False(Opens("blacksmithButton"));
+				Here(Lines("tap ChangeSubScene MyPage", ShopTests.ClearKyoto, "tap ChangeSubScene Shop"));
+				Assert.True(Opens("blacksmithButton"));
+				Assert.False(Opens("enchantButton"));
+				// 大坂城下's clear releases 会津若松 (series 1041); the welcome gifts hold 打刀, guards, an accessory and 紅玉 ×2;
+				// two more 紅玉 from the royal purveyor for the 40 金貨 left
+				Here(Lines("tap ChangeSubScene MyPage", ShopTests.SortieAndComeBack(3, 0), "wait 1", "tap ChangeSubScene Present", "tap NextMessageList",
+					"tap OnClick_BulkButton", Yes, "tap ChangeSubScene Shop"));
+				Assert.True(Opens("enchantButton"));
 
 				string[] enchant = { "tap JewelCellButton#0.OnClick_Button", "show", "tap OnClick_ExecButton", "tap AnimationEnd", "show" };
 				string[] next = { "tap EnchantSuccessDialog#0.OnClick_Button" };
 				string output = Here(Lines("tap ChangeSubScene RoyalShop", "tap EventTrigger#1.OnPointerClick", ShopTests.Buy(3), ShopTests.Buy(3),
 					"tap ChangeSubScene Shop", "tap ChangeSubScene Enchant", "tap BlacksmithEquipmentCellButton#0.OnClick_Cell", enchant, next,
-					enchant, next, enchant, next, "tap JewelCellButton#0.OnClick_Button", "tap OnClick_ExecButton", "show")).Replace("\r", "");
+					enchant, next, enchant, next, "tap JewelCellButton#0.OnClick_Button", "tap OnClick_ExecButton", "show", Close,
+					"tap OnClick_ReturnButton", "tap OnClick_ReturnButton", "tap EventTrigger#1.OnPointerClick", "tap BlacksmithEquipmentCellButton#0.OnClick_Cell",
+					"tap JewelCellButton#0.OnClick_Button", "show", "tap OnClick_ReturnButton", "tap OnClick_ReturnButton",
+					"tap EventTrigger#2.OnPointerClick", "tap BlacksmithEquipmentCellButton#0.OnClick_Cell", "tap JewelCellButton#0.OnClick_Button")).Replace("\r", "");
 
 				Assert.Contains("なし\nなし\nなし\n紅玉\n4→3", output);	// the confirm panel: no enchant yet, the jewel used
 				Assert.Contains("なし\nなし\nなし\n剛力\nなし\nなし", output);	// the dialog: before, after (mst_shop_enchant_lot 1)
 				Assert.Contains("剛力\n剛力\n剛力\n紅玉\n1→0", output);	// three slots full: the fourth is refused, the jewel kept
 				Assert.Contains("これ以上改良できません", output);
+				Assert.Contains("なし\nなし\nなし\n紅玉\n1→0", output);	// 紅玉 fits guards too (mst_shop_enchant_lot): the guard takes the last
+				Assert.Contains("no live JewelCellButton#0", output);	// but not accessories: none listed
 				Assert.Equal(3L, Convert.ToInt64(play.Query("select mst_enchant_id_1 + mst_enchant_id_2 + mst_enchant_id_3 from trn_weapon_stack where mst_weapon_id = 1")));
 				Assert.Equal(1L, Convert.ToInt64(play.Query("select count from trn_jewel_stack where mst_jewel_id = 1")));
 				Engine.Reset();
