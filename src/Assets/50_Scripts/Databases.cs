@@ -329,7 +329,7 @@ where type = " + type + @" and rare = " + rare;
         string query=string.Format("select id from mst_composite_skill where base_skill_id = {0} and material_skill_id = {1} and result_skill_id = {2};", baseSkillId, materialSkillId, resultSkillId);
         DataTable result;
         var id=0;
-        if(SqliteManager.ExecuteQuery(query,out result)) {
+        if(SqliteManager.ExecuteQuery(query,out result) && result.Rows.Count>0) {
             id=int.Parse(result.Rows[0]["id"].ToString());
         }
         return id;
