@@ -167,7 +167,7 @@ public class ScrollRectSnap : ScrollRect
 
 	private Vector2 SetPageX (int index)
 	{
-		float x = CheckPageX (index) / (float)(content.transform.childCount - 1);
+		float x = content.transform.childCount > 1 ? CheckPageX (index) / (float)(content.transform.childCount - 1) : SCROLL_MIN;
 
 		return new Vector2 (CheckScrollPositionX (x), normalizedPosition.y);
 	}
