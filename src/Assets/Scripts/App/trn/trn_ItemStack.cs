@@ -40,8 +40,8 @@ namespace trn
 		public override bool UpsertDatabase ()
 		{
 			string sql = string.Format(
-				"REPLACE INTO trn_item_stack (id, mst_item_id, count) values ({0}, {1}, {2});",
-				this.ID, this.mst_item_id, this.count);
+				"REPLACE INTO trn_item_stack (id, mst_item_id, count, isLock) values ({0}, {1}, {2}, {3});",
+				this.ID, this.mst_item_id, this.count, this.isLock);
 			
 			return SqliteManager.ExecuteNonQuery(sql);
 		}
