@@ -273,7 +273,7 @@ public class NavigatorDatabase
 
         for (int i = 0; i < dataTable.Rows.Count; ++i)
         {
-            if (int.Parse(dataTable.Rows[i]["trn_character_stack.mst_character_id"].ToString()) == mst_character_id)
+            if (int.Parse(dataTable.Rows[i]["mst_character_id"].ToString()) == mst_character_id)
             {
                 return true;
             }
