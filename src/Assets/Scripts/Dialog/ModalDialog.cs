@@ -242,6 +242,8 @@ namespace Dialog {
 
     public void ReLogin() {
 
+      this.closeCallback = null;
+
       SetHeader("日付が変わりました", DialogType.Error);
       SetMessage("タイトル画面に戻ります");
       SetFooter(null);
