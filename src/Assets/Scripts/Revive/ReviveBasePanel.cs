@@ -188,6 +188,7 @@ namespace Revive
         /// </summary>
         public void closeDonorPanel()
         {
+            characterCellButtons.Clear();
             MakeReviveCharacterList();
             donorPanel.Close();
         }
