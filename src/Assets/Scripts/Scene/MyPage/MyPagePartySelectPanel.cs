@@ -39,6 +39,7 @@ namespace MyPage
         public bool isClickLock; // 連続アニメ制御
 
         List<MyPagePartyButton> myPagePartyButtons = new List<MyPagePartyButton>();
+        List<MyPagePartyButton> createdPartyButtons = new List<MyPagePartyButton>();   // 作成順の部隊ボタン
 
         void Start()
         {
@@ -59,6 +60,7 @@ namespace MyPage
             {
                 MyPagePartyButton partyButton = ExtensionTransform.InstantiateChild<MyPagePartyButton>(ScrollView.content.transform, PartyButton.gameObject);
                 myPagePartyButtons.Add(partyButton);
+                createdPartyButtons.Add(partyButton);
                 partyButton.SetPosition(i, BASE_X + (i * SPACE_X), BASE_Y);
                 Party mst_party = parties[i];
                 partyButton.name = PartyButton.name + mst_party.id;
@@ -125,7 +127,7 @@ namespace MyPage
             bool[] sortieErrors = PartyDatabase.GetSortieErrors();
             for (int i = 0; i < myPagePartyButtons.Count; i++)
             {
-                MyPagePartyButton partyButton = myPagePartyButtons[i];
+                MyPagePartyButton partyButton = createdPartyButtons[i];
                 partyButton.SetInformation(sortieErrors[9 - i]);
                 
                 if (partyButton.partyID == GameManager.instance.selectPartyID)
@@ -143,7 +145,7 @@ namespace MyPage
                 || PlayerPrefsHelper.BeginnerHintProgress == (int)BeginnerHint.Progress.QuestRetry)
             {
                 BeginnerHint.subProgress = 1;
-                myPagePartyButtons[9].SetAllow(true);
+                createdPartyButtons[9].SetAllow(true);
             }
         }
         
@@ -165,6 +167,7 @@ namespace MyPage
                 ExtensionGameObject.Destroy(myPagePartyButtons[i].gameObject);
             }
             myPagePartyButtons.Clear();
+            createdPartyButtons.Clear();
         }
 
         /// <summary>
