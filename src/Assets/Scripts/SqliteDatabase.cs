@@ -81,7 +81,7 @@ public static class SqliteManager
                 LocalDB.ExecuteNonQuery(query);
 
                 int id = int.Parse(mdata.Rows[i]["id"].ToString());
-                query = "update master set key = 'version', value = " + id + ";";
+                query = "update master set value = " + id + " where key = 'version';";
                 LocalDB.ExecuteNonQuery(query);
             }
 
@@ -89,8 +89,10 @@ public static class SqliteManager
             long CurrentVersion = GetLocalDBVersion();
             Debug.Log("--> Version : " + CurrentVersion);
         }
-        catch
+        catch(Exception e)
         {
+            Debug.LogError(e.ToString());
+            throw new SqliteManagerException("Migrate failed.", e);
         }
     }
 
