@@ -29,6 +29,9 @@ namespace UnityEngine.EventSystems
 		{
 		}
 
+		/// <summary>The object the pointer has entered (the tapped object).</summary>
+		public GameObject pointerEnter { get; set; }
+
 		/// <summary>Pointer movement since the last drag event (a tap does not move).</summary>
 		public Vector2 delta { get; set; }
 	}

@@ -47,6 +47,7 @@ namespace UnityEngine.EventSystems
 			bool handled = false;
 			// the tapped object is the selected one from the moment the finger enters it (the game's PointerEnter entries read it)
 			es.SetSelectedGameObject(go);
+			data.pointerEnter = go;
 			EventTrigger.Run(go, EventTriggerType.PointerEnter, data);
 			handled |= Send<IPointerDownHandler>(go, h => h.OnPointerDown(data));
 			EventTrigger.Run(go, EventTriggerType.Select, data);

@@ -73,7 +73,11 @@ namespace Blacksmith{
 		}
 
 		private void SelectTab(BaseEventData eventData) {
-			TabToggle toggle = eventData.selectedObject.GetComponent<TabToggle>();
+			PointerEventData pointerData = eventData as PointerEventData;
+			if (pointerData == null || pointerData.pointerEnter == null) {
+				return;
+			}
+			TabToggle toggle = pointerData.pointerEnter.GetComponentInParent<TabToggle>();
 			if (toggle == null) {
 				return;
 			}
