@@ -67,7 +67,7 @@ public class TeamScrollSnap : MonoBehaviour, IBeginDragHandler, IEndDragHandler 
 
         if(scrollRect.horizontal) {	//横方向にスクロールがある場合
 
-            if(horizontalPages > 1) {
+            if(horizontalPages > 0) {
                 //水平スクロール位置(0~1)を水平方向ページ数で乗算をしてページ位置に丸めて再度0~1に戻している
                 x = Mathf.Round(scrollRect.horizontalNormalizedPosition * horizontalPages) / horizontalPages;
             }
