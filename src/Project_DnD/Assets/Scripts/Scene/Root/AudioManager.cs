@@ -89,7 +89,7 @@ public class AudioManager : util.MonoSingleton<AudioManager>
     /// <param name="rate">音量の倍率</param>
     public void PlayBGM( string name, float rate = 1f )
     {
-        if( isPlayingBGM && bgmName == name )
+        if( isPlayingBGM && bgmName == name && fadeRoutine == null )
         {
             return;
         }
