@@ -392,7 +392,7 @@ public class CharacterDatabase
 	/// <param name="mst_class_skill_id">Mst class skill identifier.</param>
 	public static ClassSkill GetClassSkill(int mst_class_skill_id)
 	{
-		string query = string.Format("select mcla.*, ifnull(mcom.base_skill_id, 0), ifnull(mcom.material_skill_id, 0), ifnull(mcom.result_skill_id, 0)\n" +
+		string query = string.Format("select mcla.*, ifnull(mcom.base_skill_id, 0) base_skill_id, ifnull(mcom.material_skill_id, 0) material_skill_id, ifnull(mcom.result_skill_id, 0) result_skill_id\n" +
 			"  from mst_class_skill mcla left join mst_composite_skill mcom on mcla.id=mcom.base_skill_id\n" +
 			"  where mcla.id={0};", mst_class_skill_id);
 		DataTable dt;
