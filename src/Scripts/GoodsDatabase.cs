@@ -652,14 +652,14 @@ public class GoodsDatabase
                 }
                 return list;
             case def.GoodsType.Accessory:
-                query = string.Format("select party_index, position, tb1.*\n  from local_party_members\n    join (select trn_accessory_stack.*, mst_accessory.name, mst_accessory.rare, mst_accessory.sale_price, mst_accessory.physical_defense, mst_accessory.magic_defense, mst_accessory.evasion_rate, mst_accessory.asset_bundle_id, mst_accessory.id as sort_mst_id, trn_accessory_stack.id as sort_trn_id\n\t  from trn_accessory_stack join mst_accessory on trn_accessory_stack.mst_accessory_id=mst_accessory.id) as tb1\n    on local_party_members.character_stack_id=tb1.trn_character_stack_id\n  where tb1.trn_character_stack_id>0\n  order by party_index {0}, position;", (order == 1 ? "asc" : "desc"));
+                query = string.Format("select ifnull(party_index, 100) as party_index, ifnull(position, 0) as position, tb1.*\n  from (select trn_accessory_stack.*, mst_accessory.name, mst_accessory.rare, mst_accessory.sale_price, mst_accessory.physical_defense, mst_accessory.magic_defense, mst_accessory.evasion_rate, mst_accessory.asset_bundle_id, mst_accessory.id as sort_mst_id, trn_accessory_stack.id as sort_trn_id\n\t  from trn_accessory_stack join mst_accessory on trn_accessory_stack.mst_accessory_id=mst_accessory.id) as tb1\n    LEFT OUTER JOIN local_party_members\n    on local_party_members.character_stack_id=tb1.trn_character_stack_id\n  where tb1.trn_character_stack_id>0\n  order by party_index {0}, position;", (order == 1 ? "asc" : "desc"));
                 if (!SqliteManager.ExecuteQuery(query, out dt))
                 {
                     return list;
                 }
                 for (int i = 0; i < dt.Rows.Count; i++)
                 {
-                    list.Add(new Guard(dt.Rows[i]));
+                    list.Add(new Accessory(dt.Rows[i]));
                 }
 
                 query = "select trn_accessory_stack.*, mst_accessory.name, mst_accessory.rare, mst_accessory.sale_price, mst_accessory.physical_defense, mst_accessory.magic_defense, mst_accessory.evasion_rate, mst_accessory.asset_bundle_id, mst_accessory.id as sort_mst_id, trn_accessory_stack.id as sort_trn_id\n  from trn_accessory_stack join mst_accessory on trn_accessory_stack.mst_accessory_id=mst_accessory.id\n  where trn_character_stack_id=0\n  order by mst_accessory_id asc;";
@@ -669,7 +669,7 @@ public class GoodsDatabase
                 }
                 for (int i = 0; i < dt.Rows.Count; i++)
                 {
-                    list.Add(new Guard(dt.Rows[i]));
+                    list.Add(new Accessory(dt.Rows[i]));
                 }
                 return list;
         }
