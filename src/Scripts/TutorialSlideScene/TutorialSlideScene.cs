@@ -272,6 +272,7 @@ public class TutorialSlideScene : MonoBehaviour
             www = null;
 
             retryURL = url;
+            isLoading = false;
 
             if (GameManager.instance.isChangeSceneBusy)
             {
@@ -297,6 +298,12 @@ public class TutorialSlideScene : MonoBehaviour
             while (isLoading)
             {
                 yield return def.Time.WAIT_FOR_SECOND_0_5;
+            }
+
+            if (www == null)
+            {
+                this.JumpToTitle();
+                yield break;
             }
         }
         else
