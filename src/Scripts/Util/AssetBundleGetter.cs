@@ -101,6 +101,7 @@ public class AssetBundleGetter : MonoBehaviour {
 					if (ab == null)
 					{
 						Debug.LogWarning(string.Format("AssetBundleGetterエラー: www.assetBundle=nullでした\nURL: {0}\nHash: {1}\nCRC: {2}", url, mab.Hash, mab.CRC));
+						result.Add(pair, null);
 						continue;
 					}
 
