@@ -77,7 +77,9 @@ namespace BattleField
 
 				if( secondsLeft <= 0 )
 				{
-					typeText.color = nameText.color = timeText.color = def.GameSystem.COLOR_GREY_DOWN;
+					timeText.color = def.GameSystem.COLOR_GREY_DOWN;
+					if ( typeText != null ) typeText.color = def.GameSystem.COLOR_GREY_DOWN;
+					if ( nameText != null ) nameText.color = def.GameSystem.COLOR_GREY_DOWN;
 					timeText.text = "本日は終了しました";
 					button.interactable = false;
 					yield break;
