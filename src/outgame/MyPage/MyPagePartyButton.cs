@@ -239,6 +239,7 @@ namespace MyPage
 
         private void ChangeLabelImage(common.Party.Status status)
         {
+            this.LabelImage.enabled = true;
             switch (status)
             {
                 case common.Party.Status.Dungeon:
