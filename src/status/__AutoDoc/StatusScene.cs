@@ -999,7 +999,7 @@ public class StatusScene : MonoBehaviour
 
 		DialogManager.instance.waitDialog.Connecting();
 
-		var param = new send.send_EquipmentRemoveAll(GameManager.instance.selectStatusCharacter);
+		var param = new send.send_EquipmentRemoveAll(selectStatusCharacter);
 
 		HttpManager.instance.Post<send.send_EquipmentRemoveAll>(URL.EQUIPMENT_REMOVE_ALL, param, EquipmentRemoveAllCallback);
 	}
@@ -1077,7 +1077,7 @@ public class StatusScene : MonoBehaviour
 		var accessory2TrnId = GoodsDatabase.GetMaxEquipment("Accessory", 0, selectStatusCharacter, 1);
 
 		var param = new send.send_EquipmentAll(
-			GameManager.instance.selectStatusCharacter,
+			selectStatusCharacter,
 			weaponTrnId,
 			helmetTrnId,
 			armorTrnId,
