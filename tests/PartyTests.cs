@@ -89,6 +89,11 @@ namespace Game.Tests
 
 				MyPagePartyButton[] buttons = UnityEngine.Object.FindObjectOfType<MyPagePartySelectPanel>().GetComponentsInChildren<MyPagePartyButton>();
 				Assert.Equal(new[] { 1, 0, 2, 3, 4, 5, 6, 7, 8, 9 }, buttons.OrderBy(b => b.transform.localPosition.x).Select(b => b.partyIndex));	// the out one first
+
+				// a member of the first party falls: back from its detail, only its button shows that it cannot sortie
+				play.Query("update trn_character_stack set dead_flg=1 where id in (select character_stack_id from local_party_members where party_index=0)");
+				Here(FirstParty, "tap OnClick_ReturnButton", "tap OnCompleteAnimeOut");
+				Assert.Equal(new[] { 0 }, buttons.Where(b => b.GetComponentsInChildren<UnityEngine.UI.Image>().Any(i => i.sprite != null && i.sprite.name == "Background[2]")).Select(b => b.partyIndex));
 				Engine.Reset();
 			}
 		}
