@@ -378,10 +378,10 @@ namespace Revive
                     return;
                 }
 
-                int per = int.Parse(response.character_revive_result.dead_flg);
+                int deadFlg = int.Parse(response.character_revive_result.dead_flg);
 
                 directStageFaceIcon.sprite = AssetBundleKeeper.GetCharaIcon(selectCharacter);
-                directStage.Open(per);
+                directStage.Open(deadFlg);
             }
             else
             {
