@@ -151,7 +151,7 @@ public class TrainingStone : Supply
 			{
 				if (values[n] > 0)
 				{
-					return (int)(n + 1);
+					return n + 1;
 				}
 			}
 			return 0;
@@ -166,11 +166,11 @@ public class TrainingStone : Supply
 	{
 		get
 		{
-			for (var n = (int)values.Length - 1; n >= 0; n--)
+			for (var n = values.Length - 1; n >= 0; n--)
 			{
 				if (values[n] > 0)
 				{
-					return (int)(n + 1);
+					return n + 1;
 				}
 			}
 			return 0;
