@@ -53,8 +53,8 @@ namespace loading
       }
 
       data = data.GetLineEndingToLF();
-      string[] data1 = data.Split('\n');
-      foreach (string d in data1)
+      string[] lines = data.Split('\n');
+      foreach (string d in lines)
       {
         if (string.IsNullOrEmpty(d)) continue;
         loadingDatas.Add(new LoadingData(d));
