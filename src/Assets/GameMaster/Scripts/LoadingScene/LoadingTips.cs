@@ -76,8 +76,7 @@ namespace loading
           if (www.texture.IsRedQuestionMark()) continue;
 
           Image img = scrollRectSnap.content.InstantiateChild<Image>(original.gameObject);
-          Sprite sprite = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0.5f, 0.5f), 100);
-          img.sprite = sprite;
+          img.sprite = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0.5f, 0.5f), 100);
 
         }
 
