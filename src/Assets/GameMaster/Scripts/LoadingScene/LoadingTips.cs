@@ -106,10 +106,10 @@ namespace loading
     public LoadingData(string data)
     {
       string[] dataStrings = data.Split('\t');
-      id = int.Parse(dataStrings[0].ToString());
-      fileName = dataStrings[1].ToString();
-      title = dataStrings[2].ToString();
-      message = dataStrings[3].ToString();
+      id = int.Parse(dataStrings[0]);
+      fileName = dataStrings[1];
+      title = dataStrings[2];
+      message = dataStrings[3];
     }
   }
 }
