@@ -20,8 +20,8 @@ public class TapAnimator : MonoBehaviour
       if (commonCamera == null) commonCamera = FindObjectOfType<Camera>();
       if (commonCamera == null) return;
 
-      Vector3 wordPos = commonCamera.ScreenToWorldPoint(Input.mousePosition);
-      var view = commonCamera.WorldToViewportPoint(wordPos);
+      Vector3 worldPos = commonCamera.ScreenToWorldPoint(Input.mousePosition);
+      var view = commonCamera.WorldToViewportPoint(worldPos);
       var pos = new Vector2(view.x * canvas.sizeDelta.x - canvas.sizeDelta.x * 0.5f, view.y * canvas.sizeDelta.y - canvas.sizeDelta.y * 0.5f);
 
       TapAnimation tap = this.transform.InstantiateChild<TapAnimation>(tapAnimation.gameObject);
