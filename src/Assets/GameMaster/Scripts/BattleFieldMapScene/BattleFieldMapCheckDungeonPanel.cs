@@ -261,8 +261,7 @@ namespace BattleField
         //アイテム数を保存
         for (int i = 0; i < itemButtons.Length; ++i)
         {
-          int selectNum = itemButtons[i].GetSelectCount();
-          partyItemData.setItemCount(i, selectNum);
+          partyItemData.setItemCount(i, itemButtons[i].GetSelectCount());
         }
 
         partyItemData.InsertDatabase();
