@@ -184,11 +184,11 @@ namespace BattleField
 
       this.gameObject.SetActive(true);
 
-      if (PlayerPrefsHelper.BeginnerHintProgress == 2 && BeginnerHint.subProgress == 5 && dungeonId == 1001)
+      if (PlayerPrefsHelper.BeginnerHintProgress == (int)BeginnerHint.Progress.QuestStart && BeginnerHint.subProgress == 5 && dungeonId == 1001)
       {
         allow.SetActive(true);
       }
-      else if (PlayerPrefsHelper.BeginnerHintProgress == 6 && BeginnerHint.subProgress == 5 && dungeonId == 1002)
+      else if (PlayerPrefsHelper.BeginnerHintProgress == (int)BeginnerHint.Progress.QuestRetry && BeginnerHint.subProgress == 5 && dungeonId == 1002)
       {
         allow.SetActive(true);
       }

@@ -122,11 +122,11 @@ namespace BattleField
         iTween.ScaleFrom(dungeonFlags[i].gameObject, h);
       }
 
-      if (PlayerPrefsHelper.BeginnerHintProgress == 2 && BeginnerHint.subProgress == 4)
+      if (PlayerPrefsHelper.BeginnerHintProgress == (int)BeginnerHint.Progress.QuestStart && BeginnerHint.subProgress == 4)
       {
         dungeonFlags[0].SetAllow(true);
       }
-      else if (PlayerPrefsHelper.BeginnerHintProgress == 6 && BeginnerHint.subProgress == 4)
+      else if (PlayerPrefsHelper.BeginnerHintProgress == (int)BeginnerHint.Progress.QuestRetry && BeginnerHint.subProgress == 4)
       {
         dungeonFlags[1].SetAllow(true);
       }
@@ -145,7 +145,7 @@ namespace BattleField
     {
       util.MonoSingleton<AudioManager>.instance.PlayYes();
 
-      if (PlayerPrefsHelper.BeginnerHintProgress == 2 || PlayerPrefsHelper.BeginnerHintProgress == 6)
+      if (PlayerPrefsHelper.BeginnerHintProgress == (int)BeginnerHint.Progress.QuestStart || PlayerPrefsHelper.BeginnerHintProgress == (int)BeginnerHint.Progress.QuestRetry)
       {
         BeginnerHint.subProgress = 5;
       }
@@ -160,14 +160,14 @@ namespace BattleField
     {
       util.MonoSingleton<AudioManager>.instance.PlayReturn();
 
-      if (PlayerPrefsHelper.BeginnerHintProgress == 2)
+      if (PlayerPrefsHelper.BeginnerHintProgress == (int)BeginnerHint.Progress.QuestStart)
       {
-        BeginnerHint.subProgress = 3;
+        BeginnerHint.subProgress = (int)BeginnerHint.subProgress2.SearchDungeonButton;
         dungeonFlags[0].SetAllow(false);
       }
-      else if (PlayerPrefsHelper.BeginnerHintProgress == 6)
+      else if (PlayerPrefsHelper.BeginnerHintProgress == (int)BeginnerHint.Progress.QuestRetry)
       {
-        BeginnerHint.subProgress = 3;
+        BeginnerHint.subProgress = (int)BeginnerHint.subProgress6.SearchDungeonButton;
         dungeonFlags[1].SetAllow(false);
       }
 
