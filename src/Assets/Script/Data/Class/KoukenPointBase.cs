@@ -21,8 +21,7 @@ namespace common
 		{
 			string sql = "select id, series_id, clear_kouken_point from mst_dungeon;";
 			DataTable dt;
-			bool result = SqliteManager.ExecuteQuery(sql, out dt);
-			if (!result)
+			if (!SqliteManager.ExecuteQuery(sql, out dt))
 				return;
 
 			dungeonKoukens.Clear();
@@ -241,9 +240,7 @@ namespace common
 		{
 			get
 			{
-				float percent = Percent;
-
-				if (percent == 0f) {
+				if (Percent == 0f) {
 					return def.DungeonClearStatus.NotClear;
 				}
 				else if (IsClear) {
