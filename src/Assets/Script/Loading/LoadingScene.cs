@@ -121,8 +121,7 @@ public class LoadingScene: MonoBehaviour
 					//取り出したデータを一括で書き込み(bool処理はデータベースエラー対策)
 					var ie = InsertMstDatabase(rmg, tableName);
 
-					var Coroutine = StartCoroutine(ie);
-					yield return Coroutine;
+					yield return StartCoroutine(ie);
 					bool result = (bool)ie.Current;
 
 					if (!result)
@@ -430,8 +429,7 @@ public class LoadingScene: MonoBehaviour
 				break;
 		}
 
-		var Coroutine = StartCoroutine(ie);
-		yield return Coroutine;
+		yield return StartCoroutine(ie);
 		bool result = (bool)ie.Current;
 		yield return result;
 	}
@@ -598,8 +596,7 @@ public class LoadingScene: MonoBehaviour
 				//取り出したデータを一括で書き込み(bool処理はデータベースエラー対策)
 				var ie = InsertTrnDatabase(rps.sync_data, tableName);
 
-				var Coroutine = StartCoroutine(ie);
-				yield return Coroutine;
+				yield return StartCoroutine(ie);
 				bool result = (bool)ie.Current;
 
 				if (!result)
@@ -697,8 +694,7 @@ public class LoadingScene: MonoBehaviour
 			case "trn_player": result = syncData.trn_player.InsertDatabase(); break;
 			case "trn_character_book": result = syncData.trn_character_book.InsertDatabase(); break;
 			default:
-				var Coroutine = StartCoroutine(ie);
-				yield return Coroutine;
+				yield return StartCoroutine(ie);
 				result = (bool)ie.Current;
 				break;
 		}
