@@ -464,16 +464,13 @@ namespace common
 			case def.NavigatorContent.PartyWait:	// パーティが待機
 
 				// 待機中はrestTimeの値が0になっている仕様により、ダンジョン冒険中の場合か判定できない.			
-				bool isWait = NavigatorDatabase.IsPartyStatus (partyMstID, Party.Status.Wait, out dungeonName);
-				return isWait;
+				return NavigatorDatabase.IsPartyStatus (partyMstID, Party.Status.Wait, out dungeonName);
 			case def.NavigatorContent.PartyDungeon:	// パーティがダンジョン冒険中
 
-				bool isDungeon = NavigatorDatabase.IsPartyStatus (partyMstID, Party.Status.Dungeon, out dungeonName);
-				return isDungeon;
+				return NavigatorDatabase.IsPartyStatus (partyMstID, Party.Status.Dungeon, out dungeonName);
 			case def.NavigatorContent.PartyReturn:	// パーティが帰還
 
-				bool isReturn = NavigatorDatabase.IsPartyStatus (partyMstID, Party.Status.Return, out dungeonName);
-				return isReturn;
+				return NavigatorDatabase.IsPartyStatus (partyMstID, Party.Status.Return, out dungeonName);
 			case def.NavigatorContent.Period:
 				return GameManager.instance.IsInPeriod (mnw.Start_datetime, mnw.End_datetime);
 			case def.NavigatorContent.FirstLogin:	// ログイン初日
