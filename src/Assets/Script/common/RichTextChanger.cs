@@ -33,7 +33,7 @@ public class RichTextChanger
 	};
 
 	// データ部分抜き出し
-	static string GetExchangeDate(string srcText){
+	static string GetExchangeData(string srcText){
 		Match match = Regex.Match ( srcText , @"DATA\(.*?(\(.*?\).*)*\)", RegexOptions.IgnoreCase);
 
 		if ( match.Success )
@@ -107,7 +107,7 @@ public class RichTextChanger
 			if( ! headder_footer_only.ContainsKey(match.Value) )
 			{
 				//---------------------------- ヘッダ タグで囲まれた文字列 (終端)
-				string sc = GetExchangeDate(match.Value);
+				string sc = GetExchangeData(match.Value);
 				if( !string.IsNullOrEmpty(sc) ){
 
 					// 色適用
