@@ -143,8 +143,7 @@ public class RichTextChanger
 		string rt = srcText;
 		foreach(KeyValuePair<string,string> de in headder_footer_only)
 		{
-			string str = rt.Replace( de.Key , de.Value );
-			rt = str;
+			rt = rt.Replace( de.Key , de.Value );
 		}
 
 		return rt;
