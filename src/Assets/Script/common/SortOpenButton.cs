@@ -71,9 +71,9 @@ public class SortOpenButton : MonoBehaviour {
 		}
 	}
 
-	public void changeSortPreset(def.SortPreset sortPresent)
+	public void changeSortPreset(def.SortPreset sortPreset)
 	{
-		this.sortPreset = sortPresent;
+		this.sortPreset = sortPreset;
 	}
 
 	public void SetEnabled(bool enabled)
