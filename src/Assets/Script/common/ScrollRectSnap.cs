@@ -232,9 +232,9 @@ public class ScrollRectSnap : ScrollRect
 			return;
 		}
 
-		int prevIndex = GetPageX ();
+		int currentIndex = GetPageX ();
 
-		Toggle obj = toggleGroup.transform.GetChild (prevIndex).GetComponent<Toggle> ();
+		Toggle obj = toggleGroup.transform.GetChild (currentIndex).GetComponent<Toggle> ();
 		if (obj != null) {
 			obj.isOn = true;
 		}
@@ -249,11 +249,11 @@ public class ScrollRectSnap : ScrollRect
 			return;
 		}
 
-		int prevIndex = GetPageX ();
-		if (prevIndex == 0) {
+		int currentIndex = GetPageX ();
+		if (currentIndex == 0) {
 			scrollSingeLeft.enabled = false;
 			scrollSingeRight.enabled = true;
-		} else if (prevIndex == content.transform.childCount - 1) {
+		} else if (currentIndex == content.transform.childCount - 1) {
 			scrollSingeLeft.enabled = true;
 			scrollSingeRight.enabled = false;
 		} else {
