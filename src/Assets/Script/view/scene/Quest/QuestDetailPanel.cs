@@ -114,7 +114,7 @@ public class QuestDetailPanel : MonoBehaviour
     {
         isClickLock = false;
         quest = q;
-        isMaxError = isMax && quest.clear_flag == 2;
+        isMaxError = isMax && quest.clear_flag == (int)QuestStatus.None;
         titleText.text = RichTextChanger.Change(q.title, false, 0);
         contentText.text = RichTextChanger.Change(q.description, false, 0);
         rewardText.text = RichTextChanger.Change(q.reward_text, false, 0);

@@ -434,7 +434,7 @@ public class QuestScene : MonoBehaviour
     /// </summary>
     public void OnClick_ExeQuestButton()
     {
-        if (detailPanel.quest.clear_flag == 2 && quest_order >= max_quest_order)
+        if (detailPanel.quest.clear_flag == (int)QuestStatus.None && quest_order >= max_quest_order)
         {
             MonoSingleton<AudioManager>.instance.PlayNo();
             detailPanel.Close();
