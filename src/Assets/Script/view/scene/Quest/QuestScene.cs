@@ -536,9 +536,9 @@ public class QuestScene : MonoBehaviour
 
         Refresh();
 
-        if ((PlayerPrefsHelper.BeginnerHintProgress == 2
+        if ((PlayerPrefsHelper.BeginnerHintProgress == (int)BeginnerHint.Progress.QuestStart
             && detailPanel.quest.mst_quest_id == 1)
-            || (PlayerPrefsHelper.BeginnerHintProgress == 6
+            || (PlayerPrefsHelper.BeginnerHintProgress == (int)BeginnerHint.Progress.QuestRetry
             && detailPanel.quest.mst_quest_id == 2))
         {
             PlayerPrefsHelper.BeginnerHintProgress--;
