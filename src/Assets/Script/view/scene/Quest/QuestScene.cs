@@ -135,8 +135,7 @@ public class QuestScene : MonoBehaviour
     /// </summary>
     private void Start()
     {
-        AudioManager audioManager = MonoSingleton<AudioManager>.instance;
-        audioManager.PlayBGM("quest", 0.95f);
+        MonoSingleton<AudioManager>.instance.PlayBGM("quest", 0.95f);
         
         MonoSingleton<GameManager>.instance.InitMenuScene();
         sceneTitle.SetInformation(sceneName);
