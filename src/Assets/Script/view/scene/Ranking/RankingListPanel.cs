@@ -124,8 +124,7 @@ namespace Ranking
         {
             this.mst_dungeon_series_id = mst_dungeon_series_id;
             dungeonSeriesName = DungeonDatabase.GetDungeonSeriesName(mst_dungeon_series_id);
-            string title = string.Format("◆ランキング―{0}", dungeonSeriesName);
-            subTitle.SetInformation(title);
+            subTitle.SetInformation(string.Format("◆ランキング―{0}", dungeonSeriesName));
 
             gameObject.SetActive(true);
             ChangeCurrent(false);
