@@ -71,8 +71,7 @@ public class DungeonDatabase {
             //リストへ格納
             List<common.Dungeon> ret_list = new List<common.Dungeon>();
             foreach ( DataRow dr in dt.Rows ) {
-                common.Dungeon dungeon_data = new common.Dungeon( dr );
-                ret_list.Add( dungeon_data );
+                ret_list.Add( new common.Dungeon( dr ) );
             }
             return ret_list;
         }
@@ -131,8 +130,7 @@ public class DungeonDatabase {
             //リストへ格納
             List<common.Dungeon> ret_list = new List<common.Dungeon>();
             foreach ( DataRow dr in dt.Rows ) {
-                common.Dungeon dungeon_data = new common.Dungeon( dr );
-                ret_list.Add( dungeon_data );
+                ret_list.Add( new common.Dungeon( dr ) );
             }
             return ret_list;
         }
@@ -158,8 +156,7 @@ public class DungeonDatabase {
         DataTable dt;
         SqliteManager.ExecuteQuery( query, out dt );
         //ヒット数を返す
-        DataRow data = dt.Rows[0];
-        return int.Parse( data["COUNT(*)"].ToString() );
+        return int.Parse( dt.Rows[0]["COUNT(*)"].ToString() );
     }
 
     /// <summary>
@@ -217,8 +214,7 @@ public class DungeonDatabase {
 
         List<int> indexes = new List<int>();
         for(var i=0;i<dt.Rows.Count;i++) {
-            var index = int.Parse( dt.Rows[i]["party_index"].ToString() );
-            indexes.Add(index);
+            indexes.Add(int.Parse( dt.Rows[i]["party_index"].ToString() ));
         }
 
         local_dungeon_logs[] results = new local_dungeon_logs[10];
@@ -268,8 +264,7 @@ public class DungeonDatabase {
         local_dungeon_log_details[] details = new local_dungeon_log_details[dt.Rows.Count];
 
         foreach ( DataRow dr in dt.Rows ) {
-            local_dungeon_log_details local_dungeon_log_details = new local_dungeon_log_details( dr );
-            details[count++] = local_dungeon_log_details;
+            details[count++] = new local_dungeon_log_details( dr );
         }
 
         return details;
@@ -667,8 +662,7 @@ where local_dungeon_log_id={0} and logNo={1} and mst_dungeon_log_text_id in (100
             // 捕獲したキャラクターの追加処理
             if ( result.capture_stack.add != null && result.capture_stack.add.GetType().IsArray ) {
                 foreach ( response.getCaptureStack gettingStack in result.capture_stack.add ) {
-                    local_capture_characters captureCharStack = new local_capture_characters( gettingStack );
-                    captureCharStack.InsertDatabase();
+                    new local_capture_characters( gettingStack ).InsertDatabase();
                 }
             }
 
@@ -1008,8 +1002,7 @@ order by id desc limit 1;"
             //リストへ格納
             List<mst_Portable> ret_list = new List<mst_Portable>();
             foreach ( DataRow dr in dt.Rows ) {
-                mst_Portable portable = new mst_Portable( dr );
-                ret_list.Add( portable );
+                ret_list.Add( new mst_Portable( dr ) );
             }
             return ret_list;
         }
