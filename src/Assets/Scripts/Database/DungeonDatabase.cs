@@ -894,9 +894,9 @@ order by id desc limit 1;"
         if ( SqliteManager.ExecuteQuery( query, out dt ) ) {
             //リストへ格納
             foreach ( DataRow dr in dt.Rows ) {
-                common.Dungeon dsd = new common.Dungeon( dr );
-                dsd.dungeon_type = 0;
-                normal_series_list.Add( dsd );
+                common.Dungeon series = new common.Dungeon( dr );
+                series.dungeon_type = 0;
+                normal_series_list.Add( series );
             }
 
         }
@@ -936,9 +936,9 @@ order by id desc limit 1;"
             if ( SqliteManager.ExecuteQuery( query, out dt ) ) {
                 //リストへ格納
                 foreach ( DataRow dr in dt.Rows ) {
-                    common.Dungeon dsd = new common.Dungeon( dr );
-                    dsd.dungeon_type = i;
-                    other_series_list.Add( dsd );
+                    common.Dungeon series = new common.Dungeon( dr );
+                    series.dungeon_type = i;
+                    other_series_list.Add( series );
                 }
             }
         }
@@ -1149,8 +1149,8 @@ order by id desc limit 1;"
 
         // 見聞点数を足して返却する
         for ( int i = 0; i < rsp.trn_dungeon_kouken.Length; i++ ) {
-            trn_DungeonKouken temp = rsp.trn_dungeon_kouken[i];
-            var dungeonId = temp.mst_dungeon_id;
+            trn_DungeonKouken dungeonKouken = rsp.trn_dungeon_kouken[i];
+            var dungeonId = dungeonKouken.mst_dungeon_id;
             var seriesId = -1;
             for ( int j = 0; j < dt.Rows.Count; j++ ) {
                 if ( int.Parse( dt.Rows[j]["id"].ToString() ) == dungeonId ) {
@@ -1158,7 +1158,7 @@ order by id desc limit 1;"
                     break;
                 }
             }
-            ret[seriesId] += temp.kouken_point;
+            ret[seriesId] += dungeonKouken.kouken_point;
         }
 
         return ret;
