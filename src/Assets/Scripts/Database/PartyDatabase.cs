@@ -240,34 +240,34 @@ public class PartyDatabase
         {
             return 0;
         }
-        bool f = false;
-        bool f2 = false;
-        bool f3 = false;
+        bool hasInjured = false;
+        bool hasAbnormal = false;
+        bool hasDead = false;
         for (int i = 0; i < dataTable.Rows.Count; ++i)
         {
             var dataRow = dataTable.Rows[i];
             if (dataRow["dead_flg"].ToString() == "3")
             {
-                f3 = true;
+                hasDead = true;
             }
             if (dataRow["dead_flg"].ToString() != "0")
             {
-                f = true;
+                hasInjured = true;
             }
             if (dataRow["abnormal_condition"].ToString() != "0000000000000000")
             {
-                f2 = true;
+                hasAbnormal = true;
             }
         }
-        if (f3)
+        if (hasDead)
         {
             return 2;
         }
-        if (f)
+        if (hasInjured)
         {
             return 1;
         }
-        if (f2)
+        if (hasAbnormal)
         {
             return 3;
         }
@@ -393,7 +393,7 @@ where
         int[] itemIDs = items.Items;
 
         query = "select sum(price_adventure_point) as silver from mst_portable where ";
-        bool f = false;
+        bool hasSilverItem = false;
         for (int i = 0; i < itemIDs.Length; i++)
         {
             int id = itemIDs[i];
@@ -401,10 +401,10 @@ where
             {
                 continue;
             }
-            f = true;
+            hasSilverItem = true;
             query += "(group_id=" + (i + 1) + " and class_id=" + id + ") or ";
         }
-        if (f)
+        if (hasSilverItem)
         {
             query = query.Substring(0, query.Length - 4) + ";";
             if (!SqliteManager.ExecuteQuery(query, out dataTable))
@@ -419,7 +419,7 @@ where
         }
 
         query = "select sum(price_rg) as gold from mst_portable where ";
-        bool f2 = false;
+        bool hasGoldItem = false;
         for (int j = 0; j < itemIDs.Length; j++)
         {
             int id2 = itemIDs[j];
@@ -427,10 +427,10 @@ where
             {
                 continue;
             }
-            f2 = true;
+            hasGoldItem = true;
             query = query + "(group_id=" + (j + 1) + " and class_id=" + (id2 - 3) + ") or ";
         }
-        if (f2)
+        if (hasGoldItem)
         {
             query = query.Substring(0, query.Length - 4) + ";";
             if (!SqliteManager.ExecuteQuery(query, out dataTable))
