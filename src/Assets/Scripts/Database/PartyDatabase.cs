@@ -388,9 +388,7 @@ where
             return false;
         }
 
-        var items = new local_party_items(dataTable.Rows[0]);
-
-        int[] itemIDs = items.Items;
+        int[] itemIDs = new local_party_items(dataTable.Rows[0]).Items;
 
         query = "select sum(price_adventure_point) as silver from mst_portable where ";
         bool hasSilverItem = false;
