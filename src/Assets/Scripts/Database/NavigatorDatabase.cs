@@ -352,8 +352,7 @@ public class NavigatorDatabase
         {
             return false;
         }
-        var character = new Character(dataTable.Rows[0]);
-        return character.IsSkillExist(mst_skill_id);
+        return new Character(dataTable.Rows[0]).IsSkillExist(mst_skill_id);
     }
 
     public static bool IsNaviEquipment(long trn_party_id, int mst_equipment_id)
@@ -511,8 +510,7 @@ public class NavigatorDatabase
         {
             return false;
         }
-        var character = new Character(dataTable.Rows[0]);
-        return character.dead_flg == dead_flg;
+        return new Character(dataTable.Rows[0]).dead_flg == dead_flg;
     }
 
     public static bool IsNaviLevelMore(long trn_party_id, int level)
@@ -531,8 +529,7 @@ public class NavigatorDatabase
         {
             return false;
         }
-        var character = new Character(dataTable.Rows[0]);
-        return character.level >= level;
+        return new Character(dataTable.Rows[0]).level >= level;
     }
 
     public static bool IsPartyStatus(long trn_party_id, Party.Status status, out string dungeonName)
