@@ -43,8 +43,7 @@ public class GachaShopDatabase {
 		DataTable table;
 		if (SqliteManager.ExecuteQuery(query, out table)) {
 			foreach (DataRow row in table.Rows) {
-				Gacha result = new Gacha(row);
-				gacha_series.Add(result);
+				gacha_series.Add(new Gacha(row));
 			}
 		}
 		return gacha_series;

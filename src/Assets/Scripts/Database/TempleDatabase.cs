@@ -40,8 +40,7 @@ public class TempleDatabase {
         DataTable data;
         if(SqliteManager.ExecuteQuery(query,out data)) {
             foreach(DataRow row in data.Rows) {
-                Seed seed=new Seed(row);
-                seedList.Add(seed);
+                seedList.Add(new Seed(row));
             }
         }
 
