@@ -49,9 +49,9 @@ namespace Dialog {
       // ソートメニュー文字列からインスタンス
       buttonContainer.DestroyChildren();
       for (int i = 0; i < names.Length; i++) {
-        var sortButtonPrefab = buttonContainer.InstantiateChild<SortButton>(sortButton.gameObject);
-        sortButtonPrefab.SetInformation(names[i], OnClickSortButton);
-        sortButtons.Add(sortButtonPrefab);
+        var newSortButton = buttonContainer.InstantiateChild<SortButton>(sortButton.gameObject);
+        newSortButton.SetInformation(names[i], OnClickSortButton);
+        sortButtons.Add(newSortButton);
       }
 
       RefreshSelected();
