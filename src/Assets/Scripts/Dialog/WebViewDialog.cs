@@ -62,11 +62,11 @@ namespace Dialog {
                 null,
                 false);
 
-            int offsetWidth = Screen.width;
-            int offsetHeight = Screen.height;
+            int screenWidth = Screen.width;
+            int screenHeight = Screen.height;
 
             Rect rect = this.GetComponent<RectTransform>().rect;
-            int margin = (int)((offsetWidth - ((rect.size.x * offsetHeight) / rect.size.y)) / 2);
+            int margin = (int)((screenWidth - ((rect.size.x * screenHeight) / rect.size.y)) / 2);
             if (0 > margin) {
                 margin = 0;
             }
