@@ -34,8 +34,7 @@ namespace Dialog {
 
       for (var i = 0; i < starButton.Length; i++) {                    // 目玉配列数分
         starButton[i].sprite = star[0];                                //  初期状態（まだ選択してない）にしておく
-        var b = starButton[i].GetComponent<Button>();
-        b.interactable = true;
+        starButton[i].GetComponent<Button>().interactable = true;
         
       }                
 
@@ -72,8 +71,7 @@ namespace Dialog {
       util.MonoSingleton<AudioManager>.instance.PlayYes();             // 効果音
 
       for (var i = 0; i < starButton.Length; i++) {
-        var b = starButton[i].GetComponent<Button>();
-        b.interactable = false;
+        starButton[i].GetComponent<Button>().interactable = false;
       }
 
       returnButton.gameObject.SetActive(true);                        //もどるボタン有効化
