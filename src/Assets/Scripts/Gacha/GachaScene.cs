@@ -173,8 +173,7 @@ public class GachaScene : MonoBehaviour {
         GameManager.instance.gachaGetCharacters.Clear();
         trn.trn_CharacterStack[] characterStacks = r.trn_character_stack.add;
         for (int i = 0; i < characterStacks.Length; i++) {
-            common.Character chara = CharacterDatabase.GetCharacterJoinMst(characterStacks[i].ID);
-            GameManager.instance.gachaGetCharacters.Add(chara);
+            GameManager.instance.gachaGetCharacters.Add(CharacterDatabase.GetCharacterJoinMst(characterStacks[i].ID));
         }
 
         GameManager.instance.gachaFusuma = new int[r.door.Length];
