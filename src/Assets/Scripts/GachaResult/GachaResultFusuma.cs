@@ -141,8 +141,7 @@ public class GachaResultFusuma : MonoBehaviour, IBeginDragHandler, IDragHandler,
             util.MonoSingleton<AudioManager>.instance.PlaySE("se_0011");
             this.nextAnimation.SetBool("Start", true);
             this.currentAnimation.SetBool("Next", true);
-            var cg = this.currentAnimation.gameObject.GetComponent<CanvasGroup>();
-            cg.blocksRaycasts = false;
+            this.currentAnimation.gameObject.GetComponent<CanvasGroup>().blocksRaycasts = false;
             this.isAnimation = true;
             this.guideSign.SetActive(false);
             this.guideSignFusuma.SetActive(false);
