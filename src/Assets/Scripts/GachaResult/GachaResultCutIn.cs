@@ -49,43 +49,43 @@ namespace GachaResult {
         /// 開始処理
         /// </summary>
         private void Start() {
-            GameObject[] paries = new GameObject[1];
+            GameObject[] particles = new GameObject[1];
             switch ((Rarity)GameManager.instance.gachaGetCharacters[0].rare) {
                 case Rarity.C:
                 default:
-                    paries = new GameObject[this.CParticles.Length];
-                    this.CParticles.CopyTo(paries, 0);
+                    particles = new GameObject[this.CParticles.Length];
+                    this.CParticles.CopyTo(particles, 0);
                     break;
 
                 case Rarity.UC:
-                    paries = new GameObject[this.UCParticles.Length];
-                    this.UCParticles.CopyTo(paries, 0);
+                    particles = new GameObject[this.UCParticles.Length];
+                    this.UCParticles.CopyTo(particles, 0);
                     break;
 
                 case Rarity.R:
-                    paries = new GameObject[this.RParticles.Length];
-                    this.RParticles.CopyTo(paries, 0);
+                    particles = new GameObject[this.RParticles.Length];
+                    this.RParticles.CopyTo(particles, 0);
                     break;
 
                 case Rarity.SR:
-                    paries = new GameObject[this.SRParticles.Length];
-                    this.SRParticles.CopyTo(paries, 0);
+                    particles = new GameObject[this.SRParticles.Length];
+                    this.SRParticles.CopyTo(particles, 0);
                     break;
 
                 case Rarity.L:
-                    paries = new GameObject[this.LParticles.Length];
-                    this.LParticles.CopyTo(paries, 0);
+                    particles = new GameObject[this.LParticles.Length];
+                    this.LParticles.CopyTo(particles, 0);
                     break;
 
                 case Rarity.GL:
-                    paries = new GameObject[this.GLParticles.Length];
-                    this.GLParticles.CopyTo(paries, 0);
+                    particles = new GameObject[this.GLParticles.Length];
+                    this.GLParticles.CopyTo(particles, 0);
                     break;
             }
 
-            for (int i = 0; i < paries.Length; i++) {
-                if (paries[i] != null) {
-                    paries[i].SetActive(true);
+            for (int i = 0; i < particles.Length; i++) {
+                if (particles[i] != null) {
+                    particles[i].SetActive(true);
                 }
             }
         }
@@ -94,47 +94,47 @@ namespace GachaResult {
         /// アニメーション終了時
         /// </summary>
         public void AnimationEnd() {
-            GameObject[] paries = new GameObject[1];
+            GameObject[] particles = new GameObject[1];
             switch ((Rarity)GameManager.instance.gachaGetCharacters[0].rare) {
                 case Rarity.C:
                 default:
-                    paries = new GameObject[this.CAfterParticles.Length];
-                    this.CAfterParticles.CopyTo(paries, 0);
+                    particles = new GameObject[this.CAfterParticles.Length];
+                    this.CAfterParticles.CopyTo(particles, 0);
                     break;
 
                 case Rarity.UC:
-                    paries = new GameObject[this.UCAfterParticles.Length];
-                    this.UCAfterParticles.CopyTo(paries, 0);
+                    particles = new GameObject[this.UCAfterParticles.Length];
+                    this.UCAfterParticles.CopyTo(particles, 0);
                     break;
 
                 case Rarity.R:
                     AudioManager.instance.PlaySE("gacha1");
-                    paries = new GameObject[this.RAfterParticles.Length];
-                    this.RAfterParticles.CopyTo(paries, 0);
+                    particles = new GameObject[this.RAfterParticles.Length];
+                    this.RAfterParticles.CopyTo(particles, 0);
                     break;
 
                 case Rarity.SR:
                     AudioManager.instance.PlaySE("gacha2");
-                    paries = new GameObject[this.SRAfterParticles.Length];
-                    this.SRAfterParticles.CopyTo(paries, 0);
+                    particles = new GameObject[this.SRAfterParticles.Length];
+                    this.SRAfterParticles.CopyTo(particles, 0);
                     break;
 
                 case Rarity.L:
                     AudioManager.instance.PlaySE("gacha3");
-                    paries = new GameObject[this.LAfterParticles.Length];
-                    this.LAfterParticles.CopyTo(paries, 0);
+                    particles = new GameObject[this.LAfterParticles.Length];
+                    this.LAfterParticles.CopyTo(particles, 0);
                     break;
 
                 case Rarity.GL:
                     AudioManager.instance.PlaySE("gacha3");
-                    paries = new GameObject[this.GLAfterParticles.Length];
-                    this.GLAfterParticles.CopyTo(paries, 0);
+                    particles = new GameObject[this.GLAfterParticles.Length];
+                    this.GLAfterParticles.CopyTo(particles, 0);
                     break;
             }
 
-            for (int i = 0; i < paries.Length; i++) {
-                if (paries[i] != null) {
-                    paries[i].SetActive(true);
+            for (int i = 0; i < particles.Length; i++) {
+                if (particles[i] != null) {
+                    particles[i].SetActive(true);
                 }
             }
 
@@ -146,86 +146,86 @@ namespace GachaResult {
         /// カットインがなかった時に処理を呼ぶ
         /// </summary>
         public void NoCutin() {
-            GameObject[] paries = new GameObject[1];
+            GameObject[] particles = new GameObject[1];
             switch ((Rarity)GameManager.instance.gachaGetCharacters[GameManager.instance.gachaGetIndex].rare) {
                 case Rarity.C:
                 default:
-                    paries = new GameObject[this.CParticles.Length];
-                    this.CParticles.CopyTo(paries, 0);
+                    particles = new GameObject[this.CParticles.Length];
+                    this.CParticles.CopyTo(particles, 0);
                     break;
 
                 case Rarity.UC:
-                    paries = new GameObject[this.UCParticles.Length];
-                    this.UCParticles.CopyTo(paries, 0);
+                    particles = new GameObject[this.UCParticles.Length];
+                    this.UCParticles.CopyTo(particles, 0);
                     break;
 
                 case Rarity.R:
-                    paries = new GameObject[this.RParticles.Length];
-                    this.RParticles.CopyTo(paries, 0);
+                    particles = new GameObject[this.RParticles.Length];
+                    this.RParticles.CopyTo(particles, 0);
                     break;
 
                 case Rarity.SR:
-                    paries = new GameObject[this.SRParticles.Length];
-                    this.SRParticles.CopyTo(paries, 0);
+                    particles = new GameObject[this.SRParticles.Length];
+                    this.SRParticles.CopyTo(particles, 0);
                     break;
 
                 case Rarity.L:
-                    paries = new GameObject[this.LParticles.Length];
-                    this.LParticles.CopyTo(paries, 0);
+                    particles = new GameObject[this.LParticles.Length];
+                    this.LParticles.CopyTo(particles, 0);
                     break;
 
                 case Rarity.GL:
-                    paries = new GameObject[this.GLParticles.Length];
-                    this.GLParticles.CopyTo(paries, 0);
+                    particles = new GameObject[this.GLParticles.Length];
+                    this.GLParticles.CopyTo(particles, 0);
                     break;
             }
 
-            for (int i = 0; i < paries.Length; i++) {
-                if (paries[i] != null) {
-                    paries[i].SetActive(true);
+            for (int i = 0; i < particles.Length; i++) {
+                if (particles[i] != null) {
+                    particles[i].SetActive(true);
                 }
             }
 
             switch ((Rarity)GameManager.instance.gachaGetCharacters[GameManager.instance.gachaGetIndex].rare) {
                 case Rarity.C:
                 default:
-                    paries = new GameObject[this.CAfterParticles.Length];
-                    this.CAfterParticles.CopyTo(paries, 0);
+                    particles = new GameObject[this.CAfterParticles.Length];
+                    this.CAfterParticles.CopyTo(particles, 0);
                     break;
 
                 case Rarity.UC:
-                    paries = new GameObject[this.UCAfterParticles.Length];
-                    this.UCAfterParticles.CopyTo(paries, 0);
+                    particles = new GameObject[this.UCAfterParticles.Length];
+                    this.UCAfterParticles.CopyTo(particles, 0);
                     break;
 
                 case Rarity.R:
                     AudioManager.instance.PlaySE("gacha1");
-                    paries = new GameObject[this.RAfterParticles.Length];
-                    this.RAfterParticles.CopyTo(paries, 0);
+                    particles = new GameObject[this.RAfterParticles.Length];
+                    this.RAfterParticles.CopyTo(particles, 0);
                     break;
 
                 case Rarity.SR:
                     AudioManager.instance.PlaySE("gacha2");
-                    paries = new GameObject[this.SRAfterParticles.Length];
-                    this.SRAfterParticles.CopyTo(paries, 0);
+                    particles = new GameObject[this.SRAfterParticles.Length];
+                    this.SRAfterParticles.CopyTo(particles, 0);
                     break;
 
                 case Rarity.L:
                     AudioManager.instance.PlaySE("gacha3");
-                    paries = new GameObject[this.LAfterParticles.Length];
-                    this.LAfterParticles.CopyTo(paries, 0);
+                    particles = new GameObject[this.LAfterParticles.Length];
+                    this.LAfterParticles.CopyTo(particles, 0);
                     break;
 
                 case Rarity.GL:
                     AudioManager.instance.PlaySE("gacha3");
-                    paries = new GameObject[this.GLAfterParticles.Length];
-                    this.GLAfterParticles.CopyTo(paries, 0);
+                    particles = new GameObject[this.GLAfterParticles.Length];
+                    this.GLAfterParticles.CopyTo(particles, 0);
                     break;
             }
 
-            for (int i = 0; i < paries.Length; i++) {
-                if (paries[i] != null) {
-                    paries[i].SetActive(true);
+            for (int i = 0; i < particles.Length; i++) {
+                if (particles[i] != null) {
+                    particles[i].SetActive(true);
                 }
             }
 
