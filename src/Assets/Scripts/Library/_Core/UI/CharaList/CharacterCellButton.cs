@@ -179,7 +179,7 @@ public class CharacterCellButton : MonoBehaviour,
 
         //表示を変更
         SetSprite(character);
-        SetDearFlg(character.dead_flg);
+        SetDeadFlg(character.dead_flg);
         SetAbnormal(character.IsAbnormal);
         SetLock(character.IsLock);
 
@@ -303,7 +303,7 @@ public class CharacterCellButton : MonoBehaviour,
     /// 死亡フラグ表示を制御する設定する
     /// </summary>
     /// <param name="dead_flg"></param>
-    void SetDearFlg(int dead_flg)
+    void SetDeadFlg(int dead_flg)
     {
         if (this.displayType == DisplayType.MyPage) {
             dead_flg = 0;
