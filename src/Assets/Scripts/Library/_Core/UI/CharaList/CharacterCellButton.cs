@@ -222,7 +222,7 @@ public class CharacterCellButton : MonoBehaviour,
     public void OnPointerDown(PointerEventData eventData)
     {
         isPressed = true;
-        Invoke("CheckButtonPress", 0.3f);
+        Invoke("CheckButtonPress", GameSystem.LONG_TOUCH_DURATION);
     }
 
     void CheckButtonPress()
