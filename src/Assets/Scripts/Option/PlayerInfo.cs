@@ -27,8 +27,7 @@ public class PlayerInfo : MonoBehaviour {
 
         DateTime birth;
         DateTime.TryParse(data["birthday"].ToString(), out birth);
-        var bthstrs = birth.Month + "月" + birth.Day + "日";
-        textBirth.text = bthstrs;
+        textBirth.text = birth.Month + "月" + birth.Day + "日";
         textSoulId.text = data["soul_id"].ToString();
 
         gameObject.SetActive(true);
