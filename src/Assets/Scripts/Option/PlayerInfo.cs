@@ -75,8 +75,7 @@ public class PlayerInfo : MonoBehaviour {
         if (!string.IsNullOrEmpty(data))
         {
             response.response_ChangeName result;
-            var resultFlag = ResponseHelper.CheckResponse(data, out result, DialogManager.instance.modalDialog);
-            if (resultFlag)
+            if (ResponseHelper.CheckResponse(data, out result, DialogManager.instance.modalDialog))
             {
                 textName.text = NameInputField.text;
                 DialogManager.instance.modalDialog.Message("局長の名前を変更しました", "", closeCallbackChangeName);
@@ -122,8 +121,7 @@ public class PlayerInfo : MonoBehaviour {
         if (!string.IsNullOrEmpty(data))
         {
             response.response_ChangeName result;
-            var resultFlag = ResponseHelper.CheckResponse(data, out result, DialogManager.instance.modalDialog);
-            if (resultFlag)
+            if (ResponseHelper.CheckResponse(data, out result, DialogManager.instance.modalDialog))
             {
                 textClan.text = ClanNameInputField.text;
                 DialogManager.instance.modalDialog.Message("組織名を変更しました", "", closeCallbackChangeClan);
