@@ -192,13 +192,13 @@ public class SettingScene : MonoBehaviour {
     }
 
     void CheckDefaultSetting(){
-        bool SettingChangeFlag = (AudioManager.instance.GetBGMVolume() == 0.5f &&
+        bool isDefaultSetting = (AudioManager.instance.GetBGMVolume() == 0.5f &&
                                 AudioManager.instance.GetSEVolume() == 0.5f &&
                                 PlayerPrefsHelper.NotificationLocal == 1 &&
                                 PlayerPrefsHelper.BattleFailedAutoLog == 1 &&
                                 PlayerPrefsHelper.DeviceShake == 1);
 
-        resetSettingButton.interactable = !SettingChangeFlag;
+        resetSettingButton.interactable = !isDefaultSetting;
     }
 
     public void OnClick_ResetSettingButton(){
