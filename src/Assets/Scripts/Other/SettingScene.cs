@@ -158,10 +158,10 @@ public class SettingScene : MonoBehaviour {
                             "<color=#FF0000>※部隊強制帰還を実施すると全部隊の出撃状態がリセットされます。帰還した状態で結果を確認していない場合は、アイテムや経験値等も全て破棄され獲得できなくなります。また全部隊の出撃ログも全てクリアされます。</color>" + "\n\n" +
                             "本当に部隊の強制帰還を行いますか？",
                             "強制帰還確認",
-                            Excutre_ForceReturnButton);
+                            Execute_ForceReturnButton);
     }
 
-    void Excutre_ForceReturnButton(){
+    void Execute_ForceReturnButton(){
         // 強制帰還API
         DialogManager.instance.waitDialog.Connecting();
         var sendData = new send.SendBase();
