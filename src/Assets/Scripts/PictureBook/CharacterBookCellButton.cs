@@ -17,8 +17,7 @@ namespace PictureBook {
         public void SetInformation(CharacterBook book) {
             cBook = book;
             if (book.display != 0) {
-                Image iconImage = GetComponent<Image>();
-                iconImage.sprite = AssetBundleKeeper.GetCharaIcon(book.id);
+                GetComponent<Image>().sprite = AssetBundleKeeper.GetCharaIcon(book.id);
             }
         }
 

@@ -41,8 +41,7 @@ namespace PictureBook {
         private void OnCompleteGetAB(Object o) {
             if (o == null) return;
             if (characterImage == null) return;
-            Image source = characterImage;
-            characterImageShadow.sprite = source.sprite = o as Sprite;
+            characterImageShadow.sprite = characterImage.sprite = o as Sprite;
             characterImage.enabled = characterImageShadow.enabled = true;
             gameObject.SetActive(true);
         }
