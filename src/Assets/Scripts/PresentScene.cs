@@ -58,8 +58,7 @@ public class PresentScene : MonoBehaviour {
     private void FilteringList(def.PresentFilter filter) {
         if(filter == def.PresentFilter.All) {
             for(int i = 0; i < scrollView.content.childCount; i++) {
-                var child = scrollView.content.GetChild(i);
-                child.gameObject.SetActive(true);
+                scrollView.content.GetChild(i).gameObject.SetActive(true);
             }
         } else {
             for(int i = 0; i < scrollView.content.childCount; i++) {
