@@ -22,7 +22,7 @@ public class PresentScene : MonoBehaviour {
     private int page = 1;
 
     private Present.PresentCellButton presentCellButton;
-    private def.PresentFilter isFilter;
+    private def.PresentFilter currentFilter;
     private List<string> presentList = new List<string>();
 
     private int notReceivedCount;
@@ -51,8 +51,8 @@ public class PresentScene : MonoBehaviour {
     private void SelectTab(BaseEventData eventData) {
         util.MonoSingleton<AudioManager>.instance.PlaySelect();
         TabToggle toggle = eventData.selectedObject.GetComponent<TabToggle>();
-        isFilter = (def.PresentFilter)toggle.index;
-        FilteringList(isFilter);
+        currentFilter = (def.PresentFilter)toggle.index;
+        FilteringList(currentFilter);
     }
 
     private void FilteringList(def.PresentFilter filter) {
@@ -62,15 +62,15 @@ public class PresentScene : MonoBehaviour {
             }
         } else {
             for(int i = 0; i < scrollView.content.childCount; i++) {
-                var pShoObj = scrollView.content.GetChild(i).GetComponent<Present.PresentCellButton>();
+                var cell = scrollView.content.GetChild(i).GetComponent<Present.PresentCellButton>();
 
-                if(pShoObj.box.isType == def.PresentType.Present) {
-                    if(pShoObj.box.IsStatus == def.PresentStatus.Received) {
-                        pShoObj.gameObject.SetActive(false);
+                if(cell.box.isType == def.PresentType.Present) {
+                    if(cell.box.IsStatus == def.PresentStatus.Received) {
+                        cell.gameObject.SetActive(false);
                     }
                 } else {
-                    if(pShoObj.box.IsStatus == def.PresentStatus.AlreadyRead) {
-                        pShoObj.gameObject.SetActive(false);
+                    if(cell.box.IsStatus == def.PresentStatus.AlreadyRead) {
+                        cell.gameObject.SetActive(false);
                     }
                 }
             }
@@ -113,35 +113,35 @@ public class PresentScene : MonoBehaviour {
         }
 
         // フィルタリング実施
-        List<response.MessageBox> tempList1 = new List<response.MessageBox>();
-        List<response.MessageBox> tempList2 = new List<response.MessageBox>();
+        List<response.MessageBox> handledList = new List<response.MessageBox>();
+        List<response.MessageBox> sortedList = new List<response.MessageBox>();
         foreach(var item in response.message_list.item) {
             if(item.isType == def.PresentType.Present) {
                 if(item.IsStatus != def.PresentStatus.Received) {
-                    tempList2.Add(item);
+                    sortedList.Add(item);
                 } else {
-                    tempList1.Add(item);
+                    handledList.Add(item);
                 }
             } else {
                 if(item.IsStatus != def.PresentStatus.AlreadyRead) {
-                    tempList2.Add(item);
+                    sortedList.Add(item);
                 } else {
-                    tempList1.Add(item);
+                    handledList.Add(item);
                 }
             }
         }
-        tempList2.AddRange(tempList1);
+        sortedList.AddRange(handledList);
 
         if(page == 1) notReceivedCount = 0;
         int receivingCount = 0;
-        for(int i = 0; i < tempList2.Count; i++) {
+        for(int i = 0; i < sortedList.Count; i++) {
             Present.PresentCellButton button = Instantiate(cellButton);
             button.transform.SetParent(scrollView.content, false);
-            button.SetInformation(tempList2[i]);
-            if(tempList2[i].isType == def.PresentType.Present && tempList2[i].IsStatus != def.PresentStatus.Received) {
+            button.SetInformation(sortedList[i]);
+            if(sortedList[i].isType == def.PresentType.Present && sortedList[i].IsStatus != def.PresentStatus.Received) {
                 notReceivedCount++;
                 receivingCount++;
-            } else if(tempList2[i].isType == def.PresentType.Message && tempList2[i].IsStatus != def.PresentStatus.AlreadyRead) {
+            } else if(sortedList[i].isType == def.PresentType.Message && sortedList[i].IsStatus != def.PresentStatus.AlreadyRead) {
                 notReceivedCount++;
             }
         }
