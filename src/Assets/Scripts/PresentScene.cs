@@ -179,7 +179,7 @@ public class PresentScene : MonoBehaviour {
         presentCellButton = pcb;
         util.MonoSingleton<AudioManager>.instance.PlayYes();
         util.MonoSingleton<DialogManager>.instance.waitDialog.Connecting();
-        isNewMessageOpen = pcb.box.view_flg == 0;
+        isNewMessageOpen = pcb.box.IsStatus == def.PresentStatus.NotRead;
         var param = new send.send_GetMessage(0, pcb.box.message_id);
         util.MonoSingleton<HttpManager>.instance.Post(URL.GET_MESSAGE, param, GetMessageDetailCallback);
     }
