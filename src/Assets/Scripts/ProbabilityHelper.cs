@@ -51,7 +51,7 @@ public class ProbabilityHelper
         Init();
 
         // 超えた回数
-        int over = Mathf.FloorToInt(percent * 1000);
+        int over = Mathf.FloorToInt(percent * MAX);
         // 判定したい数値
         int calc = sources[Range(0, MAX)];
         return calc < over;
