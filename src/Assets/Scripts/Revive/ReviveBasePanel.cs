@@ -140,25 +140,25 @@ namespace Revive
 
             for (int i = 0; i < list.Count; i++)
             {
-                Character val = list[i];
-                if (val.dead_flg != 3)
+                Character character = list[i];
+                if (character.dead_flg != 3)
                 {
                     continue;
                 }
                 deadCount++;
 
-                var go = scrollRect.content.InstantiateChild<CharacterCellButton>(characterCellButtonPrefab.gameObject);
-                characterCellButtons.Add(go);
+                var cellButton = scrollRect.content.InstantiateChild<CharacterCellButton>(characterCellButtonPrefab.gameObject);
+                characterCellButtons.Add(cellButton);
 
                 // 部隊番号
                 int partyNo = -1;
-                if (partyMembers.ContainsKey(val.id))
+                if (partyMembers.ContainsKey(character.id))
                 {
-                    partyNo = partyMembers[val.id];
+                    partyNo = partyMembers[character.id];
                 }
 
-                go.SetInformation(val, sortieID.Contains(val.id), partyNo);
-                go.OnClickCharacterCell += OnClick_ReviveCellButton;
+                cellButton.SetInformation(character, sortieID.Contains(character.id), partyNo);
+                cellButton.OnClickCharacterCell += OnClick_ReviveCellButton;
             }
 
             // ●キャラクター情報を更新　抑制する項目
@@ -200,13 +200,13 @@ namespace Revive
         {
             for (int i = 0; i < characterCellButtons.Count; i++)
             {
-                var go = characterCellButtons[i];
+                var cellButton = characterCellButtons[i];
 
-                if (!go)
+                if (!cellButton)
                 {
                     continue;
                 }
-                go.OnClickCharacterCell -= OnClick_ReviveCellButton;
+                cellButton.OnClickCharacterCell -= OnClick_ReviveCellButton;
             }
         }
 
