@@ -162,8 +162,7 @@ namespace Revive
             }
 
             // ●キャラクター情報を更新　抑制する項目
-            SortParam sortParam = new SortParam(PlayerPrefsHelper.SortCharaReviveBase, PlayerPrefsHelper.SortCharaReviveBaseOrder);
-            ExecSort(sortParam);
+            ExecSort(new SortParam(PlayerPrefsHelper.SortCharaReviveBase, PlayerPrefsHelper.SortCharaReviveBaseOrder));
 
             // 施術の必要なキャラはいない
             notRequiredText.SetActive(deadCount == 0);
