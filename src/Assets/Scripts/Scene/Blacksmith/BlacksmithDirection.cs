@@ -10,8 +10,7 @@ public class BlacksmithDirection : MonoBehaviour {
 
 	public void StartAnimation(string trigger)
 	{
-		Animator animator = GetComponent<Animator>();
-		animator.SetTrigger (trigger);
+		GetComponent<Animator>().SetTrigger (trigger);
 
 		directAnim.SetTrigger (trigger);
 	}
