@@ -46,7 +46,7 @@ namespace Blacksmith
 			this.trainingStone = trainingStone;
 
 			// 装備のパーティインデックス.
-			var player = PartyDatabase.GetPartyIndex ( equipment.trn_character_stack_id);
+			var partyIndex = PartyDatabase.GetPartyIndex ( equipment.trn_character_stack_id);
 			Equipment afterEquipment;
 
 			// 鍛錬値.
@@ -55,29 +55,29 @@ namespace Blacksmith
 				trainingValue = 1;
 			}
 
-			bool isStoneType = trainingStone.StoneType == 1;
+			bool isOverLimitStone = trainingStone.StoneType == 1;
 
-			if (isStoneType) {
+			if (isOverLimitStone) {
 				afterEquipment = GoodsDatabase.GetEquipmentTraining (equipment, 0, trainingValue);
 			} else {
 				afterEquipment = GoodsDatabase.GetEquipmentTraining (equipment, trainingValue, 0);
 			}
 
 			beforeEquipmentCell.DestroyButton ();
-			beforeEquipmentCell.SetInformation (equipment, false, player);
+			beforeEquipmentCell.SetInformation (equipment, false, partyIndex);
 
 			afterEquipmentCell.DestroyButton ();
-			afterEquipmentCell.IsTrainingValue = !isStoneType;
-			afterEquipmentCell.IsTrainingParam = !isStoneType;
-			afterEquipmentCell.IsTrainingOverLimit = isStoneType;
-			afterEquipmentCell.SetInformation (afterEquipment, false, player);
+			afterEquipmentCell.IsTrainingValue = !isOverLimitStone;
+			afterEquipmentCell.IsTrainingParam = !isOverLimitStone;
+			afterEquipmentCell.IsTrainingOverLimit = isOverLimitStone;
+			afterEquipmentCell.SetInformation (afterEquipment, false, partyIndex);
 
 			stoneCell.SetInformation (trainingStone, 1);
 			stoneCell.DestroyButton ();
 
 			// 鍛錬に使うステータス値.
 			int statusValue = equipment.training_value;
-			if (isStoneType) {
+			if (isOverLimitStone) {
 				if(equipment is Weapon){
 					statusValue = (equipment as Weapon).max_training_value;
 				}else if(equipment is Guard){
@@ -86,9 +86,9 @@ namespace Blacksmith
 			}
 
 			var mst = GoodsDatabase.GetMstTraining (statusValue);
-			price = isStoneType ? mst.game_coin_2 : mst.game_coin_1;
-			int probablility = isStoneType ? mst.success_percent_2 : mst.success_percent;
-			probabilityText.text = probablility + "％";
+			price = isOverLimitStone ? mst.game_coin_2 : mst.game_coin_1;
+			int probability = isOverLimitStone ? mst.success_percent_2 : mst.success_percent;
+			probabilityText.text = probability + "％";
 			useStoneText.text = trainingStone.count + "→" + (trainingStone.count - 1) + "個";
 			moneyText.text = price.ToCommaFormat ();
 		}
