@@ -68,8 +68,7 @@ namespace Blacksmith{
 
 			sortOpenButton.Setup(PlayerPrefsHelper.SortBlacksmithWeapon, PlayerPrefsHelper.SortBlacksmithWeaponOrder, OnCloseSortDialog);
 			itemStatus.setCallbackClose(ItemStatusCloseCallback);
-			int num = listController.OnInitialize((int)goodsType);
-			RefreshNotRequiredText(num);
+			RefreshNotRequiredText(listController.OnInitialize((int)goodsType));
 		}
 
 		private void SelectTab(BaseEventData eventData) {
@@ -110,8 +109,7 @@ namespace Blacksmith{
 					sortOpenButton.changeSortPreset(def.SortPreset.TrnAccessoryBlacksmith);
 					break;
 			}
-			int itemMax = listController.OnInitialize((int)goodsType);
-			RefreshNotRequiredText(itemMax);
+			RefreshNotRequiredText(listController.OnInitialize((int)goodsType));
 		}
 
 		private void RefreshNotRequiredText(int max){
@@ -201,8 +199,7 @@ namespace Blacksmith{
 		public void Open(bool isRefresh = false) {
 			gameObject.SetActive(true);
 			if (isRefresh) {
-				int num = listController.OnInitialize((int)goodsType);
-				RefreshNotRequiredText(num);
+				RefreshNotRequiredText(listController.OnInitialize((int)goodsType));
 			}
 		}
 
@@ -229,8 +226,7 @@ namespace Blacksmith{
 					PlayerPrefsHelper.SortBlacksmithAccessoryOrder = num;
 					break;
 			}
-			int num1 = listController.OnInitialize((int)goodsType);
-			RefreshNotRequiredText(num1);
+			RefreshNotRequiredText(listController.OnInitialize((int)goodsType));
 		}
 
 		public void ItemStatusCloseCallback(long trn_id) {
