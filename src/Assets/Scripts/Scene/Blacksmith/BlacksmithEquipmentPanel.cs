@@ -209,21 +209,21 @@ namespace Blacksmith{
 
 		private void OnCloseSortDialog(SortParam sortParam)
 		{
-			string str = sortParam.name;
-			int num = sortParam.order;
+			string sortName = sortParam.name;
+			int sortOrder = sortParam.order;
 			switch (goodsType)
 			{
 				case def.GoodsType.Weapon:
-					PlayerPrefsHelper.SortBlacksmithWeapon = str;
-					PlayerPrefsHelper.SortBlacksmithWeaponOrder = num;
+					PlayerPrefsHelper.SortBlacksmithWeapon = sortName;
+					PlayerPrefsHelper.SortBlacksmithWeaponOrder = sortOrder;
 					break;
 				case def.GoodsType.Guard:
-					PlayerPrefsHelper.SortBlacksmithGuard = str;
-					PlayerPrefsHelper.SortBlacksmithGuardOrder = num;
+					PlayerPrefsHelper.SortBlacksmithGuard = sortName;
+					PlayerPrefsHelper.SortBlacksmithGuardOrder = sortOrder;
 					break;
 				case def.GoodsType.Accessory:
-					PlayerPrefsHelper.SortBlacksmithAccessory = str;
-					PlayerPrefsHelper.SortBlacksmithAccessoryOrder = num;
+					PlayerPrefsHelper.SortBlacksmithAccessory = sortName;
+					PlayerPrefsHelper.SortBlacksmithAccessoryOrder = sortOrder;
 					break;
 			}
 			RefreshNotRequiredText(listController.OnInitialize((int)goodsType));
@@ -236,9 +236,9 @@ namespace Blacksmith{
 			Goods goods = GoodsDatabase.GetGoods(goodsType, trn_id);
 			foreach (Transform child1 in scrollRect.content) {
 				foreach (Transform child2 in child1) {
-					BlacksmithEquipmentCellButton gameObject = child2.gameObject.GetComponent<BlacksmithEquipmentCellButton>();
-					if (gameObject.GetGoods.id == trn_id) {
-						listController.RefreshItem(gameObject, goods);
+					BlacksmithEquipmentCellButton cellButton = child2.gameObject.GetComponent<BlacksmithEquipmentCellButton>();
+					if (cellButton.GetGoods.id == trn_id) {
+						listController.RefreshItem(cellButton, goods);
 						return;
 					}
 				}
