@@ -36,28 +36,28 @@ namespace Blacksmith{
 			this.max = this.goodsList.Count;
 			this.OnPostSetupItems();
 			this.scrollView.verticalNormalizedPosition = 1f;
-			int num = 0;
+			int itemIndex = 0;
 			foreach (Transform child in this.scrollView.content)
 			{
-				this.OnUpdateItem(num, child.gameObject);
-				num++;
+				this.OnUpdateItem(itemIndex, child.gameObject);
+				itemIndex++;
 			}
 			return this.max;
 		}
 
 		public void OnPostSetupItems() {
-			InfiniteScroll component = GetComponent<InfiniteScroll>();
+			InfiniteScroll infiniteScroll = GetComponent<InfiniteScroll>();
 			if (!isInitialize) {
-				component.onUpdateItem.AddListener(OnUpdateItem);
+				infiniteScroll.onUpdateItem.AddListener(OnUpdateItem);
 				belongParties = PartyDatabase.GetAllPartyMembers();
 				sorties = CharacterDatabase.GetSortieIDs();
 				isInitialize = true;
 			}
 			GetComponentInParent<ScrollRect>().movementType = ScrollRect.MovementType.Clamped;
-			RectTransform component2 = GetComponent<RectTransform>();
-			Vector2 sizeDelta = component2.sizeDelta;
-			sizeDelta.y = component.itemScale * (float)max;
-			component2.sizeDelta = sizeDelta;
+			RectTransform rectTransform = GetComponent<RectTransform>();
+			Vector2 sizeDelta = rectTransform.sizeDelta;
+			sizeDelta.y = infiniteScroll.itemScale * (float)max;
+			rectTransform.sizeDelta = sizeDelta;
 		}
 
 		public void OnUpdateItem(int itemCount, GameObject obj) {
@@ -67,15 +67,15 @@ namespace Blacksmith{
 			}
 			obj.SetActive(obj.transform.localPosition.y <= 0f);
 			foreach (Transform child in obj.transform) {
-				BlacksmithEquipmentCellButton component = child.gameObject.GetComponent<BlacksmithEquipmentCellButton>();
-				component.Init(equipmentPanel);
+				BlacksmithEquipmentCellButton cellButton = child.gameObject.GetComponent<BlacksmithEquipmentCellButton>();
+				cellButton.Init(equipmentPanel);
 				Goods goods = goodsList[itemCount];
 				int party_index = -1;
 				long trn_character_stack_id = (goods as Equipment).trn_character_stack_id;
 				if (belongParties.ContainsKey(trn_character_stack_id)){
 					party_index = belongParties[trn_character_stack_id];
 				}
-				component.SetInformation(goods, sorties.Contains(trn_character_stack_id), party_index);
+				cellButton.SetInformation(goods, sorties.Contains(trn_character_stack_id), party_index);
 			}
 		}
 
@@ -98,16 +98,16 @@ namespace Blacksmith{
 		}
 
 		private List<Goods> GetGoodsList(def.GoodsType goodsType) {
-			int num = 1;
+			int sortOrder = 1;
 			goodsList = GoodsDatabase.GetGoodsStacks(goodsType, true);
 			switch (goodsType)
 			{
 				case def.GoodsType.Weapon:
-					num = PlayerPrefsHelper.SortBlacksmithWeaponOrder;
+					sortOrder = PlayerPrefsHelper.SortBlacksmithWeaponOrder;
 					switch (PlayerPrefsHelper.SortBlacksmithWeapon)
 					{
 						case "部隊":
-							goodsList = GoodsDatabase.GetPartySortEquipments(goodsType, num);
+							goodsList = GoodsDatabase.GetPartySortEquipments(goodsType, sortOrder);
 							return goodsList;
 						case "デフォルト":
 							goodsList.Sort(Equipment.compareMstIdTraining);
@@ -139,11 +139,11 @@ namespace Blacksmith{
 					}
 					break;
 				case def.GoodsType.Guard:
-					num = PlayerPrefsHelper.SortBlacksmithGuardOrder;
+					sortOrder = PlayerPrefsHelper.SortBlacksmithGuardOrder;
 					switch (PlayerPrefsHelper.SortBlacksmithGuard)
 					{
 						case "部隊":
-							goodsList = GoodsDatabase.GetPartySortEquipments(goodsType, num);
+							goodsList = GoodsDatabase.GetPartySortEquipments(goodsType, sortOrder);
 							return goodsList;
 						case "デフォルト":
 							goodsList.Sort(Equipment.compareMstIdTraining);
@@ -175,7 +175,7 @@ namespace Blacksmith{
 					}
 					break;
 			}
-			if (num == 1) {
+			if (sortOrder == 1) {
 				goodsList.Reverse();
 			}
 			return goodsList;
