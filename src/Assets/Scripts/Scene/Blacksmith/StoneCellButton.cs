@@ -91,7 +91,7 @@ public class StoneCellButton : MonoBehaviour
             stoneCount.text = count + "個";
         }
 
-        Sprite sprite = AssetBundleKeeper.GetSupplyIcon((Supply)trainingStone);
+        Sprite sprite = AssetBundleKeeper.GetSupplyIcon(trainingStone);
         icon.sprite = sprite;
         icon.enabled = sprite != null ? true : false;
     }
