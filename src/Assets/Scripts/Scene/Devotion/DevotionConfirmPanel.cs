@@ -169,7 +169,7 @@ namespace Devotion {
 		
 
 										//精進したステを更新する
-										if (!udpateDevotionStack (rd.trn_devotion)) {
+										if (!updateDevotionStack (rd.trn_devotion)) {
 												//database error
 												DialogManager.instance.modalDialog.ErrorMessage (Dialog.ErrorType.WriteError);
 												return;
@@ -237,7 +237,7 @@ namespace Devotion {
 				/// <summary>
 				/// 精進したステを更新する
 				/// </summary>
-				private bool udpateDevotionStack (response.DevotionStack ds)
+				private bool updateDevotionStack (response.DevotionStack ds)
 				{
 						if (!TrnManager.Insert (ds.add)) {
 								return false;
