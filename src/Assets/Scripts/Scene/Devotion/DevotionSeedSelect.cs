@@ -158,11 +158,11 @@ namespace Devotion {
 								statusStarArea [i].transform.DestroyChildren ();
 								for (int j = 0; j < 5; j++) {
 										if (j <= grow [i]) {
-												var v = Instantiate (star) as Image;
+												var v = Instantiate (star);
 												v.gameObject.SetActive (true);
 												v.transform.SetParent (statusStarArea [i].transform, false);
 										} else {
-												var v = Instantiate (star_dark) as Image;
+												var v = Instantiate (star_dark);
 												v.gameObject.SetActive (true);
 												v.transform.SetParent (statusStarArea [i].transform, false);
 										}
