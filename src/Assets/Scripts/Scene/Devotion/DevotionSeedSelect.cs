@@ -201,17 +201,17 @@ namespace Devotion {
 
 						NotRequiredText.SetActive (true);
 
-						foreach (var i in seedList) {
+						foreach (var seed in seedList) {
 								//スタックが0の時は処理せず
-								if (i.count == 0) {
+								if (seed.count == 0) {
 										continue;
 								}
 
-								var seed = scrollRect.content.InstantiateChild<SeedCellButton> (seedButton.gameObject);
-								var mse = TempleDatabase.GetSeedEffect (i.mst_seed_id);
-								seed.SetInformation (this, i, mse);
+								var seedCell = scrollRect.content.InstantiateChild<SeedCellButton> (seedButton.gameObject);
+								var mse = TempleDatabase.GetSeedEffect (seed.mst_seed_id);
+								seedCell.SetInformation (this, seed, mse);
 
-								seed.Interactable = !isMaxStatus [changeMstTypeForEnum [mse.type]];
+								seedCell.Interactable = !isMaxStatus [changeMstTypeForEnum [mse.type]];
 
 								NotRequiredText.SetActive (false);
 						}
