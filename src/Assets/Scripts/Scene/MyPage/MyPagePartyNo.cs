@@ -19,6 +19,6 @@ public class MyPagePartyNo : MonoBehaviour {
 	/// </summary>
 	public void SetInformation(int party_index)
 	{
-		image.sprite = sources[(int)party_index];
+		image.sprite = sources[party_index];
 	}
 }
