@@ -212,8 +212,7 @@ namespace MyPage
         /// <returns></returns>
         int SortPartyIndex(MyPagePartyButton a, MyPagePartyButton b)
         {
-            int comp = a.partyIndex.CompareTo(b.partyIndex);
-            return comp;
+            return a.partyIndex.CompareTo(b.partyIndex);
         }
 
         int SortReturnTime(MyPagePartyButton a, MyPagePartyButton b)
