@@ -548,14 +548,14 @@ namespace MyPage
                     yield return def.Time.WAIT_FOR_SECOND_0_5;
                 }
                 System.TimeSpan ts = (System.DateTime)returnDdate - GameManager.instance.GetCurrentDateTime();
-                int rdd = (int)ts.TotalSeconds;
-                if (rdd < 0)
+                int secondsToDdate = (int)ts.TotalSeconds;
+                if (secondsToDdate < 0)
                 {
-                    rdd = 0;
+                    secondsToDdate = 0;
                 }
-                comebackTime.text = "" + dungeonName + "から帰還まで\u3000" + System.TimeSpan.FromSeconds(rdd);
+                comebackTime.text = "" + dungeonName + "から帰還まで\u3000" + System.TimeSpan.FromSeconds(secondsToDdate);
                 //帰還中に変更
-                if (rdd == 0) {
+                if (secondsToDdate == 0) {
                     PartyDatabase.UpdateStatus(trn_party_id, (int)Party.Status.Return);
                     partyStatus = Party.Status.Return;
                     returnDdate = null;
@@ -567,8 +567,8 @@ namespace MyPage
                 }
 
                 ts = (System.DateTime)returnEndDate - GameManager.instance.GetCurrentDateTime();
-                int red = (int)ts.TotalSeconds;
-                if (red <= 0)
+                int secondsToEndDate = (int)ts.TotalSeconds;
+                if (secondsToEndDate <= 0)
                 {
                     PartyDatabase.UpdateStatus(trn_party_id, (int)Party.Status.Dead);
                     partyStatus = Party.Status.Dead;
