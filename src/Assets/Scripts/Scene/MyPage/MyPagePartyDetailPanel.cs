@@ -369,21 +369,21 @@ namespace MyPage
             else { shortcutCost = DungeonDatabase.GetShortcutCost(GameManager.instance.selectPartyID); }//割引時間が割り引いた後の時間であるため出力
 
             // 確認メッセージを作成する
-            string COMEBACK_MODAL_MESSAGE = "金貨を使用して部隊を即帰還します\n\n";
+            string comebackMessage = "金貨を使用して部隊を即帰還します\n\n";
             if (shortcutCost == response.cost)
             {
-                COMEBACK_MODAL_MESSAGE += "<color='" + GameSystem.GetCoinHtmlString(CoinType.rg) + "'>必要 : 金貨 " + response.cost + " 枚</color>";
+                comebackMessage += "<color='" + GameSystem.GetCoinHtmlString(CoinType.rg) + "'>必要 : 金貨 " + response.cost + " 枚</color>";
             }
             else
             {
-                COMEBACK_MODAL_MESSAGE += "<color='" + GameSystem.GetCoinHtmlString(CoinType.rg) + "'>必要 : 金貨 " + shortcutCost + " → " + response.cost + " 枚</color>"
+                comebackMessage += "<color='" + GameSystem.GetCoinHtmlString(CoinType.rg) + "'>必要 : 金貨 " + shortcutCost + " → " + response.cost + " 枚</color>"
                     + "\n<size=26>携行品【時間】使用により" + response.discount + "％ 割引！</size>";
             }
-            COMEBACK_MODAL_MESSAGE += "\n\nよろしいですか？";
+            comebackMessage += "\n\nよろしいですか？";
             shortcutCost = response.cost;//所持金貨と比べるのは支払う（割引後の）金額
 
             MonoSingleton<DialogManager>.instance.modalDialog.Question(
-                COMEBACK_MODAL_MESSAGE,
+                comebackMessage,
                 "即帰還確認",
                 ComebackYesCallback
                 );
