@@ -343,9 +343,7 @@ public class MenuManager : util.MonoSingleton<MenuManager>
         int kaikyouCnt = 0;
         CharacterDatabase.IsNeedTemple( out idouCnt, out kaikyouCnt );
 
-        int allCount = idouCnt + kaikyouCnt;
-
-        SetTempleCount( allCount );
+        SetTempleCount( idouCnt + kaikyouCnt );
     }
 
     public void SetTempleCount( int count )
@@ -378,8 +376,7 @@ public class MenuManager : util.MonoSingleton<MenuManager>
             var possession = int.Parse( row[ "possession" ].ToString() );
 
             // 何回ガチャを回せるかの情報
-            var tgt = Mathf.FloorToInt( 1.0f * possession / needTicketValue );
-            count += tgt;
+            count += Mathf.FloorToInt( 1.0f * possession / needTicketValue );
         }
 
         SetGachashopCount( count );
