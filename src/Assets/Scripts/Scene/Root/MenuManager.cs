@@ -196,24 +196,24 @@ public class MenuManager : util.MonoSingleton<MenuManager>
             allowQuestContainer.InstantiateChild(allowAnime);
         }
 
-        if (PlayerPrefsHelper.BeginnerHintProgress == 2 && BeginnerHint.subProgress == 0 && sceneName == "MyPage")
+        if (PlayerPrefsHelper.BeginnerHintProgress == (int)BeginnerHint.Progress.QuestStart && BeginnerHint.subProgress == 0 && sceneName == "MyPage")
         {
             BeginnerHint.subProgress++;
             allowMyPageContainer.DestroyChildren();
         }
-        else if (PlayerPrefsHelper.BeginnerHintProgress == 2 && sceneName != "MyPage")
+        else if (PlayerPrefsHelper.BeginnerHintProgress == (int)BeginnerHint.Progress.QuestStart && sceneName != "MyPage")
         {
             BeginnerHint.subProgress = 0;
             allowMyPageContainer.DestroyChildren();
             allowMyPageContainer.InstantiateChild(allowAnime);
         }
 
-        if (PlayerPrefsHelper.BeginnerHintProgress == 3 && BeginnerHint.subProgress == 0 && sceneName == "MyPage")
+        if (PlayerPrefsHelper.BeginnerHintProgress == (int)BeginnerHint.Progress.DungeonEntry && BeginnerHint.subProgress == 0 && sceneName == "MyPage")
         {
             BeginnerHint.subProgress++;
             allowMyPageContainer.DestroyChildren();
         }
-        else if (PlayerPrefsHelper.BeginnerHintProgress == 3 && sceneName != "MyPage")
+        else if (PlayerPrefsHelper.BeginnerHintProgress == (int)BeginnerHint.Progress.DungeonEntry && sceneName != "MyPage")
         {
             BeginnerHint.subProgress = 0;
             allowMyPageContainer.DestroyChildren();
@@ -244,24 +244,24 @@ public class MenuManager : util.MonoSingleton<MenuManager>
             allowQuestContainer.InstantiateChild(allowAnime);
         }
 
-        if (PlayerPrefsHelper.BeginnerHintProgress == 6 && BeginnerHint.subProgress == 0 && sceneName == "MyPage")
+        if (PlayerPrefsHelper.BeginnerHintProgress == (int)BeginnerHint.Progress.QuestRetry && BeginnerHint.subProgress == 0 && sceneName == "MyPage")
         {
             BeginnerHint.subProgress++;
             allowMyPageContainer.DestroyChildren();
         }
-        else if (PlayerPrefsHelper.BeginnerHintProgress == 6 && sceneName != "MyPage")
+        else if (PlayerPrefsHelper.BeginnerHintProgress == (int)BeginnerHint.Progress.QuestRetry && sceneName != "MyPage")
         {
             BeginnerHint.subProgress = 0;
             allowMyPageContainer.DestroyChildren();
             allowMyPageContainer.InstantiateChild(allowAnime);
         }
 
-        if (PlayerPrefsHelper.BeginnerHintProgress == 7 && BeginnerHint.subProgress == 0 && sceneName == "MyPage")
+        if (PlayerPrefsHelper.BeginnerHintProgress == (int)BeginnerHint.Progress.SecondStageEntry && BeginnerHint.subProgress == 0 && sceneName == "MyPage")
         {
             BeginnerHint.subProgress++;
             allowMyPageContainer.DestroyChildren();
         }
-        else if (PlayerPrefsHelper.BeginnerHintProgress == 7 && sceneName != "MyPage")
+        else if (PlayerPrefsHelper.BeginnerHintProgress == (int)BeginnerHint.Progress.SecondStageEntry && sceneName != "MyPage")
         {
             BeginnerHint.subProgress = 0;
             allowMyPageContainer.DestroyChildren();
