@@ -71,7 +71,7 @@ namespace Treatment
                 this.DirectStageSprites[i].enabled = false;
             }
 
-            int num = 0;
+            int iconIndex = 0;
             this.resultMessage = "以下の志士に治療を行いました\n\n<size=26>";
             // 治療の結果を全部見ていく
             foreach (response.abnormal_result result in abnormalResult) {
@@ -79,26 +79,26 @@ namespace Treatment
                 Character chara = CharacterDatabase.GetCharacterData(long.Parse(result.id));
 
                 // Xの位置にキャラのアイコンサムネを表示
-                this.DirectStageSprites[num].enabled = true;
-                this.DirectStageSprites[num++].sprite = AssetBundleKeeper.GetCharaIcon(chara);
+                this.DirectStageSprites[iconIndex].enabled = true;
+                this.DirectStageSprites[iconIndex++].sprite = AssetBundleKeeper.GetCharaIcon(chara);
 
                 // 文言上で使用する成功失敗テキストの判別
                 if (result.status == "1") {
                     this.resultMessage += "<color=#9090F0FF>成功</color> ";
                 } else {
-                    string str = string.Empty;
+                    string injuryText = string.Empty;
                     // 重傷・重篤の判別
                     switch (result.dead_flg) {
                         case "2":   // 重傷
-                            str = "(<color=#EA7700FF>重傷</color>)";
+                            injuryText = "(<color=#EA7700FF>重傷</color>)";
                             break;
                         case "3":   // 重篤
-                            str = "(<color=#F50000FF>重篤</color>)";
+                            injuryText = "(<color=#F50000FF>重篤</color>)";
                             break;
                         default:
                             break;
                     }
-                    this.resultMessage += "<color=#FF0000FF>失敗" + str + "</color> ";
+                    this.resultMessage += "<color=#FF0000FF>失敗" + injuryText + "</color> ";
                 }
                 // ここから治療した志士の情報の文言加工
                 this.resultMessage += ((Rarity)chara.rare).ToString() + "\u3000\u3000";
