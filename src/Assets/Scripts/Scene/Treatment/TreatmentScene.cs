@@ -228,7 +228,7 @@ public class TreatmentScene : MonoBehaviour
         // Character全取得
         List<Character> characterList = CharacterDatabase.GetCharacters();
 
-        int num = 0;
+        int treatableCount = 0;
 
         // その中で治療を行えるキャラのみを選択、表示していく
         for (int i = 0; i < characterList.Count; i++) {
@@ -244,12 +244,12 @@ public class TreatmentScene : MonoBehaviour
                 continue;
             }
 
-            num++;
+            treatableCount++;
 
             // characterCellButtonPref(CharacterCellButton)を、一覧のスクロールビュー(scrollRect.content)にインスタンスする
-            CharacterCellButton component = scrollRect.content.InstantiateChild<CharacterCellButton>(characterCellButtonPrefab.gameObject, string.Empty);
+            CharacterCellButton cellButton = scrollRect.content.InstantiateChild<CharacterCellButton>(characterCellButtonPrefab.gameObject, string.Empty);
             // インスタンスしたCharacterCellButtonを、リストに格納する
-            characterCellButtons.Add(component);
+            characterCellButtons.Add(cellButton);
 
             // 志士が所属している部隊の番号を調べる
             int deck = -1;
@@ -263,8 +263,8 @@ public class TreatmentScene : MonoBehaviour
             }
 
             // CharacterCellButtonに治療するキャラクターの情報、出撃中か、所属している部隊の情報、選択不可かのフラグを渡す
-            component.SetInformation(chara, sortieIDs.Contains(chara.id), deck, false);
-            component.OnClickCharacterCell += new CharacterCellButton.OnClick_CharacterCell(OnClickCharaListCell);
+            cellButton.SetInformation(chara, sortieIDs.Contains(chara.id), deck, false);
+            cellButton.OnClickCharacterCell += new CharacterCellButton.OnClick_CharacterCell(OnClickCharaListCell);
         }
 
         // ソート処理で治療するキャラを並び替え
@@ -274,10 +274,10 @@ public class TreatmentScene : MonoBehaviour
         // 選択された志士の数によって治療可能ボタンの表示切替
         this.treatmentButton.gameObject.SetActive(this.selectCharacters.Count > 0);
         this.autoTreatmentButton.gameObject.SetActive(this.selectCharacters.Count == 0);
-        this.autoTreatmentButton.interactable = num > 0;
+        this.autoTreatmentButton.interactable = treatableCount > 0;
 
         // 治療キャラが０キャラの時にテキスト表記
-        this.notRequiredText.SetActive(num == 0);
+        this.notRequiredText.SetActive(treatableCount == 0);
 
         // スクロール位置を先頭へ
         this.scrollRect.verticalNormalizedPosition = 1.0f;
