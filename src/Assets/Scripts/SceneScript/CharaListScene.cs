@@ -106,7 +106,7 @@ public class CharaListScene : MonoBehaviour
 
     void CreateCharaList()
     {
-        var baseCharault = GameManager.instance.selectBaseCharacter;
+        var baseCharacter = GameManager.instance.selectBaseCharacter;
 
         int displayedCount = 0;
 
@@ -115,12 +115,12 @@ public class CharaListScene : MonoBehaviour
             var character = characterList[i];
 
             //ベースキャラの時は表示しない
-            if( baseCharault == character.id ) {
+            if( baseCharacter == character.id ) {
                 continue;
             }
 
             //被っているかの判断
-            if( baseCharault == 0 && character.id == firstPartyLeader ) {
+            if( baseCharacter == 0 && character.id == firstPartyLeader ) {
                 continue;
             }
 
