@@ -116,8 +116,7 @@ public class LogButton : MonoBehaviour
             mainScrollView.gameObject.SetActive(false);
             logHeader.SetActive(false);
 
-            DetailLogPanel dlp = detailLogPanel.GetComponent<DetailLogPanel>();
-            dlp.Open(localDungeonLogDetails);
+            detailLogPanel.GetComponent<DetailLogPanel>().Open(localDungeonLogDetails);
         }
         else
         {
