@@ -298,7 +298,7 @@ public class DetailLogPanel : MonoBehaviour
     public void Open(local.local_dungeon_log_details localDungeonLogDetails)
     {
         local_dungeon_log_id = (int)localDungeonLogDetails.local_dungeon_log_id;
-        logNumber = (int)localDungeonLogDetails.logNo;
+        logNumber = localDungeonLogDetails.logNo;
         logType = (DungeonLogType)localDungeonLogDetails.detailType;
 
         logText.text = string.Empty;
