@@ -138,8 +138,7 @@ public class DetailLogPanel : MonoBehaviour
             }
         }
 
-        var agb = Instantiate<AssetBundleGetter>(assetBundleGetter, this.transform);
-        agb.Setup(requestEnemyData, OnCompleteCharaPort);
+        Instantiate<AssetBundleGetter>(assetBundleGetter, this.transform).Setup(requestEnemyData, OnCompleteCharaPort);
     }
 
     void OnCompleteCharaPort(Dictionary<KeyValuePair<AssetBundleType, string>, UnityEngine.Object> dict)
