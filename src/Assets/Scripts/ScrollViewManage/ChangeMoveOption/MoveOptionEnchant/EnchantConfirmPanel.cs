@@ -50,10 +50,10 @@ namespace NSEnchant
             this.equipment = equipment;
             this.jewel = jewel;
 
-            int index = PartyDatabase.GetPartyIndex(equipment.trn_character_stack_id);
+            int partyIndex = PartyDatabase.GetPartyIndex(equipment.trn_character_stack_id);
 
             selectBase.DestroyButton();
-            selectBase.SetInformation(equipment, false, index);
+            selectBase.SetInformation(equipment, false, partyIndex);
 
             string[] enchants = equipment.GetEnchants;
 
@@ -62,11 +62,11 @@ namespace NSEnchant
 
             for (int i = 0; i < skillCells.Length; i++)
             {
-                int index2 = int.Parse(enchants[i]);
-                if (enchantDic.ContainsKey(index2) &&
-                    enchantDic[index2] != null)
+                int enchantId = int.Parse(enchants[i]);
+                if (enchantDic.ContainsKey(enchantId) &&
+                    enchantDic[enchantId] != null)
                 {
-                    skillCells[i].SetInformation(enchantDic[index2].name);
+                    skillCells[i].SetInformation(enchantDic[enchantId].name);
                 }
                 else
                 {
@@ -99,11 +99,11 @@ namespace NSEnchant
 
             DialogManager.instance.waitDialog.Connecting();
 
-            send.send_EnchantGrant json =
+            send.send_EnchantGrant request =
                 new send.send_EnchantGrant(equipment, jewel.mst_jewel_id);
 
             HttpManager.instance.Post<send.send_EnchantGrant>(
-                    URL.ENCHANT_GRANT, json, OnComplete);
+                    URL.ENCHANT_GRANT, request, OnComplete);
 
         }
 
