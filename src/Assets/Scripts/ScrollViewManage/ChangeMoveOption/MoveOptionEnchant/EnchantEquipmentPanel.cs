@@ -68,8 +68,7 @@ namespace NSEnchant
 			this.sortOpenButton.Setup(PlayerPrefsHelper.SortEnchantWeapon, PlayerPrefsHelper.SortEnchantWeaponOrder, OnCloseSortDialog);
 			this.itemStatus.setCallbackClose(ItemStatusCloseCallback);
 
-			var goodsLength = this.listController.OnInitialize((int)this.goodsType);
-			this.RefreshNotRequiredText(goodsLength);
+			this.RefreshNotRequiredText(this.listController.OnInitialize((int)this.goodsType));
 		}
 
 		private void SelectTab(BaseEventData eventData)
