@@ -190,11 +190,11 @@ namespace NSEnchant
 				return;
 			var goods = GoodsDatabase.GetGoods(goodsType, trn_id);
 
-			foreach (Transform form in scrollRect.content)
+			foreach (Transform row in scrollRect.content)
 			{
-				foreach (Transform transform in form)
+				foreach (Transform cell in row)
 				{
-					var button = transform.gameObject.GetComponent<BlacksmithEquipmentCellButton>();
+					var button = cell.gameObject.GetComponent<BlacksmithEquipmentCellButton>();
 					if (button.GetGoods.id == trn_id)
 					{
 						this.listController.RefreshItem(button, goods);
