@@ -37,7 +37,7 @@ namespace NSEnchant
 			this.jewelCellButtons.Clear();
 			this.scrollRect.content.DestroyChildren();
 
-			List<Jewel> stoneList = SupplyDatabase.GetJewelStacks((Equipment)this.equipment);
+			List<Jewel> stoneList = SupplyDatabase.GetJewelStacks(this.equipment);
 			for (var i = 0; i < stoneList.Count; ++i)
 			{
                 Jewel jewelStack = stoneList[i];
