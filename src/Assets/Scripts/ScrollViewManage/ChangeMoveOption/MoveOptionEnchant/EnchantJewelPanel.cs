@@ -37,17 +37,17 @@ namespace NSEnchant
 			this.jewelCellButtons.Clear();
 			this.scrollRect.content.DestroyChildren();
 
-			List<Jewel> stoneList = SupplyDatabase.GetJewelStacks(this.equipment);
-			for (var i = 0; i < stoneList.Count; ++i)
+			List<Jewel> jewelList = SupplyDatabase.GetJewelStacks(this.equipment);
+			for (var i = 0; i < jewelList.Count; ++i)
 			{
-                Jewel jewelStack = stoneList[i];
+                Jewel jewelStack = jewelList[i];
 				JewelCellButton jewelCell = this.scrollRect.content.InstantiateChild<JewelCellButton>(this.jewelCellButton.gameObject, string.Empty);
 				jewelCell.Init(this);
 				jewelCell.SetItemStatus(this.itemStatus);
 				jewelCell.SetInformation(jewelStack);
 				this.jewelCellButtons.Add(jewelCell);
 			}
-			this.notRequiredText.SetActive(stoneList.Count == 0);
+			this.notRequiredText.SetActive(jewelList.Count == 0);
 		}
 
 		public void OnClick_JewelCellButton(Jewel jewel)
