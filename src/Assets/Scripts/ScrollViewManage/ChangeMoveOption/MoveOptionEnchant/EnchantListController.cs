@@ -30,11 +30,11 @@ namespace NSEnchant
 			this.max = this.goodsList.Count;
 			OnPostSetupItems();
 			this.scrollView.verticalNormalizedPosition = 1f;
-			int count = 0;
-			foreach (Transform transform in this.scrollView.content)
+			int itemIndex = 0;
+			foreach (Transform child in this.scrollView.content)
 			{
-				OnUpdateItem(count, transform.gameObject);
-				++count;
+				OnUpdateItem(itemIndex, child.gameObject);
+				++itemIndex;
 			}
 			return this.max;
 		}
@@ -63,9 +63,9 @@ namespace NSEnchant
 			}
 
 			obj.SetActive(obj.transform.localPosition.y <= 0);
-			foreach (Transform form in obj.transform)
+			foreach (Transform child in obj.transform)
 			{
-				var button = form.gameObject.GetComponent<BlacksmithEquipmentCellButton>();
+				var button = child.gameObject.GetComponent<BlacksmithEquipmentCellButton>();
 				button.Init(this.equipmentPanel);
 				var goods = goodsList[itemCount];
 				int party_index = -1;
