@@ -25,8 +25,7 @@ public class FarewellInfoButton : MonoBehaviour
     {
         setCount = 0;
 
-        Button button = this.GetComponent<Button>();
-        button.onClick.AddListener(ChangeItemState);
+        this.GetComponent<Button>().onClick.AddListener(ChangeItemState);
     }
 
     private void ChangeItemState()
@@ -68,9 +67,7 @@ public class FarewellInfoButton : MonoBehaviour
 
     public int GetCount()
     {
-        int num=int.Parse(CountText.text);
-
-        return num;
+        return int.Parse(CountText.text);
     }
 
     public void SetCountCheck()
