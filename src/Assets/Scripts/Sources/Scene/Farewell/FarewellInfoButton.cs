@@ -60,9 +60,9 @@ public class FarewellInfoButton : MonoBehaviour
         return ItemNameText.text;
     }
 
-    public void SetCountInfomation(string name)
+    public void SetCountInfomation(string text)
     {
-        CountText.text = name;
+        CountText.text = text;
     }
 
     public int GetCount()
