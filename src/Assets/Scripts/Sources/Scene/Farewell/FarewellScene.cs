@@ -336,7 +336,7 @@ public class FarewellScene : MonoBehaviour
             }
 
 
-            if (cell.GetCharacter.rare > 2)
+            if (cell.GetCharacter.rare > (int)Rarity.UC)
             {
                 isHighRareder = true;
             }
