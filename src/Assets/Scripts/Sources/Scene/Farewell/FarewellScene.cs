@@ -138,9 +138,9 @@ public class FarewellScene : MonoBehaviour
         Player player = PlayerDatabase.GetPlayerData();
 
         //所持数の欄
-        int charaNo = characterList.Count;
-        charaCountText.text = "所持数　" + charaNo + "/" + player.max_unique_character_number;
-        if (charaNo >= player.max_unique_character_number)
+        int charaCount = characterList.Count;
+        charaCountText.text = "所持数　" + charaCount + "/" + player.max_unique_character_number;
+        if (charaCount >= player.max_unique_character_number)
         {
             charaCountText.color = Color.red;
         }
@@ -229,16 +229,16 @@ public class FarewellScene : MonoBehaviour
         int status = 0;
         int n = 0;
 
-        List<long> seletableList = new List<long>();
+        List<long> selectableList = new List<long>();
         for (int i = n; i < characterCellButtons.Count; i++)
         {
             if (characterCellButtons[i].Disposable)
             {
-                seletableList.Add(characterCellButtons[i].TrnCharacterStackID);
+                selectableList.Add(characterCellButtons[i].TrnCharacterStackID);
             }
         }
 
-        int selectCount = (seletableList.Count > SELECT_MAX) ? SELECT_MAX : seletableList.Count;
+        int selectCount = (selectableList.Count > SELECT_MAX) ? SELECT_MAX : selectableList.Count;
 
         if (selectCount == 0)
         {
@@ -258,7 +258,7 @@ public class FarewellScene : MonoBehaviour
             else if (status == 1)
             {
                 util.MonoSingleton<AudioManager>.instance.PlaySelect();
-                this.selectCharacters.Add(seletableList[n]);
+                this.selectCharacters.Add(selectableList[n]);
                 RefreshSelected();
 
                 n++;
