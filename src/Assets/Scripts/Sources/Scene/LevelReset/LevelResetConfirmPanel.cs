@@ -189,11 +189,11 @@ namespace LevelReset
 
         private void RefreshKouken()
         {
-            common.KoukenPointBase kppb = GameManager.instance.koukenPointBase;
-            int currentIndex = kppb.ResentRewardIndex;
-            int point = kppb.KoukenPoint;
-            int currentNext = kppb.GetNextKoukenPoint(currentIndex);
-            int currentBefore = kppb.GetBeforeKoukenPoint(currentIndex);
+            common.KoukenPointBase koukenPointBase = GameManager.instance.koukenPointBase;
+            int currentIndex = koukenPointBase.ResentRewardIndex;
+            int point = koukenPointBase.KoukenPoint;
+            int currentNext = koukenPointBase.GetNextKoukenPoint(currentIndex);
+            int currentBefore = koukenPointBase.GetBeforeKoukenPoint(currentIndex);
             float currentRate = 1f;
             if (currentIndex >= 0)
             {
@@ -211,7 +211,7 @@ namespace LevelReset
                 currentAddRate = 1f;
 
             int remainPoint = currentNext - point;
-            string reward = kppb.GetReward(currentIndex);
+            string reward = koukenPointBase.GetReward(currentIndex);
 
             totalPointText.text = string.Format("{0} ポイント", point.ToCommaFormat());
             slider.value = currentRate;
