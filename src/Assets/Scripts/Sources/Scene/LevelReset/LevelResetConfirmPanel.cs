@@ -142,9 +142,9 @@ namespace LevelReset
         private void SetAddTextParams(int type, int value)
         {
             const int base_type = (int)StatusParameters.Luk;
-            bool flag = value > 0;
-            textParams[type].gameObject.SetActive(flag);
-            if (flag == true)
+            bool isViewActive = value > 0;
+            textParams[type].gameObject.SetActive(isViewActive);
+            if (isViewActive == true)
             {
                 textParams[type - base_type].color = GameSystem.COLOR_PARAM_ADD;
             }
