@@ -38,11 +38,11 @@ public class ShopScene : MonoBehaviour
         sceneTitle.SetInformation("職人町");
 
         ////鍛冶屋と精錬屋の解放条件
-        int sid;
-        int did;
-        DungeonDatabase.GetOepnLatestNormalDungeon(out sid, out did);
-        bool isRelease_blacksmith = did >= 1031;
-        bool isRelease_enchant = did >= 1041;
+        int dungeonId;
+        int seriesId;
+        DungeonDatabase.GetOepnLatestNormalDungeon(out dungeonId, out seriesId);
+        bool isRelease_blacksmith = seriesId >= 1031;
+        bool isRelease_enchant = seriesId >= 1041;
         blacksmithButton.interactable = isRelease_blacksmith;
         blacksmithLockCover.SetActive(!isRelease_blacksmith);
         enchantButton.interactable = isRelease_enchant;
