@@ -99,11 +99,11 @@ public class StartScene : MonoBehaviour {
 		try
 		{
 
-			string str = ExtensionDateTime.GetRemainingTime(rsp.kouken_season.End_datetime);
-			Match m = Regex.Match(str, "\\d+");
+			string remainingTime = ExtensionDateTime.GetRemainingTime(rsp.kouken_season.End_datetime);
+			Match m = Regex.Match(remainingTime, "\\d+");
 	
-			remainingTimeText.text = "<size=60>" + str.Substring(0, m.Index + m.Length) + "</size>";
-			remainingTimeText.text += str.Substring(m.Index + m.Length);
+			remainingTimeText.text = "<size=60>" + remainingTime.Substring(0, m.Index + m.Length) + "</size>";
+			remainingTimeText.text += remainingTime.Substring(m.Index + m.Length);
 	
 		}
 		catch
