@@ -203,8 +203,8 @@ namespace BattleField
             series_id = btn.series_id;
     		series_name = btn.series_name;
 
-    		if ( PlayerPrefsHelper.BeginnerHintProgress == 2 &&	BeginnerHint.subProgress == (int)BeginnerHint.subProgress2.SearchDungeonButton ||
-    			PlayerPrefsHelper.BeginnerHintProgress == 6 && BeginnerHint.subProgress == (int)BeginnerHint.subProgress6.SearchDungeonButton )
+    		if ( PlayerPrefsHelper.BeginnerHintProgress == (int)BeginnerHint.Progress.QuestStart &&	BeginnerHint.subProgress == (int)BeginnerHint.subProgress2.SearchDungeonButton ||
+    			PlayerPrefsHelper.BeginnerHintProgress == (int)BeginnerHint.Progress.QuestRetry && BeginnerHint.subProgress == (int)BeginnerHint.subProgress6.SearchDungeonButton )
     		{
     			BeginnerHint.subProgress++;
     		}
