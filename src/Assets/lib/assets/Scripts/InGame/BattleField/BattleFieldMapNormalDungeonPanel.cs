@@ -94,8 +94,8 @@ namespace BattleField
     		{
     			BattleFieldNormalDungeonSeriesButton btn = dungeonSeriesButtons[i];
 
-                bool isParity = !dungeonReleaseSeriesIdList.Contains(btn.series_id);
-                btn.SetInformation(isParity);
+                bool isLock = !dungeonReleaseSeriesIdList.Contains(btn.series_id);
+                btn.SetInformation(isLock);
 
             }
 
