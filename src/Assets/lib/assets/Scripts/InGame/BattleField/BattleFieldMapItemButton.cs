@@ -37,8 +37,7 @@ namespace BattleField
         // Use this for initialization
         void Start()
     	{
-            Button button = GetComponent<Button>();
-            button.onClick.AddListener(OnClick_ItemSelect);
+            GetComponent<Button>().onClick.AddListener(OnClick_ItemSelect);
     	}
 
         /// <summary>
