@@ -32,8 +32,7 @@ namespace BattleField
         void Start()
         {
             //持ち点
-            Ticket ticket = SupplyDatabase.GetTicketStack(1);
-            ticketText.text = ticket.Count.ToCommaFormat();
+            ticketText.text = SupplyDatabase.GetTicketStack(1).Count.ToCommaFormat();
         }
 
         public void Open(int series_id, string series_name, int dungeon_type)
