@@ -30,8 +30,7 @@ namespace BattleField
         void Start()
         {
             //持ち点
-            Ticket ticket = SupplyDatabase.GetTicketStack(1);
-            ticketText.text = ticket.Count.ToCommaFormat();
+            ticketText.text = SupplyDatabase.GetTicketStack(1).Count.ToCommaFormat();
 
 
             //特設作成
