@@ -45,7 +45,7 @@ namespace BattleField
                 button.name += dungeons[i].series_id;
                 button.transform.SetParent(seriesButtonLayoutTransform, false);
                 button.SetInformation(dungeons[i]);
-                if (dungeons[i].dungeon_type == 2)
+                if (dungeons[i].dungeon_type == (int)DungeonType.TimeLimit)
                 {
                     button.setSecondsLeftData();
                 }
