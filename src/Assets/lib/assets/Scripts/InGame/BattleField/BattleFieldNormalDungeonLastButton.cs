@@ -44,19 +44,19 @@ namespace BattleField
     		switch ( result_rank )
     		{
     			case "SSS":
-    				rankIndex = 5;
+    				rankIndex = (int)GameDefine.Rank.ResultSSS;
     				break;
     			case "SS":
-    				rankIndex = 4;
+    				rankIndex = (int)GameDefine.Rank.ResultSS;
     				break;
     			case "S":
-    				rankIndex = 3;
+    				rankIndex = (int)GameDefine.Rank.ResultS;
     				break;
     			case "A":
-    				rankIndex = 2;
+    				rankIndex = (int)GameDefine.Rank.ResultA;
     				break;
 				case "B" :
-					rankIndex = 1;
+					rankIndex = (int)GameDefine.Rank.ResultB;
 					break;
 				default:
 					break;
