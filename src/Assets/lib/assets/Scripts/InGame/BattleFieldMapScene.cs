@@ -83,9 +83,9 @@ public class BattleFieldMapScene : MonoBehaviour
 	{
 		MonoSingleton<DialogManager>.instance.waitDialog.Close();
 
-		if ((PlayerPrefsHelper.BeginnerHintProgress == 2 && BeginnerHint.subProgress == (int)BeginnerHint.subProgress2.DuringDungeonStart &&
+		if ((PlayerPrefsHelper.BeginnerHintProgress == (int)BeginnerHint.Progress.QuestStart && BeginnerHint.subProgress == (int)BeginnerHint.subProgress2.DuringDungeonStart &&
 			GameManager.instance.selectDungeonID == 1001) ||
-			(PlayerPrefsHelper.BeginnerHintProgress == 6 && BeginnerHint.subProgress == (int)BeginnerHint.subProgress6.DuringDungeonStart &&
+			(PlayerPrefsHelper.BeginnerHintProgress == (int)BeginnerHint.Progress.QuestRetry && BeginnerHint.subProgress == (int)BeginnerHint.subProgress6.DuringDungeonStart &&
 			GameManager.instance.selectDungeonID == 1002))
 		{
 			PlayerPrefsHelper.BeginnerHintProgress = PlayerPrefsHelper.BeginnerHintProgress + 1;
