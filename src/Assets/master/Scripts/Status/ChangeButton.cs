@@ -75,7 +75,7 @@ namespace Status
 			gameObject.SetActive(true);
 
 			//マスターデータを参照して名前表示
-			switch ((def.GoodsType)goods.goodsType)
+			switch (goods.goodsType)
 			{
 				//武器
 				case def.GoodsType.Weapon:
