@@ -137,22 +137,22 @@ namespace Status
 				}
 			}
 
-			string st = string.Empty;
+			string paramText = string.Empty;
 			if (num >= 0)
 			{
-				string key1 = string.Empty;
-				string key2 = string.Empty;
+				string baseText = string.Empty;
+				string numText = string.Empty;
 				switch (PlayerPrefsHelper.SortEquipmentWeapon)
 				{
 				case ("価格"):
 					{
-						key1 = baseParam.ToCommaFormat();
-						key2 = num.ToCommaFormat();
+						baseText = baseParam.ToCommaFormat();
+						numText = num.ToCommaFormat();
 						break;
 					}
 				default:
-					key1 = baseParam.ToString();
-					key2 = num.ToString();
+					baseText = baseParam.ToString();
+					numText = num.ToString();
 					break;
 				}
 				if (baseParam < num)
@@ -169,14 +169,14 @@ namespace Status
 				}
 				if (baseParam >= 0 )
 				{
-					st += key1 + " → ";
+					paramText += baseText + " → ";
 				}
-				st += key2;
+				paramText += numText;
 			}
 
             mEc = ec;
 			NameText.text = w.Name;
-			sortParamText.text = st;
+			sortParamText.text = paramText;
 			itemStatus.setStatusType(ItemStatus.ItemStatusType.TrnWeapon);
 			ImageLock.gameObject.SetActive(w.IsLock);
 			//レアが０の時は画像非表示
@@ -235,22 +235,22 @@ namespace Status
 					break;
 				}
 			}
-			string st = string.Empty;
+			string paramText = string.Empty;
 			if (num >= 0)
 			{
-				string key1 = string.Empty;
-				string key2 = string.Empty;
+				string baseText = string.Empty;
+				string numText = string.Empty;
 				switch (PlayerPrefsHelper.SortEquipmentGuard)
 				{
 				case ("価格"):
 					{
-						key1 = baseParam.ToCommaFormat();
-						key2 = num.ToCommaFormat();
+						baseText = baseParam.ToCommaFormat();
+						numText = num.ToCommaFormat();
 						break;
 					}
 				default:
-					key1 = baseParam.ToString();
-					key2 = num.ToString();
+					baseText = baseParam.ToString();
+					numText = num.ToString();
 					break;
 				}
 				if (baseParam < num)
@@ -267,14 +267,14 @@ namespace Status
 				}
 				if (baseParam >= 0)
 				{
-					st += key1 + " → ";
+					paramText += baseText + " → ";
 				}
-				st += key2;
+				paramText += numText;
 			}
 
             mEc = ec;
 			NameText.text = value.Name;
-			sortParamText.text = st;
+			sortParamText.text = paramText;
 			itemStatus.setStatusType(ItemStatus.ItemStatusType.TrnGuard);
 			ImageLock.gameObject.SetActive(value.IsLock);
 			//レアが０の時は画像非表示
@@ -333,22 +333,22 @@ namespace Status
 					break;
 				}
 			}
-			string st = string.Empty;
+			string paramText = string.Empty;
 			if (num >= 0)
 			{
-				string key1 = string.Empty;
-				string key2 = string.Empty;
+				string baseText = string.Empty;
+				string numText = string.Empty;
 				switch (PlayerPrefsHelper.SortEquipmentAccessory)
 				{
 				case ("価格"):
 					{
-						key1 = baseParam.ToCommaFormat();
-						key2 = num.ToCommaFormat();
+						baseText = baseParam.ToCommaFormat();
+						numText = num.ToCommaFormat();
 						break;
 					}
 				default:
-					key1 = baseParam.ToString();
-					key2 = num.ToString();
+					baseText = baseParam.ToString();
+					numText = num.ToString();
 					break;
 				}
 				if (baseParam < num)
@@ -365,14 +365,14 @@ namespace Status
 				}
 				if (baseParam >= 0)
 				{
-					st += key1 + " → ";
+					paramText += baseText + " → ";
 				}
-				st += key2;
+				paramText += numText;
 			}
 
             mEc = ec;
 			NameText.text = value.name;
-			sortParamText.text = st;
+			sortParamText.text = paramText;
 			itemStatus.setStatusType(ItemStatus.ItemStatusType.TrnAccessory);
 			ImageLock.gameObject.SetActive(value.IsLock);
 			//レアが０の時は画像非表示
