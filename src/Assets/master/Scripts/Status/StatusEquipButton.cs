@@ -66,7 +66,7 @@ public class StatusEquipButton : MonoBehaviour, IPointerDownHandler, IPointerUpH
 	/// <param name="eventData">Event data.</param>
 	public void OnPointerDown(PointerEventData eventData) {
 		isPressed = true;
-		Invoke("CheckButtonPress", 0.3f);
+		Invoke("CheckButtonPress", def.GameSystem.LONG_TOUCH_DURATION);
 	}
 
 	private void CheckButtonPress() {
