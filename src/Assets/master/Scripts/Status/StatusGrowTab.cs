@@ -46,7 +46,7 @@ public class StatusGrowTab : MonoBehaviour
 		for (int i = 0; i < 7; i++)
 		{
 			// オブジェクト生成
-			StatusGrowthBar bar = Instantiate(statusGrowthBar) as StatusGrowthBar;
+			StatusGrowthBar bar = Instantiate(statusGrowthBar);
 			bar.transform.SetParent(growthField.transform);
 			bar.transform.localScale = Vector3.one;
 			// 項目名、星数の設定
