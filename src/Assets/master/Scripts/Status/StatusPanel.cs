@@ -27,7 +27,7 @@ public class StatusPanel : MonoBehaviour {
 	public void setParameter(common.Character c)
 	{
 		//画像読み込み
-		AssetBundleGetter abg = Instantiate(assetBundleGetter, transform) as AssetBundleGetter;
+		AssetBundleGetter abg = Instantiate(assetBundleGetter, transform);
 		abg.Setup(def.AssetBundleType.chara_port,c.asset_bundle_id.ToString(), (o) => { OnCompleteGetAB(o); } );
 
 		// 名前
