@@ -34,8 +34,7 @@ public class StatusPanel : MonoBehaviour {
 		textCharacter.text = c.name;
 
 		// レアリティ
-		int rarity = c.rare;
-		imgRarityCharacter.sprite = spriteRarityCharacter[rarity - 1];
+		imgRarityCharacter.sprite = spriteRarityCharacter[c.rare - 1];
 
 		//色を白にする
 		for (int i = 0; i < textParameter.Length; i++)
