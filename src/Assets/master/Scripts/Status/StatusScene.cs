@@ -70,7 +70,7 @@ public class StatusScene : MonoBehaviour
 	bool isLock = false;
 	enumChange updateEc;
 	enumChange openEc;
-	trn.trn_PlayerUnit mtpu;
+	trn.trn_PlayerUnit playerUnit;
 	trn.trn_CharacterStack mtcs;
 	List<Status.ChangeButton>[] btnList = new List<Status.ChangeButton>[(int)enumChange.ChangeMax];
 	bool isSortie;
@@ -110,28 +110,28 @@ public class StatusScene : MonoBehaviour
 		switch (ec)
 		{
 			case enumChange.ChangeWeapon_1:             // 武器
-				trnId = mtpu.Equipment_weapon_1;
+				trnId = playerUnit.Equipment_weapon_1;
 				break;
 			case enumChange.ChangeHelmet:               // 防御頭
-				trnId = mtpu.Equipment_helmet;
+				trnId = playerUnit.Equipment_helmet;
 				break;
 			case enumChange.ChangeArmor:                // 防御胴
-				trnId = mtpu.Equipment_armor;
+				trnId = playerUnit.Equipment_armor;
 				break;
 			case enumChange.ChangeGloves:               // 防御手
-				trnId = mtpu.Equipment_gloves;
+				trnId = playerUnit.Equipment_gloves;
 				break;
 			case enumChange.ChangeMantle:               // 防御腕
-				trnId = mtpu.Equipment_mantle;
+				trnId = playerUnit.Equipment_mantle;
 				break;
 			case enumChange.ChangeFoot:                 // 防御足
-				trnId = mtpu.Equipment_foot;
+				trnId = playerUnit.Equipment_foot;
 				break;
 			case enumChange.ChangeAccessories_1:        // 装飾品
-				trnId = mtpu.Equipment_accessories_1;
+				trnId = playerUnit.Equipment_accessories_1;
 				break;
 			case enumChange.ChangeAccessories_2:        // 装飾品
-				trnId = mtpu.Equipment_accessories_2;
+				trnId = playerUnit.Equipment_accessories_2;
 				break;
 		}
 
@@ -148,7 +148,7 @@ public class StatusScene : MonoBehaviour
 			selectStatusCharacter = PartyDatabase.GetFirstPartyLeader().id;
 		}
 
-		mtpu = CharacterDatabase.GetPlayerUnitData(selectStatusCharacter);
+		playerUnit = CharacterDatabase.GetPlayerUnitData(selectStatusCharacter);
 		common.Character character = new common.Character(CharacterDatabase.GetStatus(selectStatusCharacter));
 		descriptionText.text = character.description;
 
@@ -260,7 +260,7 @@ public class StatusScene : MonoBehaviour
 
 	private void setSkillInfo(int skillCountMax)
 	{
-		int[] trnSkillIds = { mtpu.skill_1, mtpu.skill_2, mtpu.skill_3, mtpu.skill_4, mtpu.skill_5, mtpu.skill_6, mtpu.skill_7, mtpu.skill_8, mtpu.skill_9, mtpu.skill_10 };
+		int[] trnSkillIds = { playerUnit.skill_1, playerUnit.skill_2, playerUnit.skill_3, playerUnit.skill_4, playerUnit.skill_5, playerUnit.skill_6, playerUnit.skill_7, playerUnit.skill_8, playerUnit.skill_9, playerUnit.skill_10 };
 
 		if (skillCountMax > trnSkillIds.Length)
 		{
@@ -845,28 +845,28 @@ public class StatusScene : MonoBehaviour
 		switch (updateEc)
 		{
 			case enumChange.ChangeWeapon_1:             // 武器
-				currentItemId = int.Parse(mtpu.equipment_weapon_1);
+				currentItemId = int.Parse(playerUnit.equipment_weapon_1);
 				break;
 			case enumChange.ChangeHelmet:               // 防御頭
-				currentItemId = int.Parse(mtpu.equipment_helmet);
+				currentItemId = int.Parse(playerUnit.equipment_helmet);
 				break;
 			case enumChange.ChangeArmor:                // 防御胴
-				currentItemId = int.Parse(mtpu.equipment_armor);
+				currentItemId = int.Parse(playerUnit.equipment_armor);
 				break;
 			case enumChange.ChangeGloves:               // 防御手
-				currentItemId = int.Parse(mtpu.equipment_gloves);
+				currentItemId = int.Parse(playerUnit.equipment_gloves);
 				break;
 			case enumChange.ChangeMantle:               // 防御腕
-				currentItemId = int.Parse(mtpu.equipment_mantle);
+				currentItemId = int.Parse(playerUnit.equipment_mantle);
 				break;
 			case enumChange.ChangeFoot:                 // 防御足
-				currentItemId = int.Parse(mtpu.equipment_foot);
+				currentItemId = int.Parse(playerUnit.equipment_foot);
 				break;
 			case enumChange.ChangeAccessories_1:        // アクセサリ
-				currentItemId = int.Parse(mtpu.equipment_accessories_1);
+				currentItemId = int.Parse(playerUnit.equipment_accessories_1);
 				break;
 			case enumChange.ChangeAccessories_2:        // アクセサリ
-				currentItemId = int.Parse(mtpu.equipment_accessories_2);
+				currentItemId = int.Parse(playerUnit.equipment_accessories_2);
 				break;
 		}
 
@@ -905,7 +905,7 @@ public class StatusScene : MonoBehaviour
 			return;
 		}
 
-		mtpu = res.trn_player_unit.update[0];
+		playerUnit = res.trn_player_unit.update[0];
 
 		updateEquipInfo(updateEc);
 
@@ -1019,7 +1019,7 @@ public class StatusScene : MonoBehaviour
 			return;
 		}
 
-		mtpu = res.trn_player_unit.update[0];
+		playerUnit = res.trn_player_unit.update[0];
 
 		for (enumChange i = enumChange.ChangeWeapon_1; i < enumChange.ChangeMax; i++)
 		{
@@ -1106,7 +1106,7 @@ public class StatusScene : MonoBehaviour
 			return;
 		}
 
-		mtpu = res.trn_player_unit.update[0];
+		playerUnit = res.trn_player_unit.update[0];
 
 		for (enumChange i = enumChange.ChangeWeapon_1; i < enumChange.ChangeMax; i++)
 		{
