@@ -23,16 +23,16 @@ namespace send
 			AnalyticsHelper.DungeonStart(new common.Dungeon(MonoSingleton<GameManager>.instance.selectDungeonID));
 
             //持ち込んでいるアイテム情報を拾う
-            Dictionary<int, int> lastList = DungeonDatabase.GetUsePortables(MonoSingleton<GameManager>.instance.selectPartyID);
+            Dictionary<int, int> usePortables = DungeonDatabase.GetUsePortables(MonoSingleton<GameManager>.instance.selectPartyID);
 
-            this.items		= new int[lastList.Count];
-			this.itemTypes	= new int[lastList.Count];
+            this.items		= new int[usePortables.Count];
+			this.itemTypes	= new int[usePortables.Count];
 
             int tIdx = 0;
-            foreach (int itemID in lastList.Keys)
+            foreach (int itemID in usePortables.Keys)
             {
                 this.items	[tIdx] = itemID;
-				this.itemTypes[tIdx] = lastList[itemID];
+				this.itemTypes[tIdx] = usePortables[itemID];
 				tIdx++;
             }
 		}
