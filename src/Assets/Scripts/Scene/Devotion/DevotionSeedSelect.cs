@@ -129,14 +129,14 @@ namespace Devotion {
 						for (int i = 1; i <= 8; i++) {
 								isMaxStatus [i] = false;
 						}
-						isMaxStatus [1] = c.hp == c.max_hp;
-						isMaxStatus [2] = c.str == c.max_str;
-						isMaxStatus [3] = c.vit == c.max_vit;
-						isMaxStatus [4] = c.dex == c.max_dex;
-						isMaxStatus [5] = c.pie == c.max_pie;
-						isMaxStatus [6] = c.agi == c.max_agi;
-						isMaxStatus [7] = c.@int == c.max_int;
-						isMaxStatus [8] = c.luk == c.max_luk;
+						isMaxStatus [(int)StatusParameters.Hp] = c.hp == c.max_hp;
+						isMaxStatus [(int)StatusParameters.Str] = c.str == c.max_str;
+						isMaxStatus [(int)StatusParameters.Vit] = c.vit == c.max_vit;
+						isMaxStatus [(int)StatusParameters.Dex] = c.dex == c.max_dex;
+						isMaxStatus [(int)StatusParameters.Pie] = c.pie == c.max_pie;
+						isMaxStatus [(int)StatusParameters.Agi] = c.agi == c.max_agi;
+						isMaxStatus [(int)StatusParameters.Int] = c.@int == c.max_int;
+						isMaxStatus [(int)StatusParameters.Luk] = c.luk == c.max_luk;
 						//カンストテキスト色
 						for (int i = 1; i <= 8; i++) {
 								if (isMaxStatus [i]) {
