@@ -25,14 +25,14 @@ namespace GachaResult
         public void SetInformation(common.Character c)
         {
             nameText.text = c.name;
-            characterIcon.sprite = characterRarityIconSprite[(int)c.rare - 1];
+            characterIcon.sprite = characterRarityIconSprite[c.rare - 1];
             int[] grow = { c.vit_growth, c.str_growth, c.pie_growth, c.dex_growth, c.int_growth, c.agi_growth, c.luk_growth };
             for (int i = 0; i < statusStarArea.Length; i++)
             {
                 statusStarArea[i].transform.DestroyChildren();
                 for (int j = 0; j < 5; j++)
                 {
-                    if ((float)j <= (float)grow[i])
+                    if (j <= grow[i])
                     {
                         Image star_ = Instantiate(star);
                         star_.gameObject.SetActive(true);
