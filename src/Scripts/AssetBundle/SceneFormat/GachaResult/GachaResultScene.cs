@@ -131,8 +131,7 @@ public class GachaResultScene : MonoBehaviour
 
         foreach (trn.trn_CharacterStack t in res.trn_character_stack.add)
         {
-            common.Character c = CharacterDatabase.GetCharacterJoinMst(t.ID);
-            GameManager.instance.gachaGetCharacters.Add(c);
+            GameManager.instance.gachaGetCharacters.Add(CharacterDatabase.GetCharacterJoinMst(t.ID));
         }
 
         GameManager.instance.gachaFusuma = new int[res.door.Length];

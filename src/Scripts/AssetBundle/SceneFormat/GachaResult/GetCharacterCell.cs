@@ -12,8 +12,7 @@ public class GetCharacterCell : MonoBehaviour
     public void SetInformation(common.Character character, int index)
     {
         this.character = character;
-        Sprite sprite = AssetBundleKeeper.GetCharaIcon(character);
-        image.sprite = sprite;
+        image.sprite = AssetBundleKeeper.GetCharaIcon(character);
         StartCoroutine(WaitCoroutin(index));
     }
 
