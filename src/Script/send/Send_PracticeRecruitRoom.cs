@@ -12,8 +12,7 @@ namespace send
 			}
 			else if(!room_no.Equals("0") && room_no.Length < 5)
 			{
-                var rn = int.Parse(room_no);
-                this.room_no = $"{rn:D5}";
+                this.room_no = $"{int.Parse(room_no):D5}";
 			}
 			
 			if(character == null)
