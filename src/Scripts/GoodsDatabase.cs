@@ -122,23 +122,19 @@ public class GoodsDatabase
                 {
                     //武器
                     case def.GoodsType.Weapon:
-                        Weapon weapon = new Weapon(row, true);
-                        list.Add(weapon);
+                        list.Add(new Weapon(row, true));
                         break;
                     //防具（ガード、プロテクター）
                     case def.GoodsType.Guard:
-                        Guard guard = new Guard(row);
-                        list.Add(guard);
+                        list.Add(new Guard(row));
                         break;
                     //アクセサリ
                     case def.GoodsType.Accessory:
-                        Accessory acc = new Accessory(row);
-                        list.Add(acc);
+                        list.Add(new Accessory(row));
                         break;
                     //アイテム
                     case def.GoodsType.Item:
-                        Item item = new Item(row);
-                        list.Add(item);
+                        list.Add(new Item(row));
                         break;
                     default:
                         break;
