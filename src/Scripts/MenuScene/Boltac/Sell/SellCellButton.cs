@@ -129,8 +129,7 @@ namespace Sell
         {
             ItemImage.sprite = AssetBundleKeeper.GetIcon(g);
             itemNameText.text = goods.name + " × " + g.count;
-            long num = goods.sale_price * (long)g.count;
-            itemMoneyText.text = num.ToCommaFormat();
+            itemMoneyText.text = (goods.sale_price * (long)g.count).ToCommaFormat();
             isLock = false;
             SetLock();
         }
