@@ -151,7 +151,7 @@ public class SellScene : MonoBehaviour
 		int num = selectGoods.IndexOf(trn_id);
 		if (num < 0)
 		{
-			if (selectGoods.Count >= 20)
+			if (selectGoods.Count >= SELECT_MAX)
 			{
 				util.MonoSingleton<DialogManager>.instance.modalDialog.Message("一度に20個までしか" + Environment.NewLine + "選択できません");
 				return;
