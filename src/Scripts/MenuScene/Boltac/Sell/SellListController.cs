@@ -28,7 +28,7 @@ namespace Sell
             OnPostSetupItems();
             scrollView.verticalNormalizedPosition = 1f;
             int num = 0;
-            foreach (Transform item in (Transform)(object)scrollView.content)
+            foreach (Transform item in scrollView.content)
             {
                 OnUpdateItem(num, item.gameObject);
                 num++;

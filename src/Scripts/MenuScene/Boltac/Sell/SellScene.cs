@@ -168,7 +168,7 @@ public class SellScene : MonoBehaviour
 	private void RefreshSelected()
 	{
 		sellButton.interactable = selectGoods.Count > 0;
-		foreach (Transform item in (Transform)(object)scrollRect.content)
+		foreach (Transform item in scrollRect.content)
 		{
 			foreach (Transform item2 in item)
 			{
@@ -297,7 +297,7 @@ public class SellScene : MonoBehaviour
 		if (util.MonoSingleton<GameManager>.instance.isChangeLockItemStatus)
 		{
 			Goods goods = GoodsDatabase.GetGoods(goodsType, trn_id);
-			foreach (Transform item in (Transform)(object)scrollRect.content)
+			foreach (Transform item in scrollRect.content)
 			{
 				foreach (Transform item2 in item)
 				{
