@@ -27,27 +27,27 @@ namespace Sell
             max = sellList.Count;
             OnPostSetupItems();
             scrollView.verticalNormalizedPosition = 1f;
-            int num = 0;
+            int index = 0;
             foreach (Transform item in scrollView.content)
             {
-                OnUpdateItem(num, item.gameObject);
-                num++;
+                OnUpdateItem(index, item.gameObject);
+                index++;
             }
         }
 
         public void OnPostSetupItems()
         {
-            InfiniteScroll component = GetComponent<InfiniteScroll>();
+            InfiniteScroll infiniteScroll = GetComponent<InfiniteScroll>();
             if (!isInitialize)
             {
-                component.onUpdateItem.AddListener(OnUpdateItem);
+                infiniteScroll.onUpdateItem.AddListener(OnUpdateItem);
                 isInitialize = true;
             }
             scrollView.movementType = ScrollRect.MovementType.Clamped;
-            RectTransform component2 = GetComponent<RectTransform>();
-            Vector2 sizeDelta = component2.sizeDelta;
-            sizeDelta.y = component.itemScale * (float)max;
-            component2.sizeDelta = sizeDelta;
+            RectTransform rectTransform = GetComponent<RectTransform>();
+            Vector2 sizeDelta = rectTransform.sizeDelta;
+            sizeDelta.y = infiniteScroll.itemScale * (float)max;
+            rectTransform.sizeDelta = sizeDelta;
         }
 
         public void OnUpdateItem(int itemCount, GameObject obj)
@@ -68,12 +68,12 @@ namespace Sell
 
         private List<Goods> GetGoodsList(GoodsType goodsType)
         {
-            int num = 1;
+            int order = 1;
             List<Goods> goodsStacks = GoodsDatabase.GetGoodsStacks(goodsType);
             switch (goodsType)
             {
                 case GoodsType.Weapon:
-                    num = PlayerPrefsHelper.SortSellWeaponOrder;
+                    order = PlayerPrefsHelper.SortSellWeaponOrder;
                     switch (PlayerPrefsHelper.SortSellWeapon)
                     {
                         case "デフォルト":
@@ -106,7 +106,7 @@ namespace Sell
                     }
                     break;
                 case GoodsType.Guard:
-                    num = PlayerPrefsHelper.SortSellGuardOrder;
+                    order = PlayerPrefsHelper.SortSellGuardOrder;
                     switch (PlayerPrefsHelper.SortSellGuard)
                     {
                         case "デフォルト":
@@ -139,7 +139,7 @@ namespace Sell
                     }
                     break;
                 case GoodsType.Accessory:
-                    num = PlayerPrefsHelper.SortSellAccessoryOrder;
+                    order = PlayerPrefsHelper.SortSellAccessoryOrder;
                     switch (PlayerPrefsHelper.SortSellAccessory)
                     {
                         case "デフォルト":
@@ -172,7 +172,7 @@ namespace Sell
                     }
                     break;
                 case GoodsType.Item:
-                    num = PlayerPrefsHelper.SortSellItemOrder;
+                    order = PlayerPrefsHelper.SortSellItemOrder;
                     switch (PlayerPrefsHelper.SortSellItem)
                     {
                         case "デフォルト":
@@ -187,7 +187,7 @@ namespace Sell
                     }
                     break;
             }
-            if (num == 1)
+            if (order == 1)
             {
                 goodsStacks.Reverse();
             }
@@ -196,34 +196,34 @@ namespace Sell
 
         public long GetTotalGoodsPrice(List<long> selectList)
         {
-            long num = 0L;
+            long total = 0L;
             using (List<long>.Enumerator enumerator = selectList.GetEnumerator())
             {
                 while (enumerator.MoveNext())
                 {
-                    long num2 = enumerator.Current;
-                    Goods goods = sellList.Find((Goods x) => x.id == num2);
+                    long trnId = enumerator.Current;
+                    Goods goods = sellList.Find((Goods x) => x.id == trnId);
                     if (goods != null)
                     {
                         switch (goods.goodsType)
                         {
                             case GoodsType.Weapon:
-                                num += (goods as Weapon).Sale_price;
+                                total += (goods as Weapon).Sale_price;
                                 break;
                             case GoodsType.Guard:
-                                num += (goods as Guard).Sale_price;
+                                total += (goods as Guard).Sale_price;
                                 break;
                             case GoodsType.Accessory:
-                                num += (goods as Accessory).sale_price;
+                                total += (goods as Accessory).sale_price;
                                 break;
                             case GoodsType.Item:
-                                num += (goods as Item).Sale_price;
+                                total += (goods as Item).Sale_price;
                                 break;
                         }
                     }
                 }
             }
-            return num;
+            return total;
         }
 
         public List<Goods> GetGoodsList(List<long> selectList)
@@ -233,8 +233,8 @@ namespace Sell
             {
                 while (enumerator.MoveNext())
                 {
-                    long num = enumerator.Current;
-                    Goods goods = sellList.Find((Goods x) => x.id == num);
+                    long trnId = enumerator.Current;
+                    Goods goods = sellList.Find((Goods x) => x.id == trnId);
                     if (goods != null)
                     {
                         list.Add(goods);
