@@ -148,8 +148,8 @@ public class SellScene : MonoBehaviour
 	public void OnClick_CellButton(long trn_id)
 	{
 		util.MonoSingleton<AudioManager>.instance.PlaySelect();
-		int num = selectGoods.IndexOf(trn_id);
-		if (num < 0)
+		int index = selectGoods.IndexOf(trn_id);
+		if (index < 0)
 		{
 			if (selectGoods.Count >= SELECT_MAX)
 			{
