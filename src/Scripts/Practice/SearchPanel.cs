@@ -60,8 +60,7 @@ namespace Practice
 
             DialogManager.instance.waitDialog.Connecting();
             room_no = inputField.text;
-            send_PracticeRecruitRoom send = new send_PracticeRecruitRoom(room_no);
-            HttpManager.instance.Post(URL.PRACTICE_GET_RECRUIT_ROOM, send, OnCompleteGetRecruitRoom);
+            HttpManager.instance.Post(URL.PRACTICE_GET_RECRUIT_ROOM, new send_PracticeRecruitRoom(room_no), OnCompleteGetRecruitRoom);
         }
 
         private void OnCompleteGetRecruitRoom(string json)
@@ -116,8 +115,7 @@ namespace Practice
             DialogManager.instance.waitDialog.Connecting();
             user_name = practiceRoomDetail.name;
             common.Character c = PartyDatabase.GetFirstPartyLeader();
-            send_PracticeRecruitRoom send = new send_PracticeRecruitRoom(practiceRoomDetail.no, c);
-            HttpManager.instance.Post(URL.PRACTICE_RUN, send, OnCompleteRun);
+            HttpManager.instance.Post(URL.PRACTICE_RUN, new send_PracticeRecruitRoom(practiceRoomDetail.no, c), OnCompleteRun);
         }
 
         private void OnCompleteRun(string json)

@@ -79,8 +79,7 @@ namespace Practice
 				MonoSingleton<DialogManager>.instance.waitDialog.Connecting();
 			}
 
-            send.SendBase sendData = new send.SendBase();
-            MonoSingleton<HttpManager>.instance.Post(URL.PRACTICE_GET_TOP, sendData, OnCompleteGetTop);
+            MonoSingleton<HttpManager>.instance.Post(URL.PRACTICE_GET_TOP, new send.SendBase(), OnCompleteGetTop);
         }
 
         /// <summary>
@@ -211,8 +210,7 @@ namespace Practice
             MonoSingleton<DialogManager>.instance.waitDialog.Connecting();
 
             Character leader = PartyDatabase.GetFirstPartyLeader();
-            send_PracticeCreateRoom sendData = new send_PracticeCreateRoom(leader);
-            MonoSingleton<HttpManager>.instance.Post(URL.PRACTICE_CREATE_ROOM, sendData, OnCompleteCreateRoom);
+            MonoSingleton<HttpManager>.instance.Post(URL.PRACTICE_CREATE_ROOM, new send_PracticeCreateRoom(leader), OnCompleteCreateRoom);
         }
 
         void OnCompleteCreateRoom(string json)
@@ -236,8 +234,7 @@ namespace Practice
             createRoom.join_count.rest = joinRest;
             createRoom.join_count.max = joinMax;
             Refresh();
-            string _msg = string.Format("部屋番号 {0}", createRoom.room.no);
-            MonoSingleton<DialogManager>.instance.modalDialog.Message(_msg, "稽古部屋設置完了", null);
+            MonoSingleton<DialogManager>.instance.modalDialog.Message(string.Format("部屋番号 {0}", createRoom.room.no), "稽古部屋設置完了", null);
         }
 
         public void OnClick_TweetButton()
@@ -279,8 +276,7 @@ namespace Practice
                     ts = 0;
                 }
 
-                var delta = TimeSpan.FromSeconds(ts);
-                timeText.text = delta.ToString();
+                timeText.text = TimeSpan.FromSeconds(ts).ToString();
 
                 if(ts == 0)
                 {
