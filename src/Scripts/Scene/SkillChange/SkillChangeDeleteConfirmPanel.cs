@@ -91,8 +91,7 @@ namespace SkillChange
 
 			SkillChangeScene script = sceneScript.GetComponent<SkillChangeScene>();
 
-			send.send_SoulForget send = new send.send_SoulForget ( script.baseCharacterId, script.materialCharacterId, script.baseSkillId );
-			HttpManager.instance.Post<send.send_SoulForget> ( URL.SOUL_FORGET, send, SoulForgetCallback );
+			HttpManager.instance.Post<send.send_SoulForget> ( URL.SOUL_FORGET, new send.send_SoulForget ( script.baseCharacterId, script.materialCharacterId, script.baseSkillId ), SoulForgetCallback );
 		}
 
 		public void SoulForgetCallback(string json)
@@ -124,8 +123,7 @@ namespace SkillChange
 			AudioManager.instance.PlayReturn ();
 
 			Close ();
-			SkillChangeMaterialCharacterSelectPanel script = materialCharacterSelectPanel.GetComponent<SkillChangeMaterialCharacterSelectPanel> ();
-			script.Open ();
+			materialCharacterSelectPanel.GetComponent<SkillChangeMaterialCharacterSelectPanel> ().Open ();
 		}
 	}
 }
