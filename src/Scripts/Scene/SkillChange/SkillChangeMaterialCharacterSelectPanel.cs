@@ -149,8 +149,7 @@ namespace SkillChange
 
 			//----
 			// デフォルトソートかけ
-			SortParam sortParam = new SortParam(PlayerPrefsHelper.SortCharaSkillDonor, PlayerPrefsHelper.SortCharaSkillDonorOrder);
-			ExecSort(sortParam);
+			ExecSort(new SortParam(PlayerPrefsHelper.SortCharaSkillDonor, PlayerPrefsHelper.SortCharaSkillDonorOrder));
 
 			// 該当キャラクターが居ない事へ対して表示の切り替え
 			notRequiredText.SetActive(charaCounter == 0);

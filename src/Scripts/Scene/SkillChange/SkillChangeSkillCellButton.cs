@@ -87,12 +87,10 @@ namespace SkillChange
 			}
 
 			// スキル選択パネルを閉じる
-			SkillChangeSkillSelectPanel skillListping = skillSelectPanel.GetComponent<SkillChangeSkillSelectPanel> ();
-			skillListping.Close ();
+			skillSelectPanel.GetComponent<SkillChangeSkillSelectPanel> ().Close ();
 
 			// 素材選択パネルを開く
-			SkillChangeMaterialCharacterSelectPanel materialListping = materialCharacterPanel.GetComponent<SkillChangeMaterialCharacterSelectPanel> ();
-			materialListping.Open ();
+			materialCharacterPanel.GetComponent<SkillChangeMaterialCharacterSelectPanel> ().Open ();
 		}
 
 		public void OnClick_ButtonDelete()
@@ -105,12 +103,10 @@ namespace SkillChange
 			script.status = SkillChangeScene.Status.SelectDelete;
 
 			// スキル選択パネルを閉じる
-			SkillChangeSkillSelectPanel skillListping = skillSelectPanel.GetComponent<SkillChangeSkillSelectPanel> ();
-			skillListping.Close ();
+			skillSelectPanel.GetComponent<SkillChangeSkillSelectPanel> ().Close ();
 
 			// 素材選択パネルを開く
-			SkillChangeMaterialCharacterSelectPanel materialListping = materialCharacterPanel.GetComponent<SkillChangeMaterialCharacterSelectPanel> ();
-			materialListping.Open ();
+			materialCharacterPanel.GetComponent<SkillChangeMaterialCharacterSelectPanel> ().Open ();
 		}
 
 		public void OnClick_Button()
@@ -127,8 +123,7 @@ namespace SkillChange
 			script.SelecResultSkillId (resultSkillId);
 
 			// スキルパネルを閉じて、確認パネルを開く
-			SkillChangeSkillSelectPanel skillListping = skillSelectPanel.GetComponent<SkillChangeSkillSelectPanel> ();
-			skillListping.Close ();
+			skillSelectPanel.GetComponent<SkillChangeSkillSelectPanel> ().Close ();
 
 			skillChangeConfirmPanel.Open ();
 		}

@@ -128,8 +128,7 @@ namespace SkillChange
 						kind = skill.kind;
 
 						if ( resultSkillId == 0 ) {
-							common.ClassSkill unitSkill = skillData [i];
-							resultSkillId = unitSkill.result_skill_id;
+							resultSkillId = skillData [i].result_skill_id;
 						}
 					}
 					else {
@@ -162,13 +161,11 @@ namespace SkillChange
 			case SkillChangeScene.Status.SelectAdd:
 			case SkillChangeScene.Status.SelectMix:
 				// 素材キャラ選択に戻る
-				SkillChangeMaterialCharacterSelectPanel material = materialSelectPanel.GetComponent<SkillChangeMaterialCharacterSelectPanel>();
-				material.Open();
+				materialSelectPanel.GetComponent<SkillChangeMaterialCharacterSelectPanel>().Open();
 				break;
 			default:
 				// ベースキャラ選択に戻る
-				SkillChangeCharacterSelectPanel charactor = characterSelectPanel.GetComponent<SkillChangeCharacterSelectPanel> ();
-				charactor.Open(false);
+				characterSelectPanel.GetComponent<SkillChangeCharacterSelectPanel> ().Open(false);
 				break;
 			}
 		}
