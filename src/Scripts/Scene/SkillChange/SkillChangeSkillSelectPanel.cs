@@ -89,7 +89,7 @@ namespace SkillChange
 				GameObject resultObject = Instantiate( skillCellButton ) as GameObject;
 				resultObject.transform.SetParent( scrollView.content.transform );
 				resultObject.transform.localScale = Vector3.one;
-				SkillChangeSkillCellButton script2 = resultObject.GetComponent<SkillChangeSkillCellButton> ();
+				SkillChangeSkillCellButton cellButton = resultObject.GetComponent<SkillChangeSkillCellButton> ();
 
 				string name = "なし";
 				string description = string.Empty;
@@ -136,7 +136,7 @@ namespace SkillChange
 					}
 				}
 
-				script2.SetInformation (skillId, rank, kind, name, description, resultSkillId);
+				cellButton.SetInformation (skillId, rank, kind, name, description, resultSkillId);
 			}
 		}
 
