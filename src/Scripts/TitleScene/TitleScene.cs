@@ -98,9 +98,9 @@ public class TitleScene : MonoBehaviour
         DialogManager.instance.waitDialog.Connecting();
 
         // 送信データ作成
-        SendBase tab = new SendBase();
+        SendBase sendData = new SendBase();
 
-        HttpManager.instance.Post<SendBase>(URL.ACCESSURL_GET, tab, AccessUrlGetcallback);
+        HttpManager.instance.Post<SendBase>(URL.ACCESSURL_GET, sendData, AccessUrlGetcallback);
     }
 
     private void AccessUrlGetcallback(string json)
@@ -156,9 +156,9 @@ public class TitleScene : MonoBehaviour
             DialogManager.instance.waitDialog.Connecting();
 
             // 送信データ作成
-            SendBase tab = new SendBase();
+            SendBase sendData = new SendBase();
 
-            HttpManager.instance.Post<SendBase>( URL.PLAYER_LOGIN , tab , LoginCallback );
+            HttpManager.instance.Post<SendBase>( URL.PLAYER_LOGIN , sendData , LoginCallback );
         }
     }
 
@@ -179,57 +179,57 @@ public class TitleScene : MonoBehaviour
         Debug.Log(json);
 
         // レスポンスチェック
-        response_PlayerLogin tab;
+        response_PlayerLogin res;
 
-        if(!ResponseHelper.CheckResponse( json , out tab , DialogManager.instance.modalDialog , false , true , null ))
+        if(!ResponseHelper.CheckResponse( json , out res , DialogManager.instance.modalDialog , false , true , null ))
         {
             DialogManager.instance.waitDialog.Close();
             return;
         }
 
-        Device.SetCookie("PHPSESSID", tab.session_data.session_id);
-        Device.SetCookie("ValidateUniqId", tab.session_data.ValidateUniqId );
+        Device.SetCookie("PHPSESSID", res.session_data.session_id);
+        Device.SetCookie("ValidateUniqId", res.session_data.ValidateUniqId );
 
-        Device.Token = tab.login_result.token;
+        Device.Token = res.login_result.token;
 
         // 複数端末に切り替わっているかもしれないので最新バージョンは渡す
         GameManager.instance.mstList.Clear();
-        GameManager.instance.latestVersion = tab.login_result.mst_version;
-        foreach(string key in tab.login_result.mst_key)
+        GameManager.instance.latestVersion = res.login_result.mst_version;
+        foreach(string key in res.login_result.mst_key)
         {
             GameManager.instance.mstList.Add(key);
         }
 
         // 取得したデータをローカルストレージへ書き込む
-        if (!PlayerDatabase.Login( tab.login_result ))
+        if (!PlayerDatabase.Login( res.login_result ))
         {
             DialogManager.instance.modalDialog.ErrorMessage(Dialog.ErrorType.WriteError, false, null);
             return;
         }
 
         // タイムリミットの「分」を取得
-        GameManager.instance.SetTimelimit_dungeon_minutes(int.Parse(tab.login_result.timelimit_dungeon_minutes));
+        GameManager.instance.SetTimelimit_dungeon_minutes(int.Parse(res.login_result.timelimit_dungeon_minutes));
 
         // 前回ログイン日時からの経過を取得
-        DateTime tmpDatetime = DateTime.Parse(tab.login_result.current_datetime);
+        DateTime tmpDatetime = DateTime.Parse(res.login_result.current_datetime);
         TimeSpan tmpSpan = tmpDatetime - DateTime.Parse( PlayerPrefsHelper.LastLoginDatetime );
 
         // 連続ログインボーナス
-        if (tab.login_result.continue_login_bonus != null)
+        if (res.login_result.continue_login_bonus != null)
         {
-            if (tab.login_result.continue_login_bonus.next != null)
+            if (res.login_result.continue_login_bonus.next != null)
             {
                 if (Debug.isDebugBuild)
                 {
                     Debug.Log("その日はじめてのログイン");
                 }
 
-                if (tab.login_result.continue_login_bonus.HasReward)
+                if (res.login_result.continue_login_bonus.HasReward)
                 {
                     PlayerPrefsHelper.IsContinuationBonus = true;
                     PlayerPrefsHelper.ContinuationBonusJSON = json;
-                    PlayerPrefsHelper.TotalContinueDays = tab.login_result.continue_login_bonus.today.continue_days;
-                    PlayerPrefsHelper.LastLoginDatetime = tab.login_result.current_datetime;
+                    PlayerPrefsHelper.TotalContinueDays = res.login_result.continue_login_bonus.today.continue_days;
+                    PlayerPrefsHelper.LastLoginDatetime = res.login_result.current_datetime;
                 }
             }
         }
@@ -240,8 +240,8 @@ public class TitleScene : MonoBehaviour
         CommonFunction.CheckBeginnerLocalNotification();
 
         // サーバから受け取ったフラグを保持
-        GameManager.instance.kishin_disabled_flg = tab.login_result.kishin_disabled_flg;
-        GameManager.instance.beginner_campaign_end_time = tab.login_result.beginner_campaign_end_time;
+        GameManager.instance.kishin_disabled_flg = res.login_result.kishin_disabled_flg;
+        GameManager.instance.beginner_campaign_end_time = res.login_result.beginner_campaign_end_time;
 
         StartCoroutine(CheckCaches());
     }
