@@ -186,22 +186,22 @@ public class TutorialScene : MonoBehaviour
         DialogManager.instance.waitDialog.Close();
 
         // レスポンスチェック
-        response.response_PlayerRegister tab;
+        response.response_PlayerRegister res;
 
         // 致命的なエラーならタイトルへ戻る
-        if (!util.ResponseHelper.CheckResponse(json, out tab, DialogManager.instance.modalDialog, false, true, null))
+        if (!util.ResponseHelper.CheckResponse(json, out res, DialogManager.instance.modalDialog, false, true, null))
         { 
             return;
         }
 
         // データをローカルDBへ書き込む
-        if (!PlayerDatabase.Register(tab.player_entry_result))
+        if (!PlayerDatabase.Register(res.player_entry_result))
         {
             DialogManager.instance.modalDialog.ErrorMessage(Dialog.ErrorType.WriteError, true, null);
             return;
         }
 
-        AnalyticsHelper.SetUserInfo(tab.player_entry_result.trn_player.soul_id);
+        AnalyticsHelper.SetUserInfo(res.player_entry_result.trn_player.soul_id);
 
         PlayerPrefsHelper.CreateAccountDatetime = GameManager.instance.GetCurrentDateTime().ToString("yyyy-MM-dd");
 
