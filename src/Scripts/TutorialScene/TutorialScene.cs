@@ -82,7 +82,7 @@ public class TutorialScene : MonoBehaviour
     /// <summary>
     /// 誕生日取得用の一時的な変数.
     /// </summary>
-    private DateTime dt = new DateTime();
+    private DateTime birthday = new DateTime();
 
     /// <summary>
     /// 初期化.
@@ -135,7 +135,7 @@ public class TutorialScene : MonoBehaviour
 
         // 誕生日入力エラーならエラー
         string strBirth = BirthYearInputField.text + "/" + BirthMonthInputField.text + "/" +BirthDayInputField.text;
-        if (!DateTime.TryParse(strBirth , out dt) || 12 < int.Parse(BirthMonthInputField.text) || 31 < int.Parse(BirthDayInputField.text))
+        if (!DateTime.TryParse(strBirth , out birthday) || 12 < int.Parse(BirthMonthInputField.text) || 31 < int.Parse(BirthDayInputField.text))
         {
             DialogManager.instance.modalDialog.ErrorMessage("入力した誕生日が不正です", string.Empty, false, null);
             return;
@@ -147,7 +147,7 @@ public class TutorialScene : MonoBehaviour
         PanelInput.SetActive(false);
         textName.text = NameIuputField.text;
         textClan.text = ClanNameInputField.text;
-        textBirth.text = dt.Month + "月" + dt.Day + "日";
+        textBirth.text = birthday.Month + "月" + birthday.Day + "日";
         PanelConfirm.SetActive(true);
     }
 
@@ -176,7 +176,7 @@ public class TutorialScene : MonoBehaviour
         data.name = NameIuputField.text;
         data.clan_name = ClanNameInputField.text;
         data.clan_type = 1;
-        data.birthday = this.dt;
+        data.birthday = this.birthday;
 
         HttpManager.instance.Post<send.send_PlayerRegister>(URL.PLAYER_REGISTER , data , RegisterCallback );
     }
