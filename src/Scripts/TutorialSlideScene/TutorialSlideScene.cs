@@ -140,9 +140,7 @@ public class TutorialSlideScene : MonoBehaviour
 
             Debug.Log(ta.text);
 
-            string data = ta.text.GetLineEndingToLF();
-
-            csv = data.Split('\n');
+            csv = ta.text.GetLineEndingToLF().Split('\n');
 
             ab.Unload(true);
         }
@@ -186,8 +184,7 @@ public class TutorialSlideScene : MonoBehaviour
     {
         currentLine = currentLine + 1;
 
-        string line = csv[currentLine];
-        string[] split = line.Split('\t');
+        string[] split = csv[currentLine].Split('\t');
 
         Command command = (Command)Enum.Parse(typeof(Command), split[0]);
         
