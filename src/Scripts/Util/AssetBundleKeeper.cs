@@ -104,11 +104,11 @@ public class AssetBundleKeeper {
 	//装備、武器、アイテム
 	public static Sprite GetIcon(Goods goods)
 	{
-		int assetBundle = goods.asset_bundle_id;
+		int assetBundleId = goods.asset_bundle_id;
 		//装備データにアイコンが設定されている場合はそのデータを使う
-		if (assetBundle > 0)
+		if (assetBundleId > 0)
 		{
-			return GetIcon(assetBundle);
+			return GetIcon(assetBundleId);
 		}
 		//装備データにアイコンが設定されていない場合は、アイテムの種類とレアリティからアイコンを判別する
 		else
