@@ -35,8 +35,7 @@ namespace BattleField
 			dungeon_type = dungeon.dungeon_type;
 			if ( DungeonSprite.Length > dungeon_type )
 			{
-                Image image = GetComponent<Image>();
-                image.sprite = DungeonSprite[dungeon_type];
+                GetComponent<Image>().sprite = DungeonSprite[dungeon_type];
 			}
 			nameText.text = dungeon_name;
 			countText.text = dungeon.sp_ticket_num.ToCommaFormat();
