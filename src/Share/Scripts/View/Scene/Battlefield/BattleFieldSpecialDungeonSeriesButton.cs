@@ -52,12 +52,12 @@ namespace BattleField
 			else
 			{
 				string type = "曜日";
-				if ( dungeon_type == 2 ) type = "時限";
-				if ( dungeon_type == 3 ) type = "限定";
+				if ( dungeon_type == (int)DungeonType.TimeLimit ) type = "時限";
+				if ( dungeon_type == (int)DungeonType.Event ) type = "限定";
 				typeText.text = type;
 				nameText.text = series_name;
 			}
-			if ( dungeon_type != 2 ) Destroy ( timeBase );
+			if ( dungeon_type != (int)DungeonType.TimeLimit ) Destroy ( timeBase );
 
 			mst_DungeonSeries ds = DungeonDatabase.GetDungeonSeries( series_id );
 			rankingBadge.SetActive( ds.ranking_aggregate_flg.ToBool() );
