@@ -171,8 +171,7 @@ public class CaptureScene : MonoBehaviour
 
 
 		DialogManager.instance.waitDialog.Connecting();
-		send.send_Capture send = new send.send_Capture( mLccs[ miCuptureId ].id, selection );
-		HttpManager.instance.Post< send.send_Capture > ( URL.HOBAKU, send, CaptureCallback );
+		HttpManager.instance.Post< send.send_Capture > ( URL.HOBAKU, new send.send_Capture( mLccs[ miCuptureId ].id, selection ), CaptureCallback );
 	}
 
 	public void CaptureCallback ( string data )
@@ -198,8 +197,7 @@ public class CaptureScene : MonoBehaviour
 						// 次のレベルに必要な経験値がnullならLv.2の設定にする
 						if( tcs.next_exp == null )
 						{
-							mst.mst_Level mstLevel = TempleDatabase.GetLevelData( 2 );
-							tcs.next_exp = mstLevel.Exp.ToString();
+							tcs.next_exp = TempleDatabase.GetLevelData( 2 ).Exp.ToString();
 						}
 
 						if ( !tcs.InsertDatabase() )
