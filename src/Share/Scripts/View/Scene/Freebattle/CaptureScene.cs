@@ -207,9 +207,9 @@ public class CaptureScene : MonoBehaviour
 						}
 					}
 
-					foreach( trn.trn_PlayerUnit kt in result.hobaku_result.achievement.trn_player_unit )
+					foreach( trn.trn_PlayerUnit tpu in result.hobaku_result.achievement.trn_player_unit )
 					{
-						if ( !kt.InsertDatabase() )
+						if ( !tpu.InsertDatabase() )
 						{
 							DialogManager.instance.modalDialog.ErrorMessage( Dialog.ErrorType.WriteError, true, null );
 							return;
@@ -273,15 +273,15 @@ public class CaptureScene : MonoBehaviour
 
 						if( result.hobaku_result.achievement.accessory_stack != null )
 						{
-							foreach( trn.trn_AccessoryStack tcs in result.hobaku_result.achievement.accessory_stack )
+							foreach( trn.trn_AccessoryStack tas in result.hobaku_result.achievement.accessory_stack )
 							{
-								if ( !tcs.InsertDatabase() )
+								if ( !tas.InsertDatabase() )
 								{
 									DialogManager.instance.modalDialog.ErrorMessage( Dialog.ErrorType.WriteError, true, null );
 									return;
 								}
 
-								message += GoodsDatabase.GetMstGoodsStatus(tcs.mst_accessory_id, def.GoodsType.Accessory).name + "を受け取った\n";
+								message += GoodsDatabase.GetMstGoodsStatus(tas.mst_accessory_id, def.GoodsType.Accessory).name + "を受け取った\n";
 								reward = true;
 							}
 						}
