@@ -113,7 +113,7 @@ namespace SkillChange
 				}
 
 				// 状態異常が付いてたらスルー
-				if (characters[i].abnormal_condition != "0000000000000000")
+				if (characters[i].abnormal_condition != common.Character.ABNORMAL_CONDITION_NON)
 				{
 					continue;
 				}
