@@ -81,7 +81,7 @@ public class LogScene : MonoBehaviour
         {
             LogButton btn = scrollView.content.InstantiateChild<LogButton>(this.logButton);
             btn.SetInformation(details[i]);
-            this.lastDetailType = (int)details[i].detailType;
+            this.lastDetailType = details[i].detailType;
         }
     }
     
