@@ -36,7 +36,7 @@ public class LogScene : MonoBehaviour
             
         this.SetInformation();
 
-        if (util.MonoSingleton<GameManager>.instance.selectLogOrder == 0 && this.lastDetailType != 15)
+        if (util.MonoSingleton<GameManager>.instance.selectLogOrder == 0 && this.lastDetailType != (int)DungeonLogType.End)
         {
             util.MonoSingleton<DialogManager>.instance.modalDialog.Question("ログの再取得を行います\n\n※この処理には時間がかかります\n\nよろしいですか？", "ログ取得エラー", this.QuestionYesCallback);
         }
