@@ -89,9 +89,7 @@ public class LogScene : MonoBehaviour
     {
         util.MonoSingleton<DialogManager>.instance.waitDialog.Connecting();
 
-        send.send_DungeonRetry send = new send.send_DungeonRetry();
-
-        util.MonoSingleton<HttpManager>.instance.Post<send.send_DungeonRetry>(URL.DUNGEON_RETRY, send, this.DungeonStartCallback);
+        util.MonoSingleton<HttpManager>.instance.Post<send.send_DungeonRetry>(URL.DUNGEON_RETRY, new send.send_DungeonRetry(), this.DungeonStartCallback);
     }
     
     private void DungeonStartCallback(string json)
@@ -107,8 +105,7 @@ public class LogScene : MonoBehaviour
 
         DungeonDatabase.DeleteLatestLog(GameManager.instance.selectPartyID);
 
-        BattleField.BattleFieldSQLWriter fieldWriter = Instantiate<BattleField.BattleFieldSQLWriter>(this.battleFieldSQLWriter);
-        fieldWriter.SetInformation(response, this.OnCompleteSQLWrite);
+        Instantiate<BattleField.BattleFieldSQLWriter>(this.battleFieldSQLWriter).SetInformation(response, this.OnCompleteSQLWrite);
     }
 
     private void OnCompleteSQLWrite()
