@@ -28,15 +28,15 @@ public class KoukenInfoGroup : MonoBehaviour
 	{
 		//触り過ぎると精神を削られますので、小分け自推奨
 		//貢献ポイントを扱うやつ
-		KoukenPointBase e = util.MonoSingleton <GameManager>.instance.koukenPointBase;
+		KoukenPointBase koukenPointBase = util.MonoSingleton <GameManager>.instance.koukenPointBase;
 		//報酬のインデックス
-		int rewardIndex = e.ResentRewardIndex;
+		int rewardIndex = koukenPointBase.ResentRewardIndex;
 		//現在のポイント
-		int currentKoukenPoint = e.KoukenPoint;
+		int currentKoukenPoint = koukenPointBase.KoukenPoint;
 		//次のポイント
-		int nextPoint = e.GetNextKoukenPoint(rewardIndex);
+		int nextPoint = koukenPointBase.GetNextKoukenPoint(rewardIndex);
 		//前のポイント
-		int beforePoint = e.GetBeforeKoukenPoint(rewardIndex);
+		int beforePoint = koukenPointBase.GetBeforeKoukenPoint(rewardIndex);
 
 		//スライダー値
 		float sliderValue = 1f;
@@ -72,8 +72,8 @@ public class KoukenInfoGroup : MonoBehaviour
 		}
 
 		//あと何ポイントは(次の上限値ー現在値)
-		int temp = nextPoint - currentKoukenPoint;
-		string rewardName = e.GetReward(rewardIndex);
+		int remainingPoint = nextPoint - currentKoukenPoint;
+		string rewardName = koukenPointBase.GetReward(rewardIndex);
 
 
 		//ポイントテキストへ
@@ -88,7 +88,7 @@ public class KoukenInfoGroup : MonoBehaviour
 		if (rewardIndex >= 0)
 		{
 			//文字表示
-			remainingText.text = string.Format("あと {0} ポイントで", ExtensionNumber.ToCommaFormat(temp));
+			remainingText.text = string.Format("あと {0} ポイントで", ExtensionNumber.ToCommaFormat(remainingPoint));
 			rewardText.text = string.Format("{0} 獲得！", rewardName);
 		}
 		else
