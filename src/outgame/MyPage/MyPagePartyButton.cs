@@ -425,7 +425,7 @@ namespace MyPage
 
                 if (rdd == 0)
                 {
-                    PartyDatabase.UpdateStatus(partyID, 3);
+                    PartyDatabase.UpdateStatus(partyID, (int)common.Party.Status.Return);
                     this.partyStatus = common.Party.Status.Return;
                     this.TimeText.gameObject.SetActive(false);
 
@@ -441,7 +441,7 @@ namespace MyPage
 				int red = ReturnEndDate;
 				if (red == 0)						// 死亡
 				{
-                    PartyDatabase.UpdateStatus(partyID, 4);
+                    PartyDatabase.UpdateStatus(partyID, (int)common.Party.Status.Dead);
                     this.partyStatus = common.Party.Status.Dead;
                     this.TimeText.gameObject.SetActive(false);
 
