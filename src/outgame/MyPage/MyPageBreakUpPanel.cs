@@ -101,8 +101,7 @@ namespace MyPage
                 character_stack_ids.Add(party_members[i].character_stack_id);
             }
 
-            send.send_EquipmentRemoveAll send = new send.send_EquipmentRemoveAll(character_stack_ids);
-            util.MonoSingleton<HttpManager>.instance.Post<send.send_EquipmentRemoveAll>(URL.EQUIPMENT_REMOVE_ALL, send, this.EquipmentRemoveAllCallback);
+            util.MonoSingleton<HttpManager>.instance.Post<send.send_EquipmentRemoveAll>(URL.EQUIPMENT_REMOVE_ALL, new send.send_EquipmentRemoveAll(character_stack_ids), this.EquipmentRemoveAllCallback);
         }
 
         private void EquipmentRemoveAllCallback(string json)
@@ -177,8 +176,7 @@ namespace MyPage
                 character_stack_ids.Add(party_members[i].character_stack_id);
             }
 
-            send.send_EquipmentRemoveAll send = new send.send_EquipmentRemoveAll(character_stack_ids);
-            util.MonoSingleton<HttpManager>.instance.Post<send.send_EquipmentRemoveAll>(URL.EQUIPMENT_REMOVE_ALL, send, this.EquipmentAllResetCallback);
+            util.MonoSingleton<HttpManager>.instance.Post<send.send_EquipmentRemoveAll>(URL.EQUIPMENT_REMOVE_ALL, new send.send_EquipmentRemoveAll(character_stack_ids), this.EquipmentAllResetCallback);
         }
 
         private void EquipmentAllResetCallback(string json)

@@ -344,8 +344,7 @@ namespace MyPage
 
             util.MonoSingleton<DialogManager>.instance.waitDialog.Connecting();
 
-            send.send_DungeonFinish send = new send.send_DungeonFinish();
-            util.MonoSingleton<HttpManager>.instance.Post<send.send_DungeonFinish>(URL.DUNGEON_FINISH, send, this.DungeonFinishCallback);
+            util.MonoSingleton<HttpManager>.instance.Post<send.send_DungeonFinish>(URL.DUNGEON_FINISH, new send.send_DungeonFinish(), this.DungeonFinishCallback);
         }
 
         //クリック挙動
