@@ -330,10 +330,10 @@ namespace MyPage
         private void OnClick_ReturnAnimation()
         {
             if (
-                (PlayerPrefsHelper.BeginnerHintProgress == 3 &&
+                (PlayerPrefsHelper.BeginnerHintProgress == (int)BeginnerHint.Progress.DungeonEntry &&
                     BeginnerHint.subProgress == 1 && partyIndex == 0
                 ) ||
-                (PlayerPrefsHelper.BeginnerHintProgress == 7 &&
+                (PlayerPrefsHelper.BeginnerHintProgress == (int)BeginnerHint.Progress.SecondStageEntry &&
                     BeginnerHint.subProgress == 1 && partyIndex == 0
                 )
             )
@@ -356,9 +356,9 @@ namespace MyPage
         private void OnClick_OpenPartyDetail()
         {
             if (
-                (PlayerPrefsHelper.BeginnerHintProgress == 2 &&
+                (PlayerPrefsHelper.BeginnerHintProgress == (int)BeginnerHint.Progress.QuestStart &&
                 BeginnerHint.subProgress == 1 && partyIndex == 0) ||
-                (PlayerPrefsHelper.BeginnerHintProgress == 6 &&
+                (PlayerPrefsHelper.BeginnerHintProgress == (int)BeginnerHint.Progress.QuestRetry &&
                 BeginnerHint.subProgress == 1 && partyIndex == 0)
             )
             {
