@@ -65,8 +65,8 @@ namespace BattleField
 		void OnEnable()
 		{
 			// 剣武合戦は始めの2回を表示
-			if( PlayerPrefsHelper.BeginnerHintProgress == 2 && series_id == 1001 ||
-				PlayerPrefsHelper.BeginnerHintProgress == 6 && series_id == 1001 )
+			if( PlayerPrefsHelper.BeginnerHintProgress == (int)BeginnerHint.Progress.QuestStart && series_id == 1001 ||
+				PlayerPrefsHelper.BeginnerHintProgress == (int)BeginnerHint.Progress.QuestRetry && series_id == 1001 )
 			{
 				if( allow )
 				{
