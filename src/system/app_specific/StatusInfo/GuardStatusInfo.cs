@@ -128,15 +128,15 @@ public class GuardStatusInfo : BaseStatusInfo
 		//マスターデータへ問い合わせ
 		string[] enchants = e.GetEnchants;
 		//エンチャントマスタ
-		Dictionary<int, mst_Enchant> temp = GoodsDatabase.GetEnchants(enchants);
+		Dictionary<int, mst_Enchant> mstEnchants = GoodsDatabase.GetEnchants(enchants);
 
 		//エンチャントスキル情報の表示（なければ1枠目に”なし”）
 		for(int i = 0; i < enchantSkillCells.Length; i++)
 		{
 			int id = i < enchants.Length ? int.Parse(enchants[i]) : 0;
-			if(temp.ContainsKey(id) && temp[id] != null)
+			if(mstEnchants.ContainsKey(id) && mstEnchants[id] != null)
 			{
-				enchantSkillCells[i].SetInformation(temp[id].name);
+				enchantSkillCells[i].SetInformation(mstEnchants[id].name);
 				enchantSkillCells[i].gameObject.SetActive(true);
 			}
 			else if(i == 0)

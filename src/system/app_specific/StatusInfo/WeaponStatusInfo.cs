@@ -104,15 +104,15 @@ public class WeaponStatusInfo : BaseStatusInfo
 		//マスターデータへ問い合わせ
 		string[] enchants = e.GetEnchants;
 		//エンチャントマスタ
-		Dictionary<int, mst_Enchant> temp = GoodsDatabase.GetEnchants(enchants);
+		Dictionary<int, mst_Enchant> mstEnchants = GoodsDatabase.GetEnchants(enchants);
 
 		//エンチャントスキル情報の表示
 		for(int i = 0; i < enchantSkillCells.Length; i++)
 		{
 			int id = int.Parse(enchants[i]);
-			if(temp.ContainsKey(id) && temp[id] != null)
+			if(mstEnchants.ContainsKey(id) && mstEnchants[id] != null)
 			{
-				enchantSkillCells[i].SetInformation(temp[id].name);
+				enchantSkillCells[i].SetInformation(mstEnchants[id].name);
 				enchantSkillCells[i].gameObject.SetActive(true);
 			}
 		}
