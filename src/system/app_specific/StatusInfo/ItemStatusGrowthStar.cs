@@ -32,8 +32,7 @@ public class ItemStatusGrowthStar : MonoBehaviour
 		//成長星人る
 		for(int i = 0; i < stars.Length; i++)
 		{
-			bool enable = i < growth;
-			stars[i].sprite = sources[ExtensionBool.ToInt(enable)];
+			stars[i].sprite = sources[ExtensionBool.ToInt(i < growth)];
 		}
 	}
 }

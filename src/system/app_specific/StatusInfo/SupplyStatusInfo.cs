@@ -24,26 +24,22 @@ public class SupplyStatusInfo : BaseStatusInfo
 		{
 		case ItemStatus.ItemStatusType.MstTicket:
 		case ItemStatus.ItemStatusType.TrnTicket:
-			Supply supply = SupplyDatabase.GetStack(def.SupplyType.ticket, (int)id);
-			SetInformation((Ticket)supply);
+			SetInformation((Ticket)SupplyDatabase.GetStack(def.SupplyType.ticket, (int)id));
 			break;
 
 		case ItemStatus.ItemStatusType.MstTrainingStone:
 		case ItemStatus.ItemStatusType.TrnTrainingStone:
-			Supply trainingStone = SupplyDatabase.GetStack(def.SupplyType.training_stone, (int)id);
-			SetInformation((TrainingStone)trainingStone);
+			SetInformation((TrainingStone)SupplyDatabase.GetStack(def.SupplyType.training_stone, (int)id));
 			break;
 
 		case ItemStatus.ItemStatusType.MstJewel:
 		case ItemStatus.ItemStatusType.TrnJewel:
-			Supply jewel = SupplyDatabase.GetStack(def.SupplyType.jewel, (int)id);
-			SetInformation((Jewel)jewel);
+			SetInformation((Jewel)SupplyDatabase.GetStack(def.SupplyType.jewel, (int)id));
 			break;
 
 		case ItemStatus.ItemStatusType.MstSeed:
 		case ItemStatus.ItemStatusType.TrnSeed:
-			Supply seed = SupplyDatabase.GetStack(def.SupplyType.seed, (int)id);
-			SetInformation((Seed)seed);
+			SetInformation((Seed)SupplyDatabase.GetStack(def.SupplyType.seed, (int)id));
 			break;
 		}
 		OpenAnime();
