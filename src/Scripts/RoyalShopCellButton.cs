@@ -61,7 +61,7 @@ public class RoyalShopCellButton : MonoBehaviour, IPointerDownHandler, IPointerU
 
     public void OnPointerDown(PointerEventData eventData){
         isPressed = true;
-        Invoke("CheckButtonPress", 0.3f);
+        Invoke("CheckButtonPress", def.GameSystem.LONG_TOUCH_DURATION);
     }
 
     void CheckButtonPress(){

@@ -22,7 +22,7 @@ public class LongTap : MonoBehaviour , IPointerDownHandler, IPointerUpHandler{
 	public void OnPointerDown(PointerEventData eventData) {
 		isPressed=true;
 
-		Invoke("CheckButtonPress",0.3f);//.3秒後に状態監視する。
+		Invoke("CheckButtonPress",def.GameSystem.LONG_TOUCH_DURATION);//.3秒後に状態監視する。
 	}
 
 	//ボタン押しを検知

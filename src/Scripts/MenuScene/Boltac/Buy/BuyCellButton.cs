@@ -106,7 +106,7 @@ namespace Buy
         public void OnPointerDown(PointerEventData eventData)
         {
             isPressed = true;
-            Invoke("CheckButtonPress", 0.3f);
+            Invoke("CheckButtonPress", def.GameSystem.LONG_TOUCH_DURATION);
         }
 
         private void CheckButtonPress()

@@ -168,7 +168,7 @@ namespace Sell
         public void OnPointerDown(PointerEventData eventData)
         {
             isPressed = true;
-            Invoke("CheckButtonPress", 0.3f);
+            Invoke("CheckButtonPress", def.GameSystem.LONG_TOUCH_DURATION);
         }
 
         private void CheckButtonPress()
