@@ -39,7 +39,6 @@ namespace MyPage
         public bool isClickLock; // 連続アニメ制御
 
         List<MyPagePartyButton> myPagePartyButtons = new List<MyPagePartyButton>();
-        List<MyPagePartyButton> createdPartyButtons = new List<MyPagePartyButton>();   // 作成順の部隊ボタン
 
         void Start()
         {
@@ -60,7 +59,6 @@ namespace MyPage
             {
                 MyPagePartyButton partyButton = ExtensionTransform.InstantiateChild<MyPagePartyButton>(ScrollView.content.transform, PartyButton.gameObject);
                 myPagePartyButtons.Add(partyButton);
-                createdPartyButtons.Add(partyButton);
                 partyButton.SetPosition(i, BASE_X + (i * SPACE_X), BASE_Y);
                 Party mst_party = parties[i];
                 partyButton.name = PartyButton.name + mst_party.id;
@@ -127,8 +125,8 @@ namespace MyPage
             bool[] sortieErrors = PartyDatabase.GetSortieErrors();
             for (int i = 0; i < myPagePartyButtons.Count; i++)
             {
-                MyPagePartyButton partyButton = createdPartyButtons[i];
-                partyButton.SetInformation(sortieErrors[9 - i]);
+                MyPagePartyButton partyButton = myPagePartyButtons[i];
+                partyButton.SetInformation(sortieErrors[partyButton.partyIndex]);
                 
                 if (partyButton.partyID == GameManager.instance.selectPartyID)
                 {
@@ -145,7 +143,7 @@ namespace MyPage
                 || PlayerPrefsHelper.BeginnerHintProgress == (int)BeginnerHint.Progress.QuestRetry)
             {
                 BeginnerHint.subProgress = 1;
-                createdPartyButtons[9].SetAllow(true);
+                myPagePartyButtons.Find(b => b.partyIndex == 0).SetAllow(true);
             }
         }
         
@@ -167,7 +165,6 @@ namespace MyPage
                 ExtensionGameObject.Destroy(myPagePartyButtons[i].gameObject);
             }
             myPagePartyButtons.Clear();
-            createdPartyButtons.Clear();
         }
 
         /// <summary>
