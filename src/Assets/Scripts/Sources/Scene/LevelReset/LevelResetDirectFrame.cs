@@ -8,7 +8,7 @@ namespace LevelReset
     {
         private const float SKIP_VALID_TIME = 0.5f;   // スキップが有効になる時間
 
-        [SerializeField] Devotion.DevotionDirectStage DirectStage;
+        [SerializeField] LevelResetDirectStage DirectStage;
         [SerializeField] ClickCallback clickCallback;
 
         private float keepTime;
