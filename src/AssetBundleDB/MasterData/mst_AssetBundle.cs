@@ -54,7 +54,7 @@ namespace mst
 		{
 			get
 			{
-				return Hash128.Parse(android_hash);
+				return Hash128.Parse(Application.platform == RuntimePlatform.IPhonePlayer ? ios_hash : android_hash);
 			}
 		}
 
@@ -62,7 +62,7 @@ namespace mst
 		{
 			get
 			{
-				return uint.Parse(android_crc);
+				return uint.Parse(Application.platform == RuntimePlatform.IPhonePlayer ? ios_crc : android_crc);
 			}
 		}
 

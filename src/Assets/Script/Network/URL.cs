@@ -225,7 +225,7 @@ public class URL
 		get
 		{
 			string HTTP = ASSET_BUNDLE;
-			HTTP += "android";
+			HTTP += Application.platform == RuntimePlatform.IPhonePlayer ? "ios" : "android";
 			HTTP += "/";
 			return HTTP;
 		}
