@@ -601,7 +601,7 @@ namespace common
             dead_flg = tc.dead_flg;
             abnormal_condition = tc.abnormal_condition;
             feelings = tc.feelings;
-            next_exp = tc.Exp;
+            next_exp = tc.Next_exp;
             isLock = tc.isLock;
             level_reset_cnt = tc.level_reset_cnt;
 
